@@ -1,0 +1,52 @@
+/*
+ * Switches music by scene. When a scene named MainGame loads, it invokes the StopMusic hook. When
+ * MainLobby loads, it starts Music through AudioManager.PlayMusic after a short delay.
+ */
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class BaseGameAudioPlayer : MonoBehaviour
+{
+    [SerializeField]
+    private AudioClip Music;
+
+    [SerializeField]
+    private AudioClip UIButtonNoise;
+
+    void OnEnable()
+    {
+        SceneManager.sceneLoaded += SceneLoaded;
+    }
+    void OnDisable()
+    {
+    }
+    void SceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+       
+        if (scene.name == "MainGame")
+        {
+            if(AudioManager.StopMusic != null)
+            {
+                AudioManager.StopMusic();
+            }            
+        }
+        else if (scene.name == "MainLobby")
+        {
+            // The 0.4 second wait is a coroutine on this component, so the music starts only if
+            // this object is still active when the delay ends.
+            StartCoroutine(StartMusicAfterDelay(0.4f));
+        }
+
+       
+    }
+    IEnumerator StartMusicAfterDelay(float sec)
+    {
+        yield return new WaitForSeconds(sec);
+        AudioManager.PlayMusic(Music);
+    }
+    private void PlayButtonSFX()
+    {
+        AudioManager.PlaySoundEffect(UIButtonNoise);
+    }
+}

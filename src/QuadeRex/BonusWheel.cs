@@ -1,0 +1,120 @@
+using DG.Tweening;
+using UnityEngine;
+
+namespace QuadeRex
+{
+    public class BonusWheel : MonoBehaviour
+    {
+        [Header("References to the Wheel BG Objects")]
+        [Space]
+        [SerializeField]
+        GameObject WheelBackground;
+        [SerializeField] GameObject WheelGlowBigSpin;
+        [SerializeField] GameObject WheelGlowBustOut;
+
+        [Header("References to the Wheel Parts Obejcts")]
+        [Space]
+        [SerializeField] GameObject WheelTickerRef;
+        [SerializeField] GameObject WheelSpinnerRef;
+        [SerializeField] GameObject WheelLightsRef;
+        [SerializeField] GameObject CenterCapRef;
+
+        Transform       myTransform;
+        RectTransform   rectTransform;
+
+        LightAnimator   wheelLights;
+        WheelSpinner    wheelSpinner;
+        WheelTicker     wheelTicker;
+
+        public static event System.Action<WheelSpinner.SpinResultData> OnSpinComplete
+        {
+            add
+            {
+                WheelSpinner.OnSpinComplete += value;
+            }
+            remove
+            {
+                WheelSpinner.OnSpinComplete -= value;
+            }
+        }
+
+        public static event System.Action<WheelSpinner.SpinResultData> OnSpinStarted
+        {
+            add
+            {
+                WheelSpinner.OnSpinStarted += value;
+            }
+            remove
+            {
+                WheelSpinner.OnSpinStarted -= value;
+            }
+        }
+
+        void Awake()
+        {
+            myTransform = this.transform;
+            rectTransform = GetComponent<RectTransform>();
+
+            if (WheelSpinnerRef)
+            {
+                GameObject func = Instantiate(WheelSpinnerRef, myTransform, false) as GameObject;
+                func.name = WheelSpinnerRef.name;
+                wheelSpinner = func.GetComponent<WheelSpinner>();
+            }
+
+            if (WheelLightsRef)
+            {
+                GameObject func = Instantiate(WheelLightsRef, myTransform, false) as GameObject;
+                func.name = WheelLightsRef.name;
+                wheelLights = func.GetComponent<LightAnimator>();
+            }
+
+            if (CenterCapRef)
+            {
+                GameObject func = Instantiate(CenterCapRef, myTransform, false) as GameObject;
+                func.name = CenterCapRef.name;
+            }
+
+            if (WheelTickerRef)
+            {
+                GameObject func = Instantiate(WheelTickerRef, myTransform, false) as GameObject;
+                func.name = WheelTickerRef.name;
+                func.transform.SetAsLastSibling();
+                wheelTicker = func.GetComponent<WheelTicker>();
+            }
+
+        }
+
+        void Start()
+        {
+            wheelLights.StartLightAnimation();
+        }
+
+        public void AdjustWheel(bool isbustout)
+        {
+            wheelSpinner.InitSpinner(isbustout);
+            WheelBackground.SetActive(!isbustout);
+
+            WheelGlowBigSpin.SetActive(!isbustout);
+            WheelGlowBustOut.SetActive(isbustout);
+
+            rectTransform.anchoredPosition3D = isbustout ? new Vector3(0f, 1200f, 0f) : rectTransform.anchoredPosition3D;
+
+        }
+        public void ShowWheel(bool noVeil = false)
+        {
+            rectTransform.DOAnchorPosY(0f, 1f).OnComplete(() => { if (!noVeil) { VeilManager.ShowVeilForced(); } });
+        }
+
+        public void HideWheel()
+        {
+            rectTransform.DOAnchorPosY(1200f, 1f).OnStart(() => { VeilManager.HideVeilForced(); });
+        }
+
+        public void InitiateSpin()
+        {
+            Debug.Log("BonusWheel::InitiateSpin");
+            wheelSpinner.SpinWheel();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using QuickEngine.Common;
+using UnityEngine;
+
+namespace QuadeRex
+{
+    public class ButtonDropDownMenu : MonoBehaviour
+    {
+		public void OnButtonClick()
+		{
+			HUD.ShowDropMenu.Invoke();
+		}
+    }
+}

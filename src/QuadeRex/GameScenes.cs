@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace QuadeRex
+{
+    public enum GameScenes
+    {
+        Preload,
+        MainMenu,
+        BigSpin,
+        Gameplay
+    }
+}

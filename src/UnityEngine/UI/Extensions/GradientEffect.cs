@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Serialization;
+
+namespace UnityEngine.UI.Extensions
+{
+    public enum GradientMode { Global, Local }
+    public enum GradientDir { Vertical, Horizontal, DiagonalLeftToRight, DiagonalRightToLeft }
+}

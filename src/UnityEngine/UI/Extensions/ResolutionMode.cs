@@ -1,0 +1,9 @@
+namespace UnityEngine.UI.Extensions
+{
+	public enum ResolutionMode
+	{
+		None,
+		PerSegment,
+		PerLine
+	}
+}
