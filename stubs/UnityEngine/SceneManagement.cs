@@ -1,0 +1,109 @@
+// Stand-in for UnityEngine.SceneManagement: scenes are registered by the host as builders (build order
+// index, name, code that creates the scene's objects) and loaded between frames.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.SceneManagement {
+	public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+	public struct Scene : IEquatable<Scene> {
+		internal int handle;
+		public string name { get; }
+		public int buildIndex { get; }
+		internal Scene(int handle, string name, int buildIndex) { this.handle = handle; this.name = name; this.buildIndex = buildIndex; }
+		public bool IsValid() => handle != 0;
+		public bool isLoaded => handle != 0 && SceneManager.loaded.Contains(this);
+		public GameObject[] GetRootGameObjects() { Scene me = this; return Engine.Roots().Where(g => g.scene == me).ToArray(); }
+		public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
+		public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
+		public bool Equals(Scene o) => o.handle == handle;
+		public override bool Equals(object o) => o is Scene s && s.handle == handle;
+		public override int GetHashCode() => handle;
+	}
+
+	public static class SceneManager {
+		static readonly List<(string name, Action build)> buildOrder = new List<(string, Action)>();
+		internal static readonly List<Scene> loaded = new List<Scene>();
+		static Scene active;
+		static int nextHandle = 1;
+		static readonly List<(int index, LoadSceneMode mode, AsyncOperation op)> pending = new List<(int, LoadSceneMode, AsyncOperation)>();
+
+		public static event Action<Scene, LoadSceneMode> sceneLoaded;
+		public static event Action<Scene> sceneUnloaded;
+		public static event Action<Scene, Scene> activeSceneChanged;
+		public static int sceneCountInBuildSettings => buildOrder.Count;
+		public static int sceneCount => loaded.Count;
+
+		/// <summary>Host side: adds a scene to the build order; its builder creates the scene's objects.</summary>
+		public static void RegisterScene(string name, Action build) => buildOrder.Add((name, build));
+		internal static void ResetState() {
+			loaded.Clear(); pending.Clear(); active = default;
+			sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+		}
+		/// <summary>Host side: forgets the build order.</summary>
+		public static void ClearBuildOrder() => buildOrder.Clear();
+
+		public static Scene GetActiveScene() => active;
+		public static bool SetActiveScene(Scene s) { Scene old = active; active = s; activeSceneChanged?.Invoke(old, s); return true; }
+		public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
+		public static Scene GetSceneByBuildIndex(int index) => loaded.FirstOrDefault(s => s.buildIndex == index);
+		public static Scene GetSceneAt(int i) => loaded[i];
+		static int IndexOf(string name) {
+			int i = buildOrder.FindIndex(b => b.name == name || name.EndsWith("/" + b.name) || name == b.name + ".unity");
+			if (i < 0) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+			return i;
+		}
+		public static void LoadScene(int index) => LoadScene(index, LoadSceneMode.Single);
+		public static void LoadScene(string name) => LoadScene(IndexOf(name), LoadSceneMode.Single);
+		public static void LoadScene(string name, LoadSceneMode mode) => LoadScene(IndexOf(name), mode);
+		public static void LoadScene(int index, LoadSceneMode mode) => pending.Add((index, mode, new AsyncOperation()));
+		public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(index, LoadSceneMode.Single);
+		public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(IndexOf(name), LoadSceneMode.Single);
+		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) => LoadSceneAsync(IndexOf(name), mode);
+		public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode) {
+			var op = new AsyncOperation { progress = 0.9f };
+			pending.Add((index, mode, op));
+			return op;
+		}
+		public static AsyncOperation UnloadSceneAsync(string name) {
+			Scene s = GetSceneByName(name);
+			foreach (GameObject g in s.GetRootGameObjects()) Engine.DestroyNow(g);
+			loaded.Remove(s); sceneUnloaded?.Invoke(s);
+			var op = new AsyncOperation(); op.Complete(); return op;
+		}
+
+		/// <summary>Runs at the start of a frame: performs the loads asked for before it.</summary>
+		internal static void ProcessPending() {
+			foreach (var p in pending.ToList()) {
+				if (!p.op.allowSceneActivation) continue;
+				pending.Remove(p);
+				Load(p.index, p.mode);
+				p.op.Complete();
+			}
+		}
+		/// <summary>Host side: loads a scene at once (the start loads scene 0 so).</summary>
+		public static void LoadNow(int index) => Load(index, LoadSceneMode.Single);
+
+		static void Load(int index, LoadSceneMode mode) {
+			if (index < 0 || index >= buildOrder.Count) throw new ArgumentException("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
+			if (mode == LoadSceneMode.Single) {
+				foreach (GameObject root in Engine.Roots().Where(r => r.scene != Engine.DontDestroyScene).ToList()) Engine.DestroyNow(root);
+				foreach (Scene s in loaded.ToList()) { loaded.Remove(s); sceneUnloaded?.Invoke(s); }
+			}
+			Scene scene = new Scene(nextHandle++, buildOrder[index].name, index);
+			loaded.Add(scene);
+			Scene before = Engine.CurrentScene;
+			Engine.CurrentScene = scene;
+			Engine.suspended++;
+			try { buildOrder[index].build(); } finally { Engine.suspended--; }
+			Scene old = active;
+			if (mode == LoadSceneMode.Single) active = scene;
+			Engine.CurrentScene = active;
+			Time.levelLoadTime = Time.time;
+			Engine.ResumeScene(scene);
+			if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(old, scene);
+			sceneLoaded?.Invoke(scene, mode);
+		}
+	}
+}
