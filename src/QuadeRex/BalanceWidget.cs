@@ -123,7 +123,7 @@ namespace QuadeRex
             yield break;
         }
 
-        public void OnPlayerAwardedChips (int chipsAwarded, Transform start, Transform end)
+        public void OnPlayerAwardedChips (int chipsAwarded, Transform start, Transform end = null)
         {  
             if (chipsAwarded > 0)
             {

@@ -5,8 +5,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Blaze;
-
 namespace QuadeRex
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using Firebase.Database;
-using QuickEngine.Extensions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

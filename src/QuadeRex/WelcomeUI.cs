@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
-using QuickEngine.Extensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using DG.Tweening;

@@ -35,6 +35,7 @@ namespace UnityEngine {
 			return bytes != null && bytes.Length > 0;
 		}
 		public void Apply() { }
+		public void Compress(bool highQuality) { }
 	}
 
 	public class Sprite : Object {
@@ -128,7 +129,9 @@ namespace UnityEngine {
 		public bool IsAlive() => IsAlive(true);
 		public bool IsAlive(bool withChildren) => playing;
 		public void Play() { playing = true; if (!loop) Engine.Schedule(this, duration, () => playing = false); }
+		public void Play(bool withChildren) => Play();
 		public void Stop() => playing = false;
+		public void Stop(bool withChildren) => Stop();
 		public void Clear() { }
 	}
 

@@ -62,8 +62,9 @@ namespace UnityEngine {
 			this.name = name;
 			sceneField = Engine.CurrentScene;
 			AddComponentInternal(typeof(Transform));
-			foreach (Type t in components) AddComponent(t);
 			Engine.Register(this);
+			Engine.RefreshActive(this);
+			foreach (Type t in components) AddComponent(t);
 		}
 		internal GameObject(string name, bool rect) {
 			this.name = name;
