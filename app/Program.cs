@@ -1,9 +1,19 @@
+// The start: `dotnet run --project app [--log]`, then commands on standard input, one per line.
 using System;
+using UnityEngine;
 
 namespace VideoPokerApp {
 	public static class Program {
 		public static int Main(string[] args) {
-			Console.WriteLine("Video Poker");
+			UnityEngine.Debug.Verbose = Array.IndexOf(args, "--log") >= 0;
+			Host.Boot();
+			Console.WriteLine("Video Poker is running. Commands: screen, click NAME [N], key KEYCODE, wait SECONDS, log on|off, quit");
+			string line;
+			while ((line = Console.ReadLine()) != null) {
+				if (line.Trim() == "quit") break;
+				string output = Host.Execute(line);
+				if (output.Length > 0) Console.WriteLine(output.TrimEnd());
+			}
 			return 0;
 		}
 	}

@@ -47,7 +47,15 @@ namespace QuadeRex
 
 		void Apply(string text)
 		{
-			GameConstantsConfig config = JsonUtility.FromJson<GameConstantsConfig>(text);
+			// Keys the text leaves out keep their current values.
+			GameConstantsConfig config = new GameConstantsConfig
+			{
+				StartingBalance = GameConstants.StartingBalance,
+				BigSpinCost = GameConstants.BigSpinCost,
+				BustOutMinBalance = GameConstants.BustOutMinBalance,
+				BustOutFreeChips = GameConstants.BustOutFreeChips
+			};
+			JsonUtility.FromJsonOverwrite(text, config);
 
 			GameConstants.StartingBalance = config.StartingBalance;
 			GameConstants.BigSpinCost = config.BigSpinCost;

@@ -67,6 +67,8 @@ namespace DoozyUI {
 		public bool customOnClickSound;
 		public string onClickSound;
 		public UnityEvent OnClick = new UnityEvent();
+		/// <summary>The elements a click shows and hides (set in the scene).</summary>
+		public NavigationPointerData navigationPointerData = new NavigationPointerData();
 
 		public Button Button => GetComponent<Button>();
 		public RectTransform RectTransform => transform as RectTransform;
@@ -78,6 +80,8 @@ namespace DoozyUI {
 			UIManager.PlaySound(onClickSound);
 			Button.onClick.Invoke();
 			OnClick.Invoke();
+			if (navigationPointerData.hide != null) UINavigation.Hide(navigationPointerData.hide);
+			if (navigationPointerData.show != null) UINavigation.Show(navigationPointerData.show);
 			return true;
 		}
 		public void ExecuteClick() => Click();
@@ -126,6 +130,7 @@ namespace DoozyUI {
 
 	[Serializable]
 	public class NavigationPointerData {
+		public NavigationPointerData() { }
 		public List<NavigationPointer> show;
 		public List<NavigationPointer> hide;
 	}

@@ -30,6 +30,7 @@ namespace UnityEngine {
 
 		/// <summary>Destroys everything and starts a fresh player (tests call it between runs).</summary>
 		public static void Reset() {
+			foreach (GameObject root in Roots().ToList()) DestroyNow(root);
 			objects = new List<GameObject>(); coroutines = new List<Coroutine>();
 			invokes.Clear(); destroyQueue.Clear(); timers.Clear(); Errors.Clear(); suspended = 0;
 			CurrentScene = default;
@@ -37,9 +38,15 @@ namespace UnityEngine {
 			ResetHooks?.Invoke();
 		}
 
+		/// <summary>Host side: a prefab (an asset template, never live; Instantiate makes live copies).</summary>
+		public static GameObject NewPrefab(string name) {
+			GameObject go = new GameObject(name, true) { isAsset = true };
+			return go;
+		}
+
 		internal static void Register(GameObject go) => objects.Add(go);
 		internal static IEnumerable<GameObject> AllGameObjects() => objects.Where(g => !g.destroyed && !g.IsAssetPart).ToList();
-		internal static IEnumerable<GameObject> Roots() => AllGameObjects().Where(g => g.transform.parent == null);
+		public static IEnumerable<GameObject> Roots() => AllGameObjects().Where(g => g.transform.parent == null);
 		internal static IEnumerable<Object> FindObjects(Type type) {
 			if (type == typeof(GameObject)) return AllGameObjects().Where(g => g.activeInHierarchy).Cast<Object>();
 			return AllGameObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>();
