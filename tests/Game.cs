@@ -1,7 +1,9 @@
 // Test helper: a fresh game in process (new data folder, offline unless a web folder is given),
 // started through the app's own host and scene builders.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using VideoPokerApp;
@@ -11,8 +13,29 @@ namespace VideoPoker.Tests {
 	public static class Game {
 		public static string DataDir;
 
+		static List<(FieldInfo field, object value)> statics;
+
+		/// <summary>The game's static fields as they were before the first run (a new process has them so).</summary>
+		static void ResetStatics() {
+			if (statics == null) {
+				statics = new List<(FieldInfo, object)>();
+				var types = new HashSet<Type>();
+				foreach (Type t in typeof(QuadeRex.PlayerManager).Assembly.GetTypes())
+					for (Type b = t; b != null && b.Assembly == t.Assembly; b = b.BaseType) if (!b.ContainsGenericParameters) types.Add(b);
+				foreach (Type t in types)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) statics.Add((f, f.GetValue(null)));
+			}
+			foreach (var (field, value) in statics) {
+				field.SetValue(null, value);
+				if (value is System.Collections.IList list) list.Clear();
+				else if (value is System.Collections.IDictionary dict) dict.Clear();
+			}
+		}
+
 		/// <summary>A fresh data folder and engine; optionally a web folder standing for the internet.</summary>
 		public static void Fresh(string web = null) {
+			ResetStatics();
 			DataDir = Path.Combine(Path.GetTempPath(), "vp-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataDir);
 			Environment.SetEnvironmentVariable("STANDIN_DATA", DataDir);

@@ -34,6 +34,7 @@ namespace VideoPokerApp {
 			MainMenu.MainMenuButton bigSpin = Machine("ButtonBigSpin", "BIG SPIN", "lobby_bigspin", 100, "buttonBigSpin");
 			bigSpin.MiscObjects = new[] { Img("wheelAnimation", bigSpin._Button, "wheel-animation").gameObject };
 			AddBustOut(canvas);
+			AddDailyBonus(canvas);
 		}
 	}
 }

@@ -1,0 +1,60 @@
+// J1 start, J2 lobby, J3 first run: through the start's own host and scene builders.
+using QuadeRex;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace VideoPoker.Tests {
+	public class StartTests {
+		[Fact]
+		public void StartLoadsConfigsOfflineAndOpensTheLobby() {
+			Game.Fresh();
+			Game.Boot();
+			Assert.False(GameConstants.OnlineFeaturesOn);
+			Assert.Equal(1000, GameConstants.StartingBalance);
+			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+			Assert.Contains("[ButtonJacksOrBetter]", Game.Screen());
+			Game.NoErrors();
+		}
+
+		[Fact]
+		public void FirstRunAcceptsTermsThenGrantsStartingChipsOnce() {
+			Game.Fresh();
+			Game.Boot();
+			string first = Game.Screen();
+			Assert.Contains("[ButtonAccept]", first);
+			Assert.Contains("Here are your free chips: 1,000", first);
+			Game.Click("ButtonAccept");
+			Game.Wait(2);
+			Game.Click("ButtonCollect");
+			Game.Wait(2);
+			Assert.Equal(1000, BalanceManager.CurrentBalance);
+			Assert.DoesNotContain("[ButtonCollect]", Game.Screen());
+
+			Game.Boot();
+			string second = Game.Screen();
+			Assert.Contains("balance 1,000", second);
+			Assert.DoesNotContain("[ButtonAccept]", second);
+			Assert.DoesNotContain("[ButtonCollect]", second);
+			Game.NoErrors();
+		}
+
+		[Fact]
+		public void LobbyEnablesMachinesByBalanceAndUnlocksAndOpensThem() {
+			Game.ToLobby();
+			string lobby = Game.Screen();
+			Assert.Contains("[ButtonJacksOrBetter] JACKS OR BETTER\n", lobby.Replace("\r", ""));
+			Assert.Contains("[ButtonDeucesWild] Win 10 more hands to unlock  DEUCES WILD (disabled)", lobby);
+			Assert.Contains("TextBalance: 1,000", lobby);
+			Assert.Contains("[ButtonDropDown] MENU", lobby);
+
+			Game.Click("ButtonDropDown");
+			Game.Wait(1);
+			Assert.Contains("[ButtonSettings] SETTINGS", Game.Screen());
+
+			Game.Click("ButtonJacksOrBetter");
+			Game.Wait(2);
+			Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
+			Assert.Equal(0, PlayerManager.Gameplay_CurrVariant);
+		}
+	}
+}
