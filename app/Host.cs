@@ -44,6 +44,7 @@ namespace VideoPokerApp {
 			if (e != null && !e.isVisible) yield break;
 			CanvasGroup cg = go.GetComponent<CanvasGroup>();
 			if (cg != null && cg.enabled && cg.alpha <= 0.01f) yield break;
+			if (go.transform is RectTransform rt && (Mathf.Abs(rt.anchoredPosition.x) >= 2000 || Mathf.Abs(rt.anchoredPosition.y) >= 1000)) yield break;
 			HorizontalScrollSnap snap = go.transform.parent?.GetComponentInParent<HorizontalScrollSnap>();
 			if (snap != null && snap.ChildObjects.Contains(go) && snap.ChildObjects[Mathf.Clamp(snap.CurrentPage, 0, snap.ChildObjects.Length - 1)] != go) yield break;
 			yield return go;
@@ -72,6 +73,9 @@ namespace VideoPokerApp {
 			foreach (GameObject g in Visible()) {
 				if (IsClickable(g)) {
 					string label = string.Join(" ", g.GetComponentsInChildren<TMP_Text>().Select(x => TextOf(x.gameObject)).Concat(g.GetComponentsInChildren<Text>().Select(x => x.text)).Where(x => !string.IsNullOrWhiteSpace(x)));
+					Sprite icon = g.GetComponent<Image>()?.sprite;
+					if (icon != null) label = (label + " <" + (string.IsNullOrEmpty(icon.name) ? "image" : icon.name) + ">").Trim();
+					if (g.GetComponent<UIToggle>() is UIToggle toggle) label += toggle.IsOn ? " (on)" : " (off)";
 					sb.AppendLine("[" + g.name + "]" + (label.Length > 0 ? " " + label.Replace("\n", " / ") : "") + (IsInteractable(g) ? "" : " (disabled)"));
 					continue;
 				}
@@ -79,6 +83,7 @@ namespace VideoPokerApp {
 				string text = TextOf(g);
 				if (!string.IsNullOrWhiteSpace(text)) sb.AppendLine(g.name + ": " + text.Replace("\n", " / "));
 				else if (g.GetComponent<Image>()?.sprite != null && (g.name.StartsWith("Card") || g.name.StartsWith("Sprite"))) sb.AppendLine(g.name + ": <" + g.GetComponent<Image>().sprite.name + ">");
+				else if (g.GetComponent<RawImage>()?.texture != null) sb.AppendLine(g.name + ": <" + g.GetComponent<RawImage>().texture.name + ">");
 			}
 			return sb.ToString();
 		}

@@ -1,6 +1,6 @@
 /*
- * Switches music by scene. When a scene named MainGame loads, it invokes the StopMusic hook. When
- * MainLobby loads, it starts Music through AudioManager.PlayMusic after a short delay.
+ * Switches music by scene. When the table scene (Gameplay) loads, it invokes the StopMusic hook. When
+ * the lobby (MainMenu) loads, it starts Music through AudioManager.PlayMusic after a short delay.
  */
 using System.Collections;
 using UnityEngine;
@@ -24,14 +24,14 @@ public class BaseGameAudioPlayer : MonoBehaviour
     void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
        
-        if (scene.name == "MainGame")
+        if (scene.name == "Gameplay")
         {
             if(AudioManager.StopMusic != null)
             {
                 AudioManager.StopMusic();
             }            
         }
-        else if (scene.name == "MainLobby")
+        else if (scene.name == "MainMenu")
         {
             // The 0.4 second wait is a coroutine on this component, so the music starts only if
             // this object is still active when the delay ends.

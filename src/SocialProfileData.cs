@@ -8,7 +8,7 @@ using UnityEngine;
 public class SocialProfileData
 {
     public int PlayerBalance     = 0;
-    public int TotalJackpots     = 0;
+    public int TotalBonusJackpots = 0;
     public int TotalWinnings     = 0;
     public int TotalWins        = 0;
     public int TotalLoss        = 0;
@@ -20,10 +20,10 @@ public class SocialProfileData
     /// Each argument maps one to one onto the field of the same name. The this. prefix separates
     /// each field from its parameter.
     /// </summary>
-    public SocialProfileData(int PlayerBalance, int TotalJackpots, int TotalWinnings, int TotalWins, int TotalLoss, int FirstTimeUser, int AcceptedTerms)
+    public SocialProfileData(int PlayerBalance, int TotalBonusJackpots, int TotalWinnings, int TotalWins, int TotalLoss, int FirstTimeUser, int AcceptedTerms)
     {
         this.PlayerBalance = PlayerBalance;
-        this.TotalJackpots = TotalJackpots;
+        this.TotalBonusJackpots = TotalBonusJackpots;
         this.TotalWinnings = TotalWinnings;
         this.TotalWins = TotalWins;
         this.TotalLoss = TotalLoss;

@@ -35,6 +35,7 @@ namespace VideoPoker.Tests {
 
 		/// <summary>A fresh data folder and engine; optionally a web folder standing for the internet.</summary>
 		public static void Fresh(string web = null) {
+			Engine.Reset(); // the last run's objects go first: what their OnDestroy saves (BetManager pays a pending win) stays in the last data folder
 			ResetStatics();
 			DataDir = Path.Combine(Path.GetTempPath(), "vp-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(DataDir);
@@ -45,7 +46,11 @@ namespace VideoPoker.Tests {
 		}
 
 		/// <summary>Starts the game as the start command does (the data folder is kept between boots).</summary>
-		public static void Boot() => Host.Boot();
+		public static void Boot() {
+			Engine.Reset();
+			ResetStatics();
+			Host.Boot();
+		}
 
 		public static string Screen() => Host.Screen();
 		public static void Click(string name, int n = 1) => Assert.StartsWith("clicked", Host.Click(name, n));

@@ -49,6 +49,9 @@ namespace VideoPokerApp {
 			Add<Image>(dropButton);
 			UIButton drop = Add<UIButton>(dropButton);
 			drop.OnClick.AddPersistentListener(Add<ButtonDropDownMenu>(dropButton), "OnButtonClick");
+			PlaySFX sfx = Add<PlaySFX>(dropButton);
+			Set(sfx, "Sound", AudioClip.Named("menu-open"));
+			drop.OnClick.AddPersistentListener(sfx, "PlaySound");
 			Label("Text", dropButton, "MENU");
 			Set(hud, "ButtonDropDownRef", dropButton);
 
@@ -60,6 +63,9 @@ namespace VideoPokerApp {
 			Set(widget, "TextBalance", Label("TextBalance", balance, "0"));
 			widget.DefaultSourcePosition = Go("ChipSource", balance).transform;
 			widget.DefaultDestinationPosition = Go("ChipDestination", balance).transform;
+			// Balance display (issue 6): the widget sits at the top of the screen; its chips fly to it from the middle.
+			balance.transform.localPosition = new Vector3(-260f, 330f, 0f);
+			widget.DefaultSourcePosition.localPosition = new Vector3(260f, -330f, 0f);
 			GameObject effect = Go("ChipEffect", balance);
 			widget.ChipEffect = Add<UIEffect>(effect);
 			widget.ChipEffect.targetParticleSystem = Add<ParticleSystem>(effect);
@@ -68,7 +74,12 @@ namespace VideoPokerApp {
 
 			GameObject social = Prefab("SocialWidget");
 			SocialProfilePictureWidget pic = Add<SocialProfilePictureWidget>(social);
-			Set(pic, "ImageProfilePic", Add<RawImage>(Go("ImageProfilePic", social)));
+			// J15: the signed-in picture is a button that opens the profile screen.
+			GameObject picture = Go("ButtonProfilePic", social);
+			Set(pic, "ImageProfilePic", Add<RawImage>(picture));
+			UIButton profile = Add<UIButton>(picture);
+			profile.Button.targetGraphic = picture.GetComponent<RawImage>();
+			Nav(profile, "ProfileUI").OnClick.AddPersistentListener(pic, "ShowProfileUI");
 			Set(pic, "SpriteDefaultPic", Img("SpriteDefaultPic", social, "profile-default").gameObject);
 			Set(pic, "ButtonLogin", Nav(UIBtn("ButtonLogin", social, "LOGIN"), "SocialLoginUI").gameObject);
 			Set(pic, "TextProfileName", Label("TextProfileName", social));
@@ -85,6 +96,8 @@ namespace VideoPokerApp {
 			Nav(UIBtn("ButtonStatistics", p, "STATISTICS", menu, "OnItemMenuClick_Statistics"), "ProfileUI", name);
 			Nav(UIBtn("ButtonSettings", p, "SETTINGS", menu, "OnItemMenuClick_Settings"), "SettingsUI", name);
 			Nav(UIBtn("ButtonMoreGames", p, "MORE GAMES", menu, "OnItemMenuClick_Moregames"), "MoreGamesUI", name);
+			// Each screen opens over the veil (its close, and a more-games click, hide it again).
+			foreach (UIButton item in p.GetComponentsInChildren<UIButton>(true)) item.navigationPointerData.show.Add(new NavigationPointer("UserInterfaces", "BlackVeil"));
 			return p;
 		}
 
@@ -162,15 +175,22 @@ namespace VideoPokerApp {
 
 		static GameObject Confirm() {
 			GameObject p = Dialog("ConfirmUI", out ConfirmUI ui);
-			Label("TextConfirm", p, "Quit to Lobby?");
+			// the text is switched on as the dialog shows, so that ReturnToLobbyMediator.OnEnable words it
+			GameObject text = Label("TextConfirm", p, "Quit to Lobby?").gameObject;
+			text.SetActive(false);
+			Set(Add<MimeBex.ReturnToLobbyMediator>(text), "Text", text.GetComponent<TMPro.TextMeshProUGUI>());
+			p.GetComponent<UIElement>().OnInAnimationsStart.AddPersistentListener(text, "SetActive", true);
+			p.GetComponent<UIElement>().OnOutAnimationsFinish.AddPersistentListener(text, "SetActive", false);
 			Nav(UIBtn("ButtonConfirm", p, "YES", ui, "ConfirmQuit"), null, "ConfirmUI", "BlackVeil");
 			return p;
 		}
 
 		static GameObject SocialLogin() {
-			GameObject p = Dialog("SocialLoginUI", out SocialLoginUI ui);
+			// J15: the dialog (HUD, profile screen, unlock upsell) hides itself and the veil when login starts.
+			GameObject p = Dialog("SocialLoginUI", out SocialLoginUIDialog ui, null);
+			Nav(UIBtn("ButtonClose", p, "X"), null, "SocialLoginUI", "BlackVeil");
 			Label("TextTitle", p, "Log in to save your progress and play with friends!");
-			ui.loginButton = UIBtn("ButtonLogin", p, "LOG IN WITH FACEBOOK");
+			ui.loginButton = UIBtn("ButtonLoginFacebook", p, "LOG IN WITH FACEBOOK");
 			return p;
 		}
 

@@ -24,6 +24,7 @@ namespace VideoPokerApp {
 			Add<SceneLoader>(managers);
 			Add<GameManager>(managers);
 			Add<MusicPlayerWeb>(managers);
+			Set(Add<BaseGameAudioPlayer>(managers), "Music", AudioClip.Named("lobby-music"));
 			AdManager ads = Add<AdManager>(managers);
 			Set(ads, "ZoneIDs", new[] { "vz-adbreak", "vz-bustout" });
 			Set(ads, "AppID", "app-videopoker");
@@ -33,7 +34,7 @@ namespace VideoPokerApp {
 			GUIC guic = Add<GUIC>(canvas);
 			Set(guic, "SceneUserInterfaces", new List<GUIC.SceneUserInterfaceView> {
 				SceneUI(GameScenes.Preload, Element("LoadingScreen", LoadingScreen()), Element("TermsOfService", TermsOfService()),
-					Element("UserInterfaces", UserInterfaces())),
+					Element("UserInterfaces", UserInterfaces()), Element("FirebaseSyncBlockerUI", FirebaseSyncBlocker())),
 				SceneUI(GameScenes.MainMenu), SceneUI(GameScenes.BigSpin), SceneUI(GameScenes.Gameplay),
 			});
 		}
@@ -66,6 +67,14 @@ namespace VideoPokerApp {
 			Elem(p, "UserInterfaces", "LoadingScreen", false);
 			Add<LoadingScreenUI>(p);
 			Label("TextLoading", p, "Loading...");
+			return p;
+		}
+
+		/// <summary>J15: the profile sync messages, shown and hidden through FirebaseSyncBlockerUI's static events.</summary>
+		static GameObject FirebaseSyncBlocker() {
+			GameObject p = Prefab("FirebaseSyncBlockerUI");
+			Elem(p, "UserInterfaces", "FirebaseSyncBlockerUI", true);
+			Set(Add<FirebaseSyncBlockerUI>(p), "_LoadingText", Label("TextSync", p));
 			return p;
 		}
 

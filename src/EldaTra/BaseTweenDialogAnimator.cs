@@ -65,6 +65,8 @@ namespace EldaTra
             }
             MotionContainer.localPosition = InTweenStartAnchor.localPosition;
             m_fInStartTime = Time.time;
+            // A cancel that reached the dialog while it was closed must not close it after this open.
+            m_fOutStartTime = -1f;
         }
 
         public override void Confirm()
@@ -85,11 +87,12 @@ namespace EldaTra
             if (m_fInStartTime >= 0f)
             {
                 float elapsedTime = Time.time - m_fInStartTime;
-                // A tween time of 0 or less finishes on the first frame without dividing. This
-                // method sets no position on the completing frame.
+                // A tween time of 0 or less finishes on the first frame without dividing. The
+                // completing frame sets the curve's end, so the dialog settles where it rests.
                 if (elapsedTime >= InTweenTime)
                 {
                     m_fInStartTime = -1f;
+                    MotionContainer.localPosition = TweenIn(1f);
                     OnOpenAnimationComplete();
                 }
                 else

@@ -193,8 +193,9 @@ namespace EldaTra {
         }
 
         private float BackInout(float progress, float power) {
-            if (progress > .5f) {
-                return .5f * In(progress, power) * ((BackInOutModifier + 1f) * progress * 2f - BackInOutModifier);
+            progress *= 2f;
+            if (progress < 1f) {
+                return .5f * In(progress, power) * ((BackInOutModifier + 1f) * progress - BackInOutModifier);
             }
 
             return .5f * ((progress -= 2) * (progress) * ((BackInOutModifier + 1) * progress + BackInOutModifier) + 2);

@@ -229,12 +229,14 @@ namespace EldaTra {
             if (page >= 0 && page < PageCount) {
                 GameObject pageContent = Pages[page];
                 Pages.RemoveAt(page);
+                // Compared before the new count, which pulls a removed last page's index back.
+                bool removedCurrent = page == Pagination.CurrentPage;
 
                 Pagination.PageCount = PageCount;
 
                 // If the removed page was the current one, the paginator is asked to move on with
                 // Next.
-                if (page == Pagination.CurrentPage) {
+                if (removedCurrent) {
                     Pagination.Next();
                 }
 

@@ -197,9 +197,8 @@ namespace MimeBex
         }
 
         /// <summary>
-        /// Rejects a draw only when its rank and its suit each already appear somewhere in the
-        /// hand, not necessarily on the same card. For example, with a 5 of clubs and a 9 of hearts
-        /// in the hand, a 9 of spades is accepted because spades is new.
+        /// Rerolls until the rank is not yet in the hand, so a NO_MATCH card pairs with no other
+        /// card (and is never a duplicate); the suit is any.
         /// </summary>
         protected void AddUniqueRandomCard()
         {
@@ -210,7 +209,7 @@ namespace MimeBex
             {
                 rank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
                 suit = (CardData.SUITS)UnityEngine.Random.Range(0, CardData.NUM_SUITS);
-            } while (Suits.Contains(suit) && Ranks.Contains(rank));
+            } while (Ranks.Contains(rank));
 
             Ranks.Add(rank);
             Suits.Add(suit);
@@ -330,9 +329,8 @@ namespace MimeBex
                         AddSuitToCard(suit);
                         break;
                     case FLUSH:
-                        // FLUSH cards take any rank, even one already in the hand; only the suit
-                        // is fixed.
-                        AddRankToCard((CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1));
+                        // FLUSH cards take a rank not yet in the hand; only the suit is fixed.
+                        AddRandomCardNoMatchRank();
                         AddSuitToCard(suit);
                         break;
                     case NO_FLUSH:
@@ -348,14 +346,15 @@ namespace MimeBex
         }
 
         /// <summary>
-        /// The two ranks are drawn independently and can come out equal. Each FIRST_MATCH takes the
+        /// The second rank is redrawn until it differs from the first. Each FIRST_MATCH takes the
         /// next suit from its own shuffled list of 0 to 3, so cards of one match never share a
         /// suit: with list [2,0,3,1], three FIRST_MATCH tokens get suits 2, 0 and 3.
         /// </summary>
         protected void Prepare_Pairs()
         {
             var firstCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
-            var secondCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
+            var secondCardRank = firstCardRank;
+            while (secondCardRank == firstCardRank) secondCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
 
             var firstMatchSuits = new List<int> { 0, 1, 2, 3 };
             firstMatchSuits = Shuffler.ShuffleList(firstMatchSuits);

@@ -220,7 +220,6 @@ namespace MimeBex
             Thread evalThread = new Thread(m_handEvaluator.EvaluateHand);
             evalThread.Start();
 
-            while (!evalThread.IsAlive) { yield return null; }
             while (evalThread.IsAlive) { yield return null; }
             if (m_handEvaluator.BestHand == null)
             {

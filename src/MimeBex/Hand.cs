@@ -115,7 +115,7 @@ namespace MimeBex
                 return previouslyEvaluated;
             }
 
-            CardData.SUITS suit = CardData.SUITS.OTHER;
+            CardData.SUITS? suit = null;
 
             for (int i = 0; i < cards.Count; i++)
             {
@@ -124,7 +124,7 @@ namespace MimeBex
                     continue;
                 }
 
-                if(suit == CardData.SUITS.OTHER)
+                if(suit == null)
                 {
                     suit = cards[i].Suit;
                 }

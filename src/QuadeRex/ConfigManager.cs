@@ -60,7 +60,7 @@ namespace QuadeRex
 		        else
 		        {
 			        Debug.Log(task.Exception);
-			        Debug.Log($"error: {task.Result}");
+			        if(errorcallback != null) errorcallback();
 		        }
 	        });
         }

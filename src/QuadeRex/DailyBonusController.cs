@@ -204,7 +204,7 @@ namespace QuadeRex
             GenericSingleton<ConfigManager>.Instance.GetConfig(DailyConfig.name, ConfigManager.EXTENSION.JSON,
                 (string c) =>
                 {
-                    config = c;
+                    config = c ?? config;
                     LoadData(config);
                     initcallback.Invoke();
                 },
@@ -331,32 +331,44 @@ namespace QuadeRex
 
     public class DailyBonusPeriod
     {
+        const string PREFS_LASTLAUNCH = "DailyBonus.LastLaunchTime";
+        const string PREFS_DAYID = "DailyBonus.DayID";
+
         protected DateTime currentLaunchTime;
         protected int currentFriendBonusId;
+        protected int periodInHours;
 
         public DailyBonusPeriod(DateTime currentLaunchTime)
         {
             this.currentLaunchTime = currentLaunchTime;
         }
 
+        DateTime LastLaunchTime => new DateTime(long.Parse(PlayerPrefsManager.GetString(PREFS_LASTLAUNCH)));
+
         public void SetLaunchTime(DateTime time, bool last, int maxDaysAllowed)
         {
-
+            int day = 0;
+            if (GetLastLaunchTime() && (time - LastLaunchTime).TotalHours < 2 * periodInHours)
+                day = Math.Min(GetBonusDayID() + 1, maxDaysAllowed);
+            PlayerPrefsManager.SetInt(PREFS_DAYID, day);
+            if (last)
+                PlayerPrefsManager.SetString(PREFS_LASTLAUNCH, time.Ticks.ToString());
         }
 
         public bool IsDailyBonusAvailable(int checkingPeriod)
         {
-            return false;
+            periodInHours = checkingPeriod;
+            return (currentLaunchTime - LastLaunchTime).TotalHours >= checkingPeriod;
         }
 
         public bool GetLastLaunchTime()
         {
-            return true;
+            return PlayerPrefsManager.HasKey(PREFS_LASTLAUNCH);
         }
 
         public int GetBonusDayID()
         {
-            return -1;
+            return PlayerPrefsManager.GetInt(PREFS_DAYID, 0);
         }
     }
 

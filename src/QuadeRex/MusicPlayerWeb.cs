@@ -6,7 +6,8 @@ namespace QuadeRex
 	/// <summary>
 	/// Background music player. Nothing is streamed here: playing and stopping are printed, as
 	/// UIManager prints sounds. Music starts when the player's music setting is on, and follows the
-	/// AudioManager music hooks and the settings toggle.
+	/// AudioManager music hooks and the settings toggle. Sound-effect clips (the PlaySoundEffect hook)
+	/// play through UIManager by their name, so the sound setting silences them.
 	/// </summary>
 	public class MusicPlayerWeb : MonoBehaviour
 	{
@@ -21,12 +22,14 @@ namespace QuadeRex
 		{
 			AudioManager.PlayMusic += OnPlayMusicHook;
 			AudioManager.StopMusic += StopMusic;
+			AudioManager.PlaySoundEffect += PlaySoundEffect;
 		}
 
 		void OnDisable()
 		{
 			AudioManager.PlayMusic -= OnPlayMusicHook;
 			AudioManager.StopMusic -= StopMusic;
+			AudioManager.PlaySoundEffect -= PlaySoundEffect;
 		}
 
 		void Start()
@@ -43,6 +46,11 @@ namespace QuadeRex
 			{
 				PlayMusic();
 			}
+		}
+
+		void PlaySoundEffect(AudioClip clip)
+		{
+			DoozyUI.UIManager.PlaySound(clip.name);
 		}
 
 		public void PlayMusic()

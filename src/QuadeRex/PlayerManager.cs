@@ -139,6 +139,7 @@ namespace QuadeRex
         {
         	Debug.Log("PlayerManager:Awake()");
             base.Awake();
+            AudioManager.PlaySoundEffectByName += PlaySoundEffectByName;
             
 	        InitPlayerStats();
 	        InitSettings();

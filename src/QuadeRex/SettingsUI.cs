@@ -13,6 +13,7 @@ namespace QuadeRex
             base.Awake();
             RefreshMusicSetting();
             RefreshSoundSetting();
+            RefreshNotifsSetting();
         }
 
         protected void Start()

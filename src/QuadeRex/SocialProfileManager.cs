@@ -84,6 +84,8 @@ namespace QuadeRex
             _fetchedName = null;
             _snapshotPlayerInfo = null;
             BalanceManager.BalanceSet -= FirebaseDataBalanceUpdate;
+            BalanceManager.RollUpdateBalance -= FirebaseDataBalanceUpdate;
+            BalanceManager.SnapUpdateBalance -= FirebaseDataBalanceUpdate;
         }
 
         protected IEnumerator WaitForLogOut()
@@ -319,7 +321,7 @@ namespace QuadeRex
 
         public void FriendResult(IGraphResult result)
         {
-            List<object> friendList = result.ResultDictionary["data"] as List<object>;
+            List<object> friendList = string.IsNullOrEmpty(result.Error) && !result.Cancelled ? result.ResultDictionary["data"] as List<object> : new List<object>();
 
             Debug.Log("FriendResult query result = " + friendList.Count);
             countCallback(friendList.Count);
@@ -374,6 +376,8 @@ namespace QuadeRex
         {
             //Updating balance for each balance change
             BalanceManager.BalanceSet += FirebaseDataBalanceUpdate;
+            BalanceManager.RollUpdateBalance += FirebaseDataBalanceUpdate;
+            BalanceManager.SnapUpdateBalance += FirebaseDataBalanceUpdate;
 
             FirebaseSyncBlockerUI.ShowBlockerEventWithParams?.Invoke("Profile synchronization is completed. You are online!");
             FirebaseSyncBlockerUI.HideBlockerEvent?.Invoke(2);

@@ -52,7 +52,7 @@ namespace QuadeRex
 
                 (c) =>
                 {
-                    LoadConfig(c);
+                    LoadConfig(c ?? _unlockablesConfig.text);
 
                     if (loadDoneCallback != null)
                         loadDoneCallback();

@@ -19,8 +19,8 @@ namespace QuadeRex
         
         public WheelAnimEaseOutToTarget(AnimationStep config, WheelSpinner.SpinResultData result) : base(config, result) 
         {
-            Init(config);
             m_interpFunction = GetInterpFunctionFromString(config.interpolationType);
+            InterpInit(config);
         }
         
         protected void InterpInit(AnimationStep config) 

@@ -102,6 +102,7 @@ namespace UnityEngine {
 		public static int StringToHash(string name) { unchecked { int h = 23; foreach (char c in name ?? "") h = h * 31 + c; return h == 0 ? 1 : h; } }
 		public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 		public void SetTrigger(int id) {
+			if (!isActiveAndEnabled) return;
 			AnimatorState next = states.FirstOrDefault(s => StringToHash(s.trigger) == id);
 			if (next == null) return;
 			AnimatorState from = current;
@@ -150,7 +151,12 @@ namespace UnityEngine {
 
 	public class ScriptableObject : Object {
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type t) { var o = (ScriptableObject)Activator.CreateInstance(t, true); o.name = t.Name; return o; }
+		public static ScriptableObject CreateInstance(Type t) {
+			var o = (ScriptableObject)Activator.CreateInstance(t, true);
+			o.name = t.Name;
+			foreach (string m in new[] { "Awake", "OnEnable" }) Engine.FindMethod(t, m)?.Invoke(o, null);
+			return o;
+		}
 	}
 
 	public static class Resources {

@@ -67,10 +67,12 @@ namespace UnityEngine {
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 		public static Quaternion AngleAxis(float angle, Vector3 axis) { Vector3 a = axis.normalized * angle; return Euler(a.x, a.y, a.z); }
 		public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(a.euler + b.euler);
+		/// <summary>Rotates about z, then x, then y, as Unity applies Euler angles.</summary>
 		public static Vector3 operator *(Quaternion q, Vector3 v) {
-			// rotation about z only, which is what a 2D game needs
-			float r = q.euler.z * Mathf.Deg2Rad, c = (float)Math.Cos(r), s = (float)Math.Sin(r);
-			return new Vector3(v.x * c - v.y * s, v.x * s + v.y * c, v.z);
+			float z = q.euler.z * Mathf.Deg2Rad, x = q.euler.x * Mathf.Deg2Rad, y = q.euler.y * Mathf.Deg2Rad;
+			v = new Vector3(v.x * Mathf.Cos(z) - v.y * Mathf.Sin(z), v.x * Mathf.Sin(z) + v.y * Mathf.Cos(z), v.z);
+			v = new Vector3(v.x, v.y * Mathf.Cos(x) - v.z * Mathf.Sin(x), v.y * Mathf.Sin(x) + v.z * Mathf.Cos(x));
+			return new Vector3(v.x * Mathf.Cos(y) + v.z * Mathf.Sin(y), v.y, -v.x * Mathf.Sin(y) + v.z * Mathf.Cos(y));
 		}
 		public override string ToString() => euler.ToString();
 	}

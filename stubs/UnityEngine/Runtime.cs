@@ -118,7 +118,7 @@ namespace UnityEngine {
 		static string FilePath => Path.Combine(Application.DataFolder, "playerprefs.json");
 		static Dictionary<string, object> Values { get { if (values == null) Reload(); return values; } }
 		internal static void Reload() {
-			values = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)) : new Dictionary<string, object>();
+			values = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) : new Dictionary<string, object>();
 		}
 		static void Set(string key, object value) { Values[key] = value; Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);

@@ -51,7 +51,7 @@ namespace UnityEngine.SceneManagement {
 		public static Scene GetSceneAt(int i) => loaded[i];
 		static int IndexOf(string name) {
 			int i = buildOrder.FindIndex(b => b.name == name || name.EndsWith("/" + b.name) || name == b.name + ".unity");
-			if (i < 0) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+			if (i < 0) Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
 			return i;
 		}
 		public static void LoadScene(int index) => LoadScene(index, LoadSceneMode.Single);
@@ -86,7 +86,7 @@ namespace UnityEngine.SceneManagement {
 		public static void LoadNow(int index) => Load(index, LoadSceneMode.Single);
 
 		static void Load(int index, LoadSceneMode mode) {
-			if (index < 0 || index >= buildOrder.Count) throw new ArgumentException("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
+			if (index < 0 || index >= buildOrder.Count) { Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings"); return; }
 			if (mode == LoadSceneMode.Single) {
 				foreach (GameObject root in Engine.Roots().Where(r => r.scene != Engine.DontDestroyScene).ToList()) Engine.DestroyNow(root);
 				foreach (Scene s in loaded.ToList()) { loaded.Remove(s); sceneUnloaded?.Invoke(s); }
