@@ -75,6 +75,8 @@ namespace VideoPokerApp {
 					string label = string.Join(" ", g.GetComponentsInChildren<TMP_Text>().Select(x => TextOf(x.gameObject)).Concat(g.GetComponentsInChildren<Text>().Select(x => x.text)).Where(x => !string.IsNullOrWhiteSpace(x)));
 					Sprite icon = g.GetComponent<Image>()?.sprite;
 					if (icon != null) label = (label + " <" + (string.IsNullOrEmpty(icon.name) ? "image" : icon.name) + ">").Trim();
+					foreach (Image part in g.GetComponentsInChildren<Image>().Where(i => i.gameObject != g && i.name.StartsWith("Sprite") && i.sprite != null))
+						label = (label + " <" + part.sprite.name + ">").Trim();
 					if (g.GetComponent<UIToggle>() is UIToggle toggle) label += toggle.IsOn ? " (on)" : " (off)";
 					sb.AppendLine("[" + g.name + "]" + (label.Length > 0 ? " " + label.Replace("\n", " / ") : "") + (IsInteractable(g) ? "" : " (disabled)"));
 					continue;

@@ -43,7 +43,7 @@ namespace VideoPoker.Tests {
 			Game.ToLobby();
 			string lobby = Game.Screen();
 			Assert.Contains("[ButtonJacksOrBetter] JACKS OR BETTER\n", lobby.Replace("\r", ""));
-			Assert.Contains("[ButtonDeucesWild] Win 10 more hands to unlock  DEUCES WILD (disabled)", lobby);
+			Assert.Contains("[ButtonDeucesWild] Win 10 more hands to unlock  DEUCES WILD <lock> (disabled)", lobby);
 			Assert.Contains("TextBalance: 1,000", lobby);
 			Assert.Contains("[ButtonDropDown] MENU", lobby);
 

@@ -1,6 +1,6 @@
 // Scene Gameplay (3): the video poker table of the machine chosen in the lobby (GameIdSetter reads it),
-// with its pay table, cards, bet and deal controls, both bonus games, the helping hand and the unlock
-// fanfare.
+// with its pay table, cards, bet and deal controls, both bonus games and the helping hand; and the unlock
+// fanfare that the global interface adds for this scene.
 using System.Collections.Generic;
 using DoozyUI;
 using MimeBex;
@@ -88,7 +88,7 @@ namespace VideoPokerApp {
 
 			GameObject next = Go("NextUnlock", canvas);
 			UnlockableNextView nextView = Add<UnlockableNextView>(next);
-			Image nextImage = Img("ImageNextUnlock", next);
+			Image nextImage = Img("SpriteNextUnlock", next);
 			Label("LabelNextUnlock", nextImage.gameObject, "Wins to next unlock:");
 			Set(nextView, "NextUnlockables_Image", nextImage);
 			Set(nextView, "NextUnlockables_Text", Label("TextNextUnlock", nextImage.gameObject));
@@ -99,7 +99,6 @@ namespace VideoPokerApp {
 
 			AddBustOut(canvas);
 			AddAdWarning(canvas);
-			UnlockFanfare(canvas);
 
 			// After the display it reports to (its Awake raises the streak event).
 			Add<AICardHelper>(new GameObject("AICardHelper"));
@@ -194,19 +193,21 @@ namespace VideoPokerApp {
 			return panel;
 		}
 
-		/// <summary>The unlock fanfare (UnlockablesController shows it after a win reaches an unlock).</summary>
-		static void UnlockFanfare(GameObject canvas) {
-			GameObject p = Go("UnlockUI", canvas);
+		/// <summary>J14: the unlock fanfare (UnlockablesController shows it after a win reaches an unlock). A kept element of
+		/// the global interface, so that its hiding ends (and the social upsell follows) after PLAY NOW has loaded the new table.</summary>
+		static GameObject UnlockFanfare() {
+			GameObject p = Prefab("UnlockUI");
 			Elem(p, "UserInterfaces", "UnlockUI", true);
 			UnlockUI ui = Add<UnlockUI>(p);
 			Set(ui, "UnlockHeaderShadow", Label("TextUnlockShadow", p));
 			Set(ui, "UnlockHeaderText", Label("TextUnlock", p));
 			var roots = new List<UnlockUI.UnlockFanfareBaseElements>();
 			foreach (UnlockablesController.UNLOCKTYPES t in Unlocks)
-				roots.Add(new UnlockUI.UnlockFanfareBaseElements { UnlockType = t, UnlockElementRoot = Img("ImageUnlock-" + t, p, "unlock-" + t).gameObject });
+				roots.Add(new UnlockUI.UnlockFanfareBaseElements { UnlockType = t, UnlockElementRoot = Img("SpriteUnlock-" + t, p, "unlock-" + t).gameObject });
 			Set(ui, "fanfareUIElements", roots.ToArray());
 			Nav(UIBtn("ButtonSwitchTable", p, "PLAY NOW", ui, "SwitchTable"), null, "UnlockUI", "BlackVeil");
 			Nav(UIBtn("ButtonClose", p, "X", ui, "Close"), null, "UnlockUI", "BlackVeil");
+			return p;
 		}
 	}
 }

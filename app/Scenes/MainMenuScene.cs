@@ -12,13 +12,15 @@ namespace VideoPokerApp {
 			MainMenu menu = Add<MainMenu>(lobby);
 			MainMenu.MainMenuButton Machine(string name, string label, string sprite, int id, string field) {
 				GameObject go = UIBtn(name, lobby, null, menu, "LoadGameplay", id).gameObject;
+				GameObject lockIcon = Img("SpriteLock", go, "lock").gameObject;
+				lockIcon.SetActive(false);
 				var b = new MainMenu.MainMenuButton {
 					_Button = go,
 					_ButtonHighlight = Img("highlight", go, sprite + "-highlight").gameObject,
 					_SourceImage = Img("image", go, sprite).gameObject,
 					_ButtonText = Label("TextMinBet", go).gameObject,
 					_UnlockText = Label("TextUnlock", go).gameObject,
-					_LockIcon = Img("LockIcon", go, "lock").gameObject,
+					_LockIcon = lockIcon,
 					_LockColor = new Color(0.4f, 0.4f, 0.4f, 1f),
 					MiscObjects = new GameObject[0],
 				};

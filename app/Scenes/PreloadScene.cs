@@ -35,7 +35,7 @@ namespace VideoPokerApp {
 			Set(guic, "SceneUserInterfaces", new List<GUIC.SceneUserInterfaceView> {
 				SceneUI(GameScenes.Preload, Element("LoadingScreen", LoadingScreen()), Element("TermsOfService", TermsOfService()),
 					Element("UserInterfaces", UserInterfaces()), Element("FirebaseSyncBlockerUI", FirebaseSyncBlocker())),
-				SceneUI(GameScenes.MainMenu), SceneUI(GameScenes.BigSpin), SceneUI(GameScenes.Gameplay),
+				SceneUI(GameScenes.MainMenu), SceneUI(GameScenes.BigSpin), SceneUI(GameScenes.Gameplay, Element("UnlockUI", UnlockFanfare())),
 			});
 		}
 
