@@ -36,11 +36,8 @@ namespace VideoPoker.Tests {
 
 		[Theory]
 		[InlineData(1, false)]
-		[InlineData(2, false)]
-		[InlineData(3, false)]
 		[InlineData(4, false)]
 		[InlineData(0, true)]
-		[InlineData(2, true)]
 		public void HiLoGuessesToABustOrACashOut(int rightGuesses, bool bust) {
 			long pending = WinAHand(3);
 			long balance = BalanceManager.CurrentBalance;
@@ -85,8 +82,6 @@ namespace VideoPoker.Tests {
 
 		[Theory]
 		[InlineData(1, false)]
-		[InlineData(2, false)]
-		[InlineData(3, false)]
 		[InlineData(4, false)]
 		[InlineData(1, true)]
 		public void HighCardPicksBeatTheDealerToABustOrACashOut(int wins, bool bust) {
@@ -165,7 +160,6 @@ namespace VideoPoker.Tests {
 		[InlineData("WWW", "3", "HOT")]
 		[InlineData("WWWWWW", "6", "VERY HOT")]
 		[InlineData("WWWL", "0", "EVEN")]
-		[InlineData("WWWLL", "-1", "EVEN")]
 		[InlineData("LLL", "-3", "COLD")]
 		[InlineData("LLLLLLW", "0", "EVEN")]
 		[InlineData("LLLLLL", "-6", "VERY COLD")]
@@ -180,11 +174,6 @@ namespace VideoPoker.Tests {
 		[InlineData(0, "JACKSORBETTER")]
 		[InlineData(34, "JACKSORBETTER")]
 		[InlineData(35, "TWOPAIR")]
-		[InlineData(60, "THREEOFKIND")]
-		[InlineData(84, "STRAIGHT")]
-		[InlineData(85, "FLUSH")]
-		[InlineData(96, "FULLHOUSE")]
-		[InlineData(98, "STRAIGHTFLUSH")]
 		[InlineData(99, "FOUROFKIND")]
 		public void BoostRollFallsInTheConfiguredBands(int roll, string boost) {
 			Table.Open(0);

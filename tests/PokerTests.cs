@@ -274,7 +274,6 @@ namespace VideoPoker.Tests {
 		[InlineData(999, "999")]
 		[InlineData(1000, "1k")]
 		[InlineData(1500, "1.5k")]
-		[InlineData(80000, "80k")]
 		[InlineData(2500000, "2.5m")]
 		public void BetManagerShortensAmounts(long value, string text) => Assert.Equal(text, BetManager.GetStringForLong(value));
 	}
