@@ -57,8 +57,8 @@ namespace VideoPoker.Tests {
 		public static void Wait(float s) => Host.Wait(s);
 
 		/// <summary>A fresh game taken through the terms of service and the welcome chips to the lobby.</summary>
-		public static void ToLobby() {
-			Fresh();
+		public static void ToLobby(string web = null) {
+			Fresh(web);
 			Boot();
 			Click("ButtonAccept");
 			Wait(2);

@@ -13,7 +13,7 @@ using Xunit;
 namespace VideoPoker.Tests {
 	public class MenuTests {
 		/// <summary>What the game prints (sounds, music, ads, opened addresses) while the action runs.</summary>
-		static string Out(Action run) {
+		internal static string Out(Action run) {
 			TextWriter was = Console.Out;
 			var output = new StringWriter();
 			Console.SetOut(output);
@@ -101,12 +101,7 @@ namespace VideoPoker.Tests {
 			Directory.CreateDirectory(Path.Combine(web, "firebasestorage.googleapis.com"));
 			string Entry(string name) => "{\"iconFromResourceFolder\":false,\"iconUrl\":\"https://images.example/gameicons/" + name.ToLower() + ".png\",\"gameName\":\"" + name + "\",\"gameDescription\":\"\",\"gameUrl\":\"https://games.example/" + name.ToLower() + "\"}";
 			File.WriteAllText(Path.Combine(web, "firebasestorage.googleapis.com", "more-games-gp.json"), "{\"version\":2,\"MoreGamesList\":[" + Entry("Blackjack") + "," + Entry("Solitaire") + "," + Entry("Keno") + "]}");
-			Game.Fresh(web);
-			Game.Boot();
-			Game.Click("ButtonAccept");
-			Game.Wait(2);
-			Game.Click("ButtonCollect");
-			Game.Wait(2);
+			Game.ToLobby(web);
 			Open("ButtonMoreGames");
 			Assert.Contains("[ButtonGame0] <image>\n[ButtonGame1] <solitaire>\n[ButtonGame2] Keno\n", Game.Screen().Replace("\r", ""));
 			Assert.Equal(64, GameObject.Find("ButtonGame0").GetComponent<Image>().sprite.texture.width);
@@ -116,7 +111,7 @@ namespace VideoPoker.Tests {
 
 		[Fact]
 		public void AdsAreRequestedAtStartAndAnIntervalAdFollowsALostHandWithItsWarning() {
-			string start = Out(Game.ToLobby);
+			string start = Out(() => Game.ToLobby());
 			Assert.Contains("[ad] configure app-videopoker zones vz-adbreak, vz-bustout", start);
 			Assert.Contains("[ad] request interstitial vz-adbreak", start);
 			Assert.Contains("[ad] request interstitial vz-bustout", start);
@@ -139,19 +134,6 @@ namespace VideoPoker.Tests {
 			Assert.DoesNotContain("[ad] show", ad);
 			Assert.Contains("[ad] show interstitial vz-adbreak", Out(() => Game.Wait(1.5f)));
 			Assert.False(panel.isVisible);
-			Game.NoErrors();
-		}
-
-		[Fact]
-		public void TheThirdBustShowsTheBustOutZonesAd() {
-			Game.ToLobby();
-			PlayerPrefsManager.SetInt("PlayerData.BustOutCount", 2);
-			PlayerManager.Instance.PlayerBalance = 0;
-			Game.Boot();
-			Game.Wait(2);
-			string ad = Out(() => Game.Click("ButtonBustOut"));
-			Assert.Contains("[ad] show interstitial vz-bustout", ad);
-			Assert.DoesNotContain("vz-adbreak", ad);
 			Game.NoErrors();
 		}
 

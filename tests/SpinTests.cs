@@ -105,7 +105,8 @@ namespace VideoPoker.Tests {
 			AdManager.ShowBustOutAd += ad;
 			try {
 				WheelSpinner.SpinResultData result = Spin(() => {
-					Game.Click("ButtonBustOut");
+					string shown = MenuTests.Out(() => Game.Click("ButtonBustOut"));
+					Assert.Contains("[ad] show interstitial vz-bustout", shown);
 					Assert.Equal(1, ads);
 					Assert.Equal(0, BalanceManager.CurrentBalance);
 				}, 12);

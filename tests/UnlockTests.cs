@@ -127,12 +127,7 @@ namespace VideoPoker.Tests {
 			File.WriteAllText(Path.Combine(web, "facebook", "me.json"), "{\"id\":\"1001\",\"name\":\"Ann Lee\",\"friends\":[]}");
 			File.WriteAllText(Path.Combine(web, "firebasestorage.googleapis.com", "unlockables.json"),
 				File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Configs", "unlockables.json")).Replace("\"upsellcount\": 10", "\"upsellcount\": 12"));
-			Game.Fresh(web);
-			Game.Boot();
-			Game.Click("ButtonAccept");
-			Game.Wait(2);
-			Game.Click("ButtonCollect");
-			Game.Wait(2);
+			Game.ToLobby(web);
 			Game.Click("ButtonJacksOrBetter");
 			Game.Wait(3);
 
