@@ -87,9 +87,7 @@ namespace VideoPokerApp {
 		}
 
 		static GameObject BigSpinUIPrefab() {
-			GameObject p = Prefab("BigSpinUI");
-			Elem(p, "UserInterfaces", "BigSpinUI", true);
-			DailyReturnUI ui = Add<DailyReturnUI>(p);
+			GameObject p = Dialog("BigSpinUI", out DailyReturnUI ui, null);
 			Label("TextTitle", p, "YOU WON");
 			Set(ui, "TextWinAmount", Label("TextWinAmount", p));
 			Set(ui, "ButtonCollect", UIBtn("ButtonCollect", p, "COLLECT", ui, "CollectReward"));

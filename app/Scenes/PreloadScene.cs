@@ -72,16 +72,13 @@ namespace VideoPokerApp {
 
 		/// <summary>J15: the profile sync messages, shown and hidden through FirebaseSyncBlockerUI's static events.</summary>
 		static GameObject FirebaseSyncBlocker() {
-			GameObject p = Prefab("FirebaseSyncBlockerUI");
-			Elem(p, "UserInterfaces", "FirebaseSyncBlockerUI", true);
-			Set(Add<FirebaseSyncBlockerUI>(p), "_LoadingText", Label("TextSync", p));
+			GameObject p = Dialog("FirebaseSyncBlockerUI", out FirebaseSyncBlockerUI blocker, null);
+			Set(blocker, "_LoadingText", Label("TextSync", p));
 			return p;
 		}
 
 		static GameObject TermsOfService() {
-			GameObject p = Prefab("TermsOfService");
-			Elem(p, "UserInterfaces", "TermsOfService", true);
-			TermsOfServiceUI terms = Add<TermsOfServiceUI>(p);
+			GameObject p = Dialog("TermsOfService", out TermsOfServiceUI terms, null);
 			Label("TextTitle", p, "Terms of Service");
 			Label("TextBody", p, "Please review and accept our Terms of Service and Privacy Policy to play.");
 			Set(terms, "URL_Terms_Text", Label("TextTerms", UIBtn("ButtonTerms", p, null, terms, "OnClick_View_Terms").gameObject, "Terms of Service"));
