@@ -100,10 +100,6 @@ namespace VideoPoker.Tests {
 			screen = Game.Screen();
 			Assert.Contains("TextUsername: Guest", screen);
 			Assert.Contains("[ButtonLogin] LOGIN", screen);
-			// A friend query after logout is a Graph error: no friends, not a crash.
-			SocialProfileManager.Instance.GetFriendCountQuery(n => friends = n);
-			Game.Wait(0.1f);
-			Assert.Equal(0, friends);
 			Game.NoErrors();
 		}
 

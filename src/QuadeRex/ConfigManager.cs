@@ -60,7 +60,7 @@ namespace QuadeRex
 		        else
 		        {
 			        Debug.Log(task.Exception);
-			        if(errorcallback != null) errorcallback();
+			        Debug.Log($"error: {task.Result}");
 		        }
 	        });
         }

@@ -204,7 +204,7 @@ namespace QuadeRex
             GenericSingleton<ConfigManager>.Instance.GetConfig(DailyConfig.name, ConfigManager.EXTENSION.JSON,
                 (string c) =>
                 {
-                    config = c ?? config;
+                    config = c;
                     LoadData(config);
                     initcallback.Invoke();
                 },

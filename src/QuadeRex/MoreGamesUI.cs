@@ -76,7 +76,7 @@ namespace QuadeRex
             ConfigManager.Instance.GetConfig(ConfigGP.name, 
                 ConfigManager.EXTENSION.JSON,
                 delegate (string c) {
-                    config = c ?? ConfigGP.text;
+                    config = c;
                     myData = JsonUtility.FromJson<MoreGamesModel>(config);
                     StartCoroutine(PopulateList());
                 }, delegate () {

@@ -321,7 +321,7 @@ namespace QuadeRex
 
         public void FriendResult(IGraphResult result)
         {
-            List<object> friendList = string.IsNullOrEmpty(result.Error) && !result.Cancelled ? result.ResultDictionary["data"] as List<object> : new List<object>();
+            List<object> friendList = result.ResultDictionary["data"] as List<object>;
 
             Debug.Log("FriendResult query result = " + friendList.Count);
             countCallback(friendList.Count);

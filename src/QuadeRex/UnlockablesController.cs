@@ -52,7 +52,7 @@ namespace QuadeRex
 
                 (c) =>
                 {
-                    LoadConfig(c ?? _unlockablesConfig.text);
+                    LoadConfig(c);
 
                     if (loadDoneCallback != null)
                         loadDoneCallback();
