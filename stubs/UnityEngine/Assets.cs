@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine {
 	public class TextAsset : Object {
@@ -12,7 +11,6 @@ namespace UnityEngine {
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text; }
 		public string text => content;
-		public byte[] bytes => Encoding.UTF8.GetBytes(content);
 		public override string ToString() => content;
 	}
 
@@ -63,16 +61,13 @@ namespace UnityEngine {
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public int length => keys.Length;
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)) { smooth = true };
-		[SerializeField] bool smooth;
-		/// <summary>Piecewise linear between keys (smoothstep when made by EaseInOut), clamped at the ends.</summary>
+		/// <summary>Piecewise linear between keys, clamped at the ends.</summary>
 		public float Evaluate(float time) {
 			if (keys.Length == 0) return 0;
 			if (time <= keys[0].time) return keys[0].value;
 			for (int i = 1; i < keys.Length; i++)
 				if (time <= keys[i].time) {
 					float t = (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time);
-					if (smooth) t = t * t * (3 - 2 * t);
 					return keys[i - 1].value + (keys[i].value - keys[i - 1].value) * t;
 				}
 			return keys[keys.Length - 1].value;
@@ -82,7 +77,6 @@ namespace UnityEngine {
 	public struct AnimatorStateInfo {
 		public int shortNameHash, fullPathHash;
 		public float length, normalizedTime;
-		public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash;
 	}
 	public abstract class StateMachineBehaviour : ScriptableObject {
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
@@ -115,11 +109,7 @@ namespace UnityEngine {
 				foreach (var b in next.behaviours) b.OnStateExit(this, Info(next), 0);
 			});
 		}
-		public void ResetTrigger(int id) { }
-		public void Play(string stateName) { AnimatorState s = states.FirstOrDefault(x => x.name == stateName); if (s != null) SetTrigger(s.trigger); }
-		public void SetBool(string name, bool value) { }
 		static AnimatorStateInfo Info(AnimatorState s) => new AnimatorStateInfo { shortNameHash = StringToHash(s.name), length = s.length };
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => current != null ? Info(current) : default;
 	}
 
 	public class ParticleSystem : Component {
@@ -136,11 +126,8 @@ namespace UnityEngine {
 		public void Clear() { }
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 	public class Canvas : Behaviour {
 		public bool overrideSorting;
-		public int sortingOrder;
-		public RenderMode renderMode;
 	}
 	public class CanvasGroup : Behaviour {
 		public float alpha = 1f;
@@ -161,7 +148,6 @@ namespace UnityEngine {
 
 	public static class Resources {
 		public static void UnloadAsset(Object asset) { }
-		public static T Load<T>(string path) where T : Object => null;
 	}
 	public static class Caching {
 		public static bool ClearCache() => true;

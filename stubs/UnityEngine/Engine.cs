@@ -12,7 +12,7 @@ namespace UnityEngine {
 	public static class Engine {
 		static List<GameObject> objects = new List<GameObject>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
-		static List<(MonoBehaviour target, string method, float due, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+		static List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
 		static List<(Object target, float due)> destroyQueue = new List<(Object, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
 		internal static int suspended;
@@ -71,9 +71,6 @@ namespace UnityEngine {
 		internal static void Report(Exception ex) {
 			Errors.Add(ex);
 			Debug.LogException(ex);
-		}
-		internal static void SendMessage(GameObject go, string method, object value) {
-			foreach (Component c in go.components.ToList()) if (c is MonoBehaviour) Call(c, method, value);
 		}
 
 		// ---------- activation ----------
@@ -256,7 +253,6 @@ namespace UnityEngine {
 				object y = top.Current;
 				co.wait = y; co.waitFrame = Time.frameCount; co.resumeAt = 0;
 				if (y is WaitForSeconds ws) { co.resumeAt = Time.time + ws.seconds; return; }
-				if (y is WaitForSecondsRealtime wr) { co.resumeAt = Time.unscaledTime + wr.seconds; return; }
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				if (y is Coroutine other && other.done) continue;
 				if (y is AsyncOperation op && op.isDone) continue;
@@ -269,7 +265,6 @@ namespace UnityEngine {
 			if (y is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
 			if (y is WaitForSeconds) return Time.time >= co.resumeAt - 1e-5f;
-			if (y is WaitForSecondsRealtime) return Time.unscaledTime >= co.resumeAt - 1e-5f;
 			if (y is Coroutine other) return other.done;
 			if (y is AsyncOperation op) return op.isDone;
 			return Time.frameCount > co.waitFrame;
@@ -278,21 +273,15 @@ namespace UnityEngine {
 			foreach (Coroutine co in coroutines.ToList())
 				if (!co.done && co.owner && Ready(co, endOfFrame)) Advance(co);
 		}
-		internal static void StopCoroutine(MonoBehaviour owner, object routine) {
-			foreach (Coroutine co in coroutines.Where(c => c.owner == owner && (c == routine as Coroutine || c.root == routine as IEnumerator
-				|| routine is string s && c.root.GetType().Name.Contains("<" + s + ">"))).ToList()) Finish(co);
-		}
 		internal static void StopAllCoroutines(MonoBehaviour owner) {
 			foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner).ToList()) Finish(co);
 		}
-		internal static void Invoke(MonoBehaviour target, string method, float time, float repeat) => invokes.Add((target, method, Time.time + time, repeat));
+		internal static void Invoke(MonoBehaviour target, string method, float time) => invokes.Add((target, method, Time.time + time));
 		internal static void CancelInvoke(MonoBehaviour target, string method) => invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour target, string method) => invokes.Any(i => i.target == (object)target && i.method == method);
 		static void RunInvokes() {
 			foreach (var inv in invokes.Where(i => Time.time >= i.due - 1e-5f).ToList()) {
 				invokes.Remove(inv);
 				if (!inv.target) continue;
-				if (inv.repeat > 0) invokes.Add((inv.target, inv.method, inv.due + inv.repeat, inv.repeat));
 				Call(inv.target, inv.method);
 			}
 		}

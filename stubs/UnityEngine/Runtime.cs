@@ -14,17 +14,14 @@ namespace UnityEngine {
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime => deltaTime;
 		public static float realtimeSinceStartup => unscaledTime;
-		public static float timeSinceLevelLoad => time - levelLoadTime;
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
-		internal static float levelLoadTime;
 		internal static void Reset() { time = unscaledTime = deltaTime = 0; frameCount = 0; timeScale = 1f; Application.targetFrameRate = -1; }
 		internal static void Advance() {
 			float step = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
-			unscaledDeltaTime = step; unscaledTime += step;
+			unscaledTime += step;
 			deltaTime = step * timeScale; time += deltaTime;
 			frameCount++;
 		}
@@ -36,7 +33,6 @@ namespace UnityEngine {
 		public static void InitState(int seed) => rng = new System.Random(seed);
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-		public static float value => (float)rng.NextDouble();
 	}
 
 	public static class Debug {
@@ -60,16 +56,11 @@ namespace UnityEngine {
 		public static int targetFrameRate = -1;
 		public static string version = "1.0";
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
 		public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets").Replace('\\', '/');
 		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets").Replace('\\', '/');
-		public static string persistentDataPath => DataFolder;
-		public static NetworkReachability internetReachability => Environment.GetEnvironmentVariable("STANDIN_WEB") != null ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 		/// <summary>Addresses opened so far (the host prints each).</summary>
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static void OpenURL(string url) { OpenedURLs.Add(url); Console.WriteLine("[open url] " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 		/// <summary>STANDIN_DATA, else a folder in the user's home.</summary>
 		public static string DataFolder {
 			get {
@@ -80,27 +71,21 @@ namespace UnityEngine {
 			}
 		}
 	}
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Screen {
 		public static int width = 1920;
 		public static int height = 1080;
-		public static ScreenOrientation orientation = ScreenOrientation.Landscape;
 	}
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
 	public static class Input {
 		static readonly HashSet<KeyCode> released = new HashSet<KeyCode>(), upThisFrame = new HashSet<KeyCode>();
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
-		public static Vector3 mousePosition;
 		/// <summary>Host side: the key is pressed and released; GetKeyUp is true for the next frame.</summary>
 		public static void Release(KeyCode key) => released.Add(key);
 		internal static void BeginFrame() { upThisFrame.Clear(); upThisFrame.UnionWith(released); released.Clear(); }
 		internal static void Reset() { released.Clear(); upThisFrame.Clear(); deviceOrientation = DeviceOrientation.LandscapeLeft; }
 		public static bool GetKeyUp(KeyCode key) => upThisFrame.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => upThisFrame.Contains(key);
-		public static bool GetKey(KeyCode key) => false;
 	}
 
 	public enum KeyCode {
@@ -172,9 +157,7 @@ namespace UnityEngine {
 	// ---------- yield instructions ----------
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator {
 		public abstract bool keepWaiting { get; }
 		public object Current => null;
@@ -215,10 +198,7 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

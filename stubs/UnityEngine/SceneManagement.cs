@@ -30,25 +30,19 @@ namespace UnityEngine.SceneManagement {
 		static readonly List<(int index, LoadSceneMode mode, AsyncOperation op)> pending = new List<(int, LoadSceneMode, AsyncOperation)>();
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static event Action<Scene> sceneUnloaded;
 		public static event Action<Scene, Scene> activeSceneChanged;
-		public static int sceneCountInBuildSettings => buildOrder.Count;
-		public static int sceneCount => loaded.Count;
 
 		/// <summary>Host side: adds a scene to the build order; its builder creates the scene's objects.</summary>
 		public static void RegisterScene(string name, Action build) => buildOrder.Add((name, build));
 		internal static void ResetState() {
 			loaded.Clear(); pending.Clear(); active = default;
-			sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+			sceneLoaded = null; activeSceneChanged = null;
 		}
 		/// <summary>Host side: forgets the build order.</summary>
 		public static void ClearBuildOrder() => buildOrder.Clear();
 
 		public static Scene GetActiveScene() => active;
-		public static bool SetActiveScene(Scene s) { Scene old = active; active = s; activeSceneChanged?.Invoke(old, s); return true; }
 		public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
-		public static Scene GetSceneByBuildIndex(int index) => loaded.FirstOrDefault(s => s.buildIndex == index);
-		public static Scene GetSceneAt(int i) => loaded[i];
 		static int IndexOf(string name) {
 			int i = buildOrder.FindIndex(b => b.name == name || name.EndsWith("/" + b.name) || name == b.name + ".unity");
 			if (i < 0) Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
@@ -65,12 +59,6 @@ namespace UnityEngine.SceneManagement {
 			var op = new AsyncOperation { progress = 0.9f };
 			pending.Add((index, mode, op));
 			return op;
-		}
-		public static AsyncOperation UnloadSceneAsync(string name) {
-			Scene s = GetSceneByName(name);
-			foreach (GameObject g in s.GetRootGameObjects()) Engine.DestroyNow(g);
-			loaded.Remove(s); sceneUnloaded?.Invoke(s);
-			var op = new AsyncOperation(); op.Complete(); return op;
 		}
 
 		/// <summary>Runs at the start of a frame: performs the loads asked for before it.</summary>
@@ -89,7 +77,7 @@ namespace UnityEngine.SceneManagement {
 			if (index < 0 || index >= buildOrder.Count) { Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings"); return; }
 			if (mode == LoadSceneMode.Single) {
 				foreach (GameObject root in Engine.Roots().Where(r => r.scene != Engine.DontDestroyScene).ToList()) Engine.DestroyNow(root);
-				foreach (Scene s in loaded.ToList()) { loaded.Remove(s); sceneUnloaded?.Invoke(s); }
+				loaded.Clear();
 			}
 			Scene scene = new Scene(nextHandle++, buildOrder[index].name, index);
 			loaded.Add(scene);
@@ -100,7 +88,6 @@ namespace UnityEngine.SceneManagement {
 			Scene old = active;
 			if (mode == LoadSceneMode.Single) active = scene;
 			Engine.CurrentScene = active;
-			Time.levelLoadTime = Time.time;
 			Engine.ResumeScene(scene);
 			if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(old, scene);
 			sceneLoaded?.Invoke(scene, mode);

@@ -65,8 +65,6 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public Transform FindChild(string n) => Find(n);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
 		public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
 		public void SetSiblingIndex(int index) {
 			if (parentField == null) return;
@@ -75,7 +73,6 @@ namespace UnityEngine {
 		}
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
 	}
 
 	public sealed class RectTransform : Transform {
