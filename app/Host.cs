@@ -1,5 +1,5 @@
 // The start's part of the Unity player: registers the scenes, loads scene 0, runs frames and obeys
-// typed commands (screen, click, key, wait, log, quit). Tests drive the same methods in process.
+// typed commands (screen, click, key, wait, pause, resume, log, quit). Tests drive the same methods in process.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -113,6 +113,11 @@ namespace VideoPokerApp {
 					Key(key); return "key " + key;
 				case "wait":
 					Wait(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f); return "";
+				case "pause":
+				case "resume":
+					PauseController pause = UnityEngine.Object.FindObjectOfType<PauseController>();
+					if (parts[0] == "pause") pause.OnPause(); else pause.OnUnpause();
+					Engine.Frame(); return parts[0];
 				case "log":
 					UnityEngine.Debug.Verbose = parts.Length > 1 && parts[1] == "on"; Engine.Frame(); return "log " + (UnityEngine.Debug.Verbose ? "on" : "off");
 				default: Engine.Frame(); return "unknown command: " + parts[0];

@@ -7,7 +7,7 @@ namespace VideoPokerApp {
 		public static int Main(string[] args) {
 			UnityEngine.Debug.Verbose = Array.IndexOf(args, "--log") >= 0;
 			Host.Boot();
-			Console.WriteLine("Video Poker is running. Commands: screen, click NAME [N], key KEYCODE, wait SECONDS, log on|off, quit");
+			Console.WriteLine("Video Poker is running. Commands: screen, click NAME [N], key KEYCODE, wait SECONDS, pause, resume, log on|off, quit");
 			string line;
 			while ((line = Console.ReadLine()) != null) {
 				if (line.Trim() == "quit") break;

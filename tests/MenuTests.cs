@@ -1,5 +1,5 @@
 // J17 settings, J18 how to play, J19 more games, J20 ads, J26 sounds: through the start's scenes and HUD menus;
-// J25 PauseController and J26 AudioPanelScript hosted through the engine stand-in as a scene would host them.
+// J25 pause and resume through the start's commands; J26 AudioPanelScript hosted through the engine stand-in.
 using System;
 using System.IO;
 using System.Linq;
@@ -120,6 +120,7 @@ namespace VideoPoker.Tests {
 			AdWarningUI warning = Game.Find<AdWarningUI>();
 			UIElement panel = warning.GetComponent<UIElement>();
 			TMPro.TMP_Text text = warning.WarningTextComp;
+			Assert.Equal("Time for a short ad break...", text.text);
 
 			Assert.DoesNotContain("[ad] show", Out(() => { LoseAHand(); Game.Wait(4); }));
 			Game.Wait(IntervalAdController.AdInterval);
@@ -132,27 +133,26 @@ namespace VideoPoker.Tests {
 				Assert.Equal(text.text.Length, text.maxVisibleCharacters);
 			});
 			Assert.DoesNotContain("[ad] show", ad);
-			Assert.Contains("[ad] show interstitial vz-adbreak", Out(() => Game.Wait(1.5f)));
+			Assert.Single(Out(() => Game.Wait(4)).Split('\n'), l => l.StartsWith("[ad] show interstitial vz-adbreak"));
 			Assert.False(panel.isVisible);
 			Game.NoErrors();
 		}
 
 		[Fact]
-		public void PauseControllerStopsAndResumesPlayThroughGameManager() {
-			Game.Fresh();
-			Game.Boot();
-			PauseController pause = new GameObject("PauseController").AddComponent<PauseController>();
-			pause.thisGameController = Game.Find<GameManager>();
+		public void PauseAndResumeFromThePageStopAndRestartPlayThroughGameManager() {
+			Table.Open(0);
+			Game.Click("ButtonDeal");
 			float time = Time.time;
-			pause.OnPause();
-			Game.Wait(3);
+			Assert.Equal("pause", VideoPokerApp.Host.Execute("pause"));
+			Game.Wait(5);
 			Assert.Equal((0f, time), (Time.timeScale, Time.time));
+			Assert.All(Table.Cards, c => Assert.StartsWith("card-back", Table.Face(c)));
 			GameManager.Instance.PauseGame(false);
 			Assert.Equal(0f, Time.timeScale);
-			pause.OnUnpause();
-			Game.Wait(1);
+			VideoPokerApp.Host.Execute("resume");
+			Game.Wait(3);
 			Assert.Equal(1f, Time.timeScale);
-			Assert.True(Time.time > time + 0.9f);
+			Assert.All(Table.Cards, c => Assert.DoesNotContain("card-back", Table.Face(c)));
 			Game.NoErrors();
 		}
 
@@ -170,6 +170,7 @@ namespace VideoPoker.Tests {
 			});
 			Assert.Contains("[music] stop", table);
 			foreach (string sound in new[] { "deal", "card-flip", "card-hold" }) Assert.Contains("[sound] " + sound + "\n", table.Replace("\r", ""));
+			Assert.StartsWith("[sound] deal", table.Substring(table.IndexOf("[sound]")));
 			Assert.Contains(table.Contains("[sound] hand-win") ? "[sound] hand-win" : "[sound] hand-bust", table);
 			Game.Click("ButtonLobby");
 			Assert.Contains("[music] play", Out(() => { Game.Click("ButtonConfirm"); Game.Wait(2); }));

@@ -67,6 +67,7 @@ namespace VideoPokerApp {
 			Set(dealer, "ButtonText", Label("Text", deal.gameObject, "DEAL"));
 			dealer.ButtonDisplay = Elem(deal.gameObject, "Gameplay", "ButtonDeal", false);
 			dealer.ButtonElement = deal;
+			deal.onClickSound = "deal";
 			Set(dealer, "SFXDeal", "deal"); Set(dealer, "SFXCashOut", "cash-out");
 
 			UIButton bonus = UIBtn("ButtonBonus", canvas);

@@ -23,6 +23,7 @@ namespace VideoPokerApp {
 			Set(unlockables, "UnlockableDataSetups", UnlockableSetups(managers));
 			Add<SceneLoader>(managers);
 			Add<GameManager>(managers);
+			Add<PauseController>(managers).thisGameController = managers.GetComponent<GameManager>();
 			Add<MusicPlayerWeb>(managers);
 			Set(Add<BaseGameAudioPlayer>(managers), "Music", AudioClip.Named("lobby-music"));
 			AdManager ads = Add<AdManager>(managers);

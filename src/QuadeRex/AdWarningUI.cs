@@ -9,13 +9,12 @@ namespace QuadeRex {
 		public static Action ShowAdBreak;
 		
 		public float WarningTime = 1.75f;
-		public static string WarningText = "Not set yet...";
+		public static string WarningText => GameConstants.AdWarningText;
 
 		public TextMeshProUGUI WarningTextComp;
 
 		protected void OnEnable(){
 			AdManager.ShowAdBreak += ShowAdWarning;
-			myUIElement.OnInAnimationsFinish.AddListener(RevealTextTest);
 			WarningTextComp.text = WarningText;
 		}
 

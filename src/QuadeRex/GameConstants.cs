@@ -20,5 +20,6 @@ namespace QuadeRex
 		public static int BigSpinCost;
 		public static int BustOutMinBalance;
 		public static int BustOutFreeChips;
+		public static string AdWarningText;
 	}
 }

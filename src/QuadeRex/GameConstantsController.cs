@@ -16,6 +16,7 @@ namespace QuadeRex
 			public int BigSpinCost;
 			public int BustOutMinBalance;
 			public int BustOutFreeChips;
+			public string AdWarningText;
 		}
 
 		public string assetBundleContainerName = "configs";
@@ -53,7 +54,8 @@ namespace QuadeRex
 				StartingBalance = GameConstants.StartingBalance,
 				BigSpinCost = GameConstants.BigSpinCost,
 				BustOutMinBalance = GameConstants.BustOutMinBalance,
-				BustOutFreeChips = GameConstants.BustOutFreeChips
+				BustOutFreeChips = GameConstants.BustOutFreeChips,
+				AdWarningText = GameConstants.AdWarningText
 			};
 			JsonUtility.FromJsonOverwrite(text, config);
 
@@ -61,6 +63,7 @@ namespace QuadeRex
 			GameConstants.BigSpinCost = config.BigSpinCost;
 			GameConstants.BustOutMinBalance = config.BustOutMinBalance;
 			GameConstants.BustOutFreeChips = config.BustOutFreeChips;
+			GameConstants.AdWarningText = config.AdWarningText;
 		}
 	}
 }
