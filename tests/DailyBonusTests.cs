@@ -1,6 +1,7 @@
 // J13 daily bonus: a returning player's bonus through the start's host, and DailyBonusPeriod's rules.
 // The clock is moved through the launch time recorded in PlayerPrefs (local ticks).
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using QuadeRex;
 using UnityEngine;
@@ -18,7 +19,12 @@ namespace VideoPoker.Tests {
 
 		[Fact]
 		public void ReturningPlayerSpinsTheDailyWheelAndCollectsTheTotal() {
-			Game.ToLobby();
+			// online, with Facebook's user and seven friends: the friend tier paid is the one highlighted (5 FRIENDS)
+			string web = Path.Combine(Path.GetTempPath(), "vp-web-" + Guid.NewGuid().ToString("N"));
+			foreach (string dir in new[] { "google.com", "facebook" }) Directory.CreateDirectory(Path.Combine(web, dir));
+			File.WriteAllText(Path.Combine(web, "google.com", "index.html"), "<html></html>");
+			File.WriteAllText(Path.Combine(web, "facebook", "me.json"), "{\"id\":\"1001\",\"name\":\"Ann Lee\",\"friends\":[{},{},{},{},{},{},{}]}");
+			Game.ToLobby(web);
 			Assert.DoesNotContain("DAILY BONUS", Game.Screen());
 			Record(25, 0);
 
@@ -28,11 +34,14 @@ namespace VideoPoker.Tests {
 			Assert.Contains("TextDay: DAY 2\nTextReward: <sprite=\"goldChipWT\" index=0><b>750</b>\nSpriteGlow", shown.Replace("\r", ""));
 			Assert.Contains("TextDay: 1 FRIEND", shown);
 			Assert.Contains("[ButtonLoginDaily] LOGIN", shown);
+			Game.Click("ButtonLoginDaily");
+			Game.Wait(2);
+			Assert.Contains("TextDay: 5 FRIENDS\nTextReward: <sprite=\"goldChipWT\" index=0><b>1000</b>\nSpriteGlow", Game.Screen().Replace("\r", ""));
 			Game.Click("ButtonSpin");
 			Game.Wait(8);
 			string won = Game.Screen();
 			int total = Number(won, "TextWinAmount");
-			Assert.Equal(Number(won, "TextFanfare") + 750, total);
+			Assert.Equal(Number(won, "TextFanfare") + 750 + 1000, total);
 
 			Game.Click("ButtonCollect");
 			Game.Wait(4);

@@ -49,6 +49,7 @@ namespace VideoPoker.Tests {
 			Start(Web(true, ("game-constants.txt", "{\"StartingBalance\": 5000}"), ("unlockables.json", unlockables)));
 			Assert.True(GameConstants.OnlineFeaturesOn);
 			Assert.Equal(5000, BalanceManager.CurrentBalance);
+			Assert.Equal(2000, GameConstants.BigSpinCost);
 			Assert.Contains("[ButtonDeucesWild] Win 3 more hands to unlock", Game.Screen());
 			Game.NoErrors();
 		}
@@ -100,6 +101,22 @@ namespace VideoPoker.Tests {
 			screen = Game.Screen();
 			Assert.Contains("TextUsername: Guest", screen);
 			Assert.Contains("[ButtonLogin] LOGIN", screen);
+
+			// a second sign-in in the session takes the record's balance; a restart keeps the sign-in (past the daily bonus), a sign-out does not
+			Seed("{\"PlayerBalance\": 9999}");
+			Login();
+			Assert.Equal(9999, BalanceManager.CurrentBalance);
+			Game.Boot();
+			Game.Wait(3);
+			Game.Click("ButtonClose");
+			Game.Wait(3);
+			Assert.Contains("TextProfileName: Ann", Game.Screen());
+			Game.Click("ButtonProfilePic");
+			Game.Wait(1);
+			Game.Click("ButtonLogout");
+			Game.Boot();
+			Game.Wait(3);
+			Assert.Contains("[ButtonLogin] LOGIN", Game.Screen());
 			Game.NoErrors();
 		}
 

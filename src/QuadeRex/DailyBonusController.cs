@@ -183,10 +183,9 @@ namespace QuadeRex
                 friendReward = dailyBonusData.FriendRewards[0].reward;
                 foreach (var friendBonus in dailyBonusData.FriendRewards)
                 {
-                    if (friendBonus.friendscount == dailyBonusSocial.GetFriendsCount())
+                    if (friendBonus.friendscount <= dailyBonusSocial.GetFriendsCount())
                     {
                         friendReward = friendBonus.reward;
-                        break;
                     }
                 }
             }

@@ -47,7 +47,7 @@ namespace QuadeRex
 
 		void Apply(string text)
 		{
-			// Keys the text leaves out keep their current values.
+			// Keys the text leaves out keep the local config's values.
 			GameConstantsConfig config = new GameConstantsConfig
 			{
 				StartingBalance = GameConstants.StartingBalance,
@@ -55,6 +55,7 @@ namespace QuadeRex
 				BustOutMinBalance = GameConstants.BustOutMinBalance,
 				BustOutFreeChips = GameConstants.BustOutFreeChips
 			};
+			JsonUtility.FromJsonOverwrite(jsonConstants.text, config);
 			JsonUtility.FromJsonOverwrite(text, config);
 
 			GameConstants.StartingBalance = config.StartingBalance;

@@ -83,6 +83,7 @@ namespace QuadeRex
             _fetchedImage = null;
             _fetchedName = null;
             _snapshotPlayerInfo = null;
+            _profileData = null;
             BalanceManager.BalanceSet -= FirebaseDataBalanceUpdate;
             BalanceManager.RollUpdateBalance -= FirebaseDataBalanceUpdate;
             BalanceManager.SnapUpdateBalance -= FirebaseDataBalanceUpdate;

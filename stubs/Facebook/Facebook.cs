@@ -2,7 +2,8 @@
 // $STANDIN_WEB/facebook/me.json and is cancelled when that file is absent (offline = cancelled).
 // me.json: {"id": "1001", "name": "Ann Lee", "picture": "me.png", "friends": [{"id": "1002", "name": "Bo"}]};
 // the picture file lies beside it. Graph queries (/me, /me/friends, /me/picture) answer from it.
-// Callbacks arrive on a later frame, as the real SDK's do.
+// Callbacks arrive on a later frame, as the real SDK's do. The signed-in user id is kept in facebook-session.txt
+// in the data folder until LogOut, and Init restores that session while me.json is still that user.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,15 +46,21 @@ namespace Facebook.Unity {
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
-		public static void Init(Action onInitComplete) => Engine.Schedule(sdk, 0, () => { IsInitialized = true; onInitComplete?.Invoke(); });
+		public static void Init(Action onInitComplete) => Engine.Schedule(sdk, 0, () => {
+			IsInitialized = true;
+			string id = File.Exists(SessionFile) ? File.ReadAllText(SessionFile) : null;
+			if (id != null && id == (string)Me()?["id"]) AccessToken.CurrentAccessToken = new AccessToken(id);
+			onInitComplete?.Invoke();
+		});
 
 		public static void LogInWithReadPermissions(FacebookDelegate<ILoginResult> callback = null) => Engine.Schedule(sdk, 0, () => {
 			JObject me = Me();
-			if (me != null) AccessToken.CurrentAccessToken = new AccessToken((string)me["id"]);
+			if (me != null) { AccessToken.CurrentAccessToken = new AccessToken((string)me["id"]); File.WriteAllText(SessionFile, (string)me["id"]); }
 			callback?.Invoke(new Result { Cancelled = me == null });
 		});
 
-		public static void LogOut() => AccessToken.CurrentAccessToken = null;
+		public static void LogOut() { AccessToken.CurrentAccessToken = null; File.Delete(SessionFile); }
+		static string SessionFile => Path.Combine(Application.DataFolder, "facebook-session.txt");
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData) =>
 			Engine.Schedule(sdk, 0, () => callback?.Invoke(Graph(query)));
