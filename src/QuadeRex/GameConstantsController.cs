@@ -48,7 +48,7 @@ namespace QuadeRex
 
 		void Apply(string text)
 		{
-			// Keys the text leaves out keep their current values.
+			// Keys the text leaves out keep the local config's values.
 			GameConstantsConfig config = new GameConstantsConfig
 			{
 				StartingBalance = GameConstants.StartingBalance,
@@ -57,6 +57,7 @@ namespace QuadeRex
 				BustOutFreeChips = GameConstants.BustOutFreeChips,
 				AdWarningText = GameConstants.AdWarningText
 			};
+			JsonUtility.FromJsonOverwrite(jsonConstants.text, config);
 			JsonUtility.FromJsonOverwrite(text, config);
 
 			GameConstants.StartingBalance = config.StartingBalance;
