@@ -31,12 +31,12 @@ namespace VideoPokerApp {
 			return i;
 		}
 		/// <summary>A Button whose click calls target.method (a listener set in the scene).</summary>
-		public static Button Btn(string name, GameObject parent, string label = null, Object target = null, string method = null, object arg = null) {
+		public static Button Btn(string name, GameObject parent, string label = null, Object target = null, string method = null) {
 			GameObject go = Go(name, parent);
 			Button b = Add<Button>(go);
 			b.targetGraphic = Add<Image>(go);
 			if (label != null) Label("Text", go, label);
-			if (target != null) b.onClick.AddPersistentListener(target, method, arg);
+			if (target != null) b.onClick.AddPersistentListener(target, method);
 			return b;
 		}
 		/// <summary>A DoozyUI button whose OnClick calls target.method.</summary>

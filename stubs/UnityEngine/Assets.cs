@@ -59,7 +59,6 @@ namespace UnityEngine {
 	public class AnimationCurve {
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-		public int length => keys.Length;
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 		/// <summary>Piecewise linear between keys, clamped at the ends.</summary>
 		public float Evaluate(float time) {
@@ -75,8 +74,7 @@ namespace UnityEngine {
 	}
 
 	public struct AnimatorStateInfo {
-		public int shortNameHash, fullPathHash;
-		public float length, normalizedTime;
+		public float length;
 	}
 	public abstract class StateMachineBehaviour : ScriptableObject {
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
@@ -109,7 +107,7 @@ namespace UnityEngine {
 				foreach (var b in next.behaviours) b.OnStateExit(this, Info(next), 0);
 			});
 		}
-		static AnimatorStateInfo Info(AnimatorState s) => new AnimatorStateInfo { shortNameHash = StringToHash(s.name), length = s.length };
+		static AnimatorStateInfo Info(AnimatorState s) => new AnimatorStateInfo { length = s.length };
 	}
 
 	public class ParticleSystem : Component {
@@ -117,13 +115,11 @@ namespace UnityEngine {
 		public float duration = 1f;
 		public bool loop;
 		public bool isPlaying => playing;
-		public bool IsAlive() => IsAlive(true);
-		public bool IsAlive(bool withChildren) => playing;
+		public bool IsAlive() => playing;
 		public void Play() { playing = true; if (!loop) Engine.Schedule(this, duration, () => playing = false); }
 		public void Play(bool withChildren) => Play();
 		public void Stop() => playing = false;
 		public void Stop(bool withChildren) => Stop();
-		public void Clear() { }
 	}
 
 	public class Canvas : Behaviour {
@@ -133,7 +129,6 @@ namespace UnityEngine {
 		public float alpha = 1f;
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 
 	public class ScriptableObject : Object {

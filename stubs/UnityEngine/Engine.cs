@@ -143,7 +143,7 @@ namespace UnityEngine {
 		}
 
 		// ---------- cloning ----------
-		internal static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? at) {
+		internal static Object Clone(Object original, Transform parent, bool worldStays) {
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original is Component oc ? oc.gameObject : original as GameObject;
 			if (srcGo == null) {
@@ -160,7 +160,6 @@ namespace UnityEngine {
 				root.name = srcGo.name + "(Clone)";
 				foreach (var pair in map.ToList()) if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, map);
 				if (parent != null) root.transform.SetParent(parent, worldStays);
-				if (at.HasValue) { root.transform.position = at.Value.pos; root.transform.rotation = at.Value.rot; }
 			} finally { suspended--; }
 			if (suspended == 0) Walk(root);
 			return original is Component ? map[original] : root;
@@ -277,7 +276,6 @@ namespace UnityEngine {
 			foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner).ToList()) Finish(co);
 		}
 		internal static void Invoke(MonoBehaviour target, string method, float time) => invokes.Add((target, method, Time.time + time));
-		internal static void CancelInvoke(MonoBehaviour target, string method) => invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
 		static void RunInvokes() {
 			foreach (var inv in invokes.Where(i => Time.time >= i.due - 1e-5f).ToList()) {
 				invokes.Remove(inv);

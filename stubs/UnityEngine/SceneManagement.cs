@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement {
 		public int buildIndex { get; }
 		internal Scene(int handle, string name, int buildIndex) { this.handle = handle; this.name = name; this.buildIndex = buildIndex; }
 		public bool IsValid() => handle != 0;
-		public bool isLoaded => handle != 0 && SceneManager.loaded.Contains(this);
-		public GameObject[] GetRootGameObjects() { Scene me = this; return Engine.Roots().Where(g => g.scene == me).ToArray(); }
 		public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
 		public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
 		public bool Equals(Scene o) => o.handle == handle;
@@ -50,11 +48,9 @@ namespace UnityEngine.SceneManagement {
 		}
 		public static void LoadScene(int index) => LoadScene(index, LoadSceneMode.Single);
 		public static void LoadScene(string name) => LoadScene(IndexOf(name), LoadSceneMode.Single);
-		public static void LoadScene(string name, LoadSceneMode mode) => LoadScene(IndexOf(name), mode);
 		public static void LoadScene(int index, LoadSceneMode mode) => pending.Add((index, mode, new AsyncOperation()));
 		public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(index, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(IndexOf(name), LoadSceneMode.Single);
-		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) => LoadSceneAsync(IndexOf(name), mode);
 		public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode) {
 			var op = new AsyncOperation { progress = 0.9f };
 			pending.Add((index, mode, op));
@@ -64,7 +60,6 @@ namespace UnityEngine.SceneManagement {
 		/// <summary>Runs at the start of a frame: performs the loads asked for before it.</summary>
 		internal static void ProcessPending() {
 			foreach (var p in pending.ToList()) {
-				if (!p.op.allowSceneActivation) continue;
 				pending.Remove(p);
 				Load(p.index, p.mode);
 				p.op.Complete();

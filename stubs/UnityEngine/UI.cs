@@ -44,10 +44,7 @@ namespace UnityEngine.UI {
 			if (!interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent) {
 				CanvasGroup g = t.GetComponent<CanvasGroup>();
-				if (g != null && g.enabled) {
-					if (!g.interactable) return false;
-					if (g.ignoreParentGroups) break;
-				}
+				if (g != null && g.enabled && !g.interactable) return false;
 			}
 			return true;
 		}
