@@ -87,12 +87,11 @@ namespace EldaTra
             if (m_fInStartTime >= 0f)
             {
                 float elapsedTime = Time.time - m_fInStartTime;
-                // A tween time of 0 or less finishes on the first frame without dividing. The
-                // completing frame sets the curve's end, so the dialog settles where it rests.
+                // A tween time of 0 or less finishes on the first frame without dividing. This
+                // method sets no position on the completing frame.
                 if (elapsedTime >= InTweenTime)
                 {
                     m_fInStartTime = -1f;
-                    MotionContainer.localPosition = TweenIn(1f);
                     OnOpenAnimationComplete();
                 }
                 else

@@ -8,6 +8,7 @@ using TMPro;
 using Random = UnityEngine.Random;
 
 using QuadeRex;
+using QuickEngine;
 using QuickEngine.Common;
 using DoozyUI;
 
