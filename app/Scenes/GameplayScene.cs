@@ -193,7 +193,7 @@ namespace VideoPokerApp {
 			return panel;
 		}
 
-		/// <summary>J14: the unlock fanfare (UnlockablesController shows it after a win reaches an unlock). A kept element of
+		/// <summary>The unlock fanfare (UnlockablesController shows it after a win reaches an unlock). A kept element of
 		/// the global interface, so that its hiding ends (and the social upsell follows) after PLAY NOW has loaded the new table.</summary>
 		static GameObject UnlockFanfare() {
 			GameObject p = Prefab("UnlockUI");

@@ -63,7 +63,7 @@ namespace VideoPokerApp {
 			Set(widget, "TextBalance", Label("TextBalance", balance, "0"));
 			widget.DefaultSourcePosition = Go("ChipSource", balance).transform;
 			widget.DefaultDestinationPosition = Go("ChipDestination", balance).transform;
-			// Balance display (issue 6): the widget sits at the top of the screen; its chips fly to it from the middle.
+			// Balance display: the widget sits at the top of the screen; its chips fly to it from the middle.
 			balance.transform.localPosition = new Vector3(-260f, 330f, 0f);
 			widget.DefaultSourcePosition.localPosition = new Vector3(260f, -330f, 0f);
 			GameObject effect = Go("ChipEffect", balance);
@@ -74,7 +74,7 @@ namespace VideoPokerApp {
 
 			GameObject social = Prefab("SocialWidget");
 			SocialProfilePictureWidget pic = Add<SocialProfilePictureWidget>(social);
-			// J15: the signed-in picture is a button that opens the profile screen.
+			// The signed-in picture is a button that opens the profile screen.
 			GameObject picture = Go("ButtonProfilePic", social);
 			Set(pic, "ImageProfilePic", Add<RawImage>(picture));
 			UIButton profile = Add<UIButton>(picture);
@@ -186,7 +186,7 @@ namespace VideoPokerApp {
 		}
 
 		static GameObject SocialLogin() {
-			// J15: the dialog (HUD, profile screen, unlock upsell) hides itself and the veil when login starts.
+			// The dialog (HUD, profile screen, unlock upsell) hides itself and the veil when login starts.
 			GameObject p = Dialog("SocialLoginUI", out SocialLoginUIDialog ui, null);
 			Nav(UIBtn("ButtonClose", p, "X"), null, "SocialLoginUI", "BlackVeil");
 			Label("TextTitle", p, "Log in to save your progress and play with friends!");

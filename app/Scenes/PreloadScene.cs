@@ -70,7 +70,7 @@ namespace VideoPokerApp {
 			return p;
 		}
 
-		/// <summary>J15: the profile sync messages, shown and hidden through FirebaseSyncBlockerUI's static events.</summary>
+		/// <summary>The profile sync messages, shown and hidden through FirebaseSyncBlockerUI's static events.</summary>
 		static GameObject FirebaseSyncBlocker() {
 			GameObject p = Dialog("FirebaseSyncBlockerUI", out FirebaseSyncBlockerUI blocker, null);
 			Set(blocker, "_LoadingText", Label("TextSync", p));

@@ -9,61 +9,61 @@ using System;
 using UnityEngine;
 
 namespace EldaTra {
-	public class Pagination : MonoBehaviour {
-		/// <summary>
-		/// Root of the paging controls (its next button's click calls Next).
-		/// </summary>
-		[SerializeField]
-		private GameObject Controls;
+    public class Pagination : MonoBehaviour {
+        /// <summary>
+        /// Root of the paging controls (its next button's click calls Next).
+        /// </summary>
+        [SerializeField]
+        private GameObject Controls;
 
-		public event Action<int, int> OnPageChange;
+        public event Action<int, int> OnPageChange;
 
-		private int pageCount;
+        private int pageCount;
 
-		/// <summary>
-		/// Setting a smaller count keeps CurrentPage in range.
-		/// </summary>
-		public int PageCount {
-			get { return pageCount; }
-			set {
-				pageCount = Math.Max(0, value);
-				CurrentPage = Math.Min(CurrentPage, Math.Max(0, pageCount - 1));
-			}
-		}
+        /// <summary>
+        /// Setting a smaller count keeps CurrentPage in range.
+        /// </summary>
+        public int PageCount {
+            get { return pageCount; }
+            set {
+                pageCount = Math.Max(0, value);
+                CurrentPage = Math.Min(CurrentPage, Math.Max(0, pageCount - 1));
+            }
+        }
 
-		public int CurrentPage { get; private set; }
+        public int CurrentPage { get; private set; }
 
-		public bool ShowingLastPage {
-			get { return CurrentPage >= PageCount - 1; }
-		}
+        public bool ShowingLastPage {
+            get { return CurrentPage >= PageCount - 1; }
+        }
 
-		public void Next() {
-			if (PageCount == 0) {
-				return;
-			}
+        public void Next() {
+            if (PageCount == 0) {
+                return;
+            }
 
-			int from = CurrentPage;
-			CurrentPage = (CurrentPage + 1) % PageCount;
+            int from = CurrentPage;
+            CurrentPage = (CurrentPage + 1) % PageCount;
 
-			if (OnPageChange != null) {
-				OnPageChange(from, CurrentPage);
-			}
-		}
+            if (OnPageChange != null) {
+                OnPageChange(from, CurrentPage);
+            }
+        }
 
-		public void Show() {
-			if (Controls != null) {
-				Controls.SetActive(true);
-			}
-		}
+        public void Show() {
+            if (Controls != null) {
+                Controls.SetActive(true);
+            }
+        }
 
-		public void Hide() {
-			if (Controls != null) {
-				Controls.SetActive(false);
-			}
-		}
+        public void Hide() {
+            if (Controls != null) {
+                Controls.SetActive(false);
+            }
+        }
 
-		private void OnEnable() {
-			CurrentPage = 0;
-		}
-	}
+        private void OnEnable() {
+            CurrentPage = 0;
+        }
+    }
 }

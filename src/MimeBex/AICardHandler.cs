@@ -354,7 +354,10 @@ namespace MimeBex
         {
             var firstCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
             var secondCardRank = firstCardRank;
-            while (secondCardRank == firstCardRank) secondCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
+            while (secondCardRank == firstCardRank)
+            {
+                secondCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
+            }
 
             var firstMatchSuits = new List<int> { 0, 1, 2, 3 };
             firstMatchSuits = Shuffler.ShuffleList(firstMatchSuits);

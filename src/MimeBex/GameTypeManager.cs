@@ -54,7 +54,10 @@ namespace MimeBex
         public string VariantName { get { return GetCurrentGameTypeData().DisplayName; } }
 
         private long currentGameType = -1;
-        public static class GAMETYPES { public const long AceEightInBonusThreeCardHiLo = 3; }
+        public static class GAMETYPES
+        {
+            public const long AceEightInBonusThreeCardHiLo = 3;
+        }
 
         public BonusGameData GetCurrentBonusGameData()
         {
