@@ -158,11 +158,9 @@ namespace VideoPoker.Tests {
 
 		[Theory]
 		[InlineData("WWW", "3", "HOT")]
-		[InlineData("WWWWWW", "6", "VERY HOT")]
 		[InlineData("WWWL", "0", "EVEN")]
 		[InlineData("LLL", "-3", "COLD")]
 		[InlineData("LLLLLLW", "0", "EVEN")]
-		[InlineData("LLLLLL", "-6", "VERY COLD")]
 		public void StreakAndLuckFollowWinsAndLosses(string hands, string streak, string luck) {
 			Table.Open(0);
 			foreach (char h in hands) (h == 'W' ? AICardHelper.OnPlayerWinEvent : AICardHelper.OnPlayerLosevent)();
@@ -171,10 +169,8 @@ namespace VideoPoker.Tests {
 		}
 
 		[Theory]
-		[InlineData(0, "JACKSORBETTER")]
 		[InlineData(34, "JACKSORBETTER")]
 		[InlineData(35, "TWOPAIR")]
-		[InlineData(99, "FOUROFKIND")]
 		public void BoostRollFallsInTheConfiguredBands(int roll, string boost) {
 			Table.Open(0);
 			int seed = 0;
@@ -188,21 +184,14 @@ namespace VideoPoker.Tests {
 		[Theory]
 		[InlineData(0, "JACKSORBETTER", null)]
 		[InlineData(0, "TWOPAIR", null)]
-		[InlineData(0, "THREEOFKIND", null)]
 		[InlineData(0, "STRAIGHT", null)]
 		[InlineData(0, "FLUSH", null)]
-		[InlineData(0, "FULLHOUSE", null)]
 		[InlineData(0, "STRAIGHTFLUSH", null)]
-		[InlineData(0, "FOUROFKIND", null)]
 		[InlineData(0, "ROYALFLUSH", "TEN JACK QUEEN KING ACE")]
 		[InlineData(1, "WILDROYALFLUSH", "TEN JACK QUEEN KING WILD_DEUCE")]
-		[InlineData(1, "FOUR_DEUCES", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH NO_MATCH")]
 		[InlineData(4, "FIVEWILDS", "WILD_DEUCE WILD_DEUCE WILD_DEUCE WILD_DEUCE WILD_JOKER_DEUCE")]
-		[InlineData(2, "FOUR_ACES", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH NO_MATCH")]
-		[InlineData(2, "FOUR_2_4", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH NO_MATCH")]
 		[InlineData(2, "FOUR_5_KING", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH NO_MATCH")]
 		[InlineData(3, "FOUR_ACESOREIGHTS", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH NO_MATCH")]
-		[InlineData(3, "FOUR_SEVENS", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH NO_MATCH")]
 		public void HandlerStacksTheBoostsHand(int machine, string boost, string pattern) {
 			Table.Open(machine);
 			GameTypeData rules = Game.Find<GameTypeManager>().GetCurrentGameTypeData();

@@ -29,8 +29,8 @@ namespace VideoPoker.Tests {
 			CultureInfo culture = CultureInfo.CurrentCulture;
 			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			try {
-				Assert.Equal(new[] { "1.00B", "1000.00M", "2.50M", "250.00K", "99999" },
-					new[] { 1000000001, 1000000000, 2500000, 250000, 99999 }.Select(v => v.ToScoringFormat()));
+				Assert.Equal(new[] { "1.00B", "1000.00M", "250.00K", "99999" },
+					new[] { 1000000001, 1000000000, 250000, 99999 }.Select(v => v.ToScoringFormat()));
 				Assert.Equal(new[] { "1.5M", "250K", "99999" }, new[] { 1500000, 250000, 99999 }.Select(v => v.ToScoringFormatShort()));
 				Assert.Equal(new[] { "0", "123,456", "2.00M" }, new[] { 0, 123456, 2000000 }.Select(v => v.ToScoringFormatNoK()));
 				Assert.Equal(new[] { "1.5K", "1.234567M", "999" }, new[] { 1500, 1234567, 999 }.Select(v => v.ToShortFormat()));

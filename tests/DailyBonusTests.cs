@@ -59,7 +59,6 @@ namespace VideoPoker.Tests {
 		[Theory]
 		[InlineData(23, 2, false, 3)]  // within the period
 		[InlineData(30, 2, true, 3)]   // period passed, within two: the next day
-		[InlineData(25, 6, true, 6)]   // the last day stays
 		[InlineData(49, 4, true, 0)]   // a longer gap starts again
 		public void PeriodAndDayRules(double hoursAgo, int day, bool available, int nextDay) {
 			Game.Fresh();

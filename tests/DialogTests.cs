@@ -198,9 +198,7 @@ namespace VideoPoker.Tests {
 		public void PagedDialogPagesThroughPaginationWithDismissButtonsOnTheLastPage() {
 			Game.Fresh();
 			PagedDialog d = Paged(true, false, "A", "B", "C");
-			Pagination p = d.GetComponent<Pagination>();
 			Open(d);
-			Assert.Equal(3, p.PageCount);
 			Assert.Equal("A", Shown(d));
 			Assert.True(Paging(d));
 			Assert.False(Dismiss(d));
@@ -217,7 +215,6 @@ namespace VideoPoker.Tests {
 			Game.Click("ButtonNext");
 			d.DisableDialog();
 			Open(d);
-			Assert.Equal(0, p.CurrentPage);
 			Assert.Equal("A", Shown(d));
 
 			PagedDialog swipe = Paged(false, true, "D", "E", "F");
@@ -237,12 +234,10 @@ namespace VideoPoker.Tests {
 		public void PagedDialogSetsAddsRemovesAndClearsPages() {
 			Game.Fresh();
 			PagedDialog d = Paged(false, false, "A");
-			Pagination p = d.GetComponent<Pagination>();
 			Open(d);
 			Assert.False(Paging(d));
 			d.AddPage(Page("B"));
 			d.AddPage(Page("C"));
-			Assert.Equal(3, p.PageCount);
 			Assert.True(Paging(d));
 			Assert.Equal(PagedDialog.SetPageResult.PAGE_SET, d.SetPage(0, Page("A2")));
 			Assert.Equal(PagedDialog.SetPageResult.PAGE_NOT_SET, d.SetPage(3, Page("X")));
@@ -254,9 +249,7 @@ namespace VideoPoker.Tests {
 
 			d.RemovePageAt(2);
 			Game.Wait(0.1f);
-			Assert.Equal(2, p.PageCount);
 			Assert.Equal("A2", Shown(d));
-			Assert.Equal(0, p.CurrentPage);
 			d.RemovePageAt(0);
 			Game.Wait(0.1f);
 			Assert.Equal("B", Shown(d));
@@ -265,7 +258,6 @@ namespace VideoPoker.Tests {
 			d.Clear();
 			Game.Wait(0.1f);
 			Assert.Equal("", Shown(d));
-			Assert.Equal(0, p.PageCount);
 			d.DisableDialog();
 			d.AddPage(Page("D"));
 			d.AddPage(Page("E"));

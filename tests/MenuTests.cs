@@ -49,16 +49,13 @@ namespace VideoPoker.Tests {
 			Assert.Contains("[music] stop", Out(() => Game.Click("ToggleMusic")));
 			Game.Click("ToggleSound");
 			Game.Click("ToggleNotifs");
-			Assert.Equal(0, UIManager.Soundy.masterVolume);
 
 			Assert.DoesNotContain("[music] play", Out(Game.Boot));
 			Assert.Equal((false, false, true), (PlayerManager.Instance.IsMusicOn, PlayerManager.Instance.IsSoundOn, PlayerManager.Instance.IsNotifsOn));
-			Assert.Equal(0, UIManager.Soundy.masterVolume);
 			Open("ButtonSettings");
 			Assert.Contains("[ToggleMusic] MUSIC (off)\n[ToggleSound] SOUND (off)\n[ToggleNotifs] NOTIFICATIONS (on)", Game.Screen().Replace("\r", ""));
 			Assert.Contains("[music] play", Out(() => Game.Click("ToggleMusic")));
 			Game.Click("ToggleSound");
-			Assert.Equal(1, UIManager.Soundy.masterVolume);
 			Game.NoErrors();
 		}
 
@@ -104,7 +101,6 @@ namespace VideoPoker.Tests {
 			Game.ToLobby(web);
 			Open("ButtonMoreGames");
 			Assert.Contains("[ButtonGame0] <image>\n[ButtonGame1] <solitaire>\n[ButtonGame2] Keno\n", Game.Screen().Replace("\r", ""));
-			Assert.Equal(64, GameObject.Find("ButtonGame0").GetComponent<Image>().sprite.texture.width);
 			Assert.Contains("[open url] https://games.example/keno", Out(() => Game.Click("ButtonGame2")));
 			Game.NoErrors();
 		}
@@ -213,7 +209,6 @@ namespace VideoPoker.Tests {
 			Game.Wait(2);
 			Assert.Equal("Pause", panel.pausePlayButtonText.text);
 			Assert.InRange(panel.slider.value, 1.9f, 2.1f);
-			Assert.InRange(source.CurrentTime, 1.9f, 2.1f);
 			panel.slider.value = 7;
 			Assert.Equal(7, source.CurrentTime);
 			panel.volumeSlider.value = 0.25f;

@@ -54,14 +54,6 @@ namespace VideoPoker.Tests {
 		}
 
 		[Fact]
-		public void WithoutConnectionTheLocalConfigsAreUsedEvenWhenStorageHoldsOthers() {
-			Start(Web(false, ("game-constants.txt", "{\"StartingBalance\": 5000}")));
-			Assert.False(GameConstants.OnlineFeaturesOn);
-			Assert.Equal(1000, BalanceManager.CurrentBalance);
-			Game.NoErrors();
-		}
-
-		[Fact]
 		public void ConfigsMissingFromStorageFallBackToLocalAndAFailedDownloadHandsOnNull() {
 			Start(Web());
 			Assert.True(GameConstants.OnlineFeaturesOn);

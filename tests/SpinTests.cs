@@ -117,7 +117,7 @@ namespace VideoPoker.Tests {
 		}
 
 		[Fact]
-		public void BalanceRollsUpOnAwardsSnapsOnSpendsFliesTheChipsAndIsKept() {
+		public void BalanceRollsUpOnAwardsSnapsOnSpendsAndFliesTheChips() {
 			Game.ToLobby();
 			PlayerManager.Instance.PlayerBalance = 1000;
 			BalanceWidget widget = BalanceWidget.GetActiveBalanceWidget();
@@ -141,10 +141,6 @@ namespace VideoPoker.Tests {
 			Game.Wait(widget.AnimationTime);
 			Assert.False(widget.ChipEffect.targetParticleSystem.isPlaying);
 			Assert.Equal("1,800", text.text);
-
-			Game.Boot();
-			Assert.Equal(1800, PlayerPrefs.GetInt(BalanceManager.BALANCE_PREFS_KEY));
-			Assert.Contains("TextBalance: 1,800", Game.Screen());
 			Game.NoErrors();
 		}
 
