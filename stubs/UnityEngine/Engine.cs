@@ -165,7 +165,7 @@ namespace UnityEngine {
 			return original is Component ? map[original] : root;
 		}
 		static GameObject CloneObjects(GameObject src, Dictionary<Object, Object> map) {
-			GameObject dst = new GameObject(src.name, src.transform is RectTransform) { tag = src.tag, layer = src.layer };
+			GameObject dst = new GameObject(src.name, src.transform is RectTransform);
 			dst.activeSelfField = src.activeSelfField;
 			map[src] = dst;
 			map[src.transform] = dst.transform;

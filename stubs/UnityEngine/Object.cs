@@ -51,8 +51,6 @@ namespace UnityEngine {
 		internal Scene sceneField;
 		internal bool lifeActive; // whether OnEnable has been dispatched for the current activation
 
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components) {
