@@ -54,6 +54,7 @@ namespace VideoPoker.Tests {
 			Assert.Contains("TextBonusPay4: " + BetManager.GetStringForLong(60 * 8), screen);
 			Assert.DoesNotContain("[ButtonDeal]", screen);
 			Assert.Equal(cards[0].Rank, Table.Card(Table.Face(Table.Cards[0]), 3).Rank);
+			Assert.All(Table.Cards.Skip(1), c => Assert.Equal("card-back-aces-and-eights", Table.Face(c)));
 
 			for (int round = 1; round <= rightGuesses; round++) {
 				Guess(cards[round].Rank > cards[round - 1].Rank);
@@ -69,6 +70,9 @@ namespace VideoPoker.Tests {
 				Assert.Contains("[ButtonDeal] BACK", Game.Screen());
 				Assert.Equal(0, BetManager.PendingChipsWon);
 			} else Assert.Contains("[ButtonDeal] CASH OUT", Game.Screen());
+			int rounds = hilo.RoundNumber;
+			if (keys) { Host.Key(KeyCode.UpArrow); Host.Key(KeyCode.DownArrow); } // the key rows end in the jackpot or a bust: no guess is due
+			Assert.Equal(rounds, hilo.RoundNumber);
 			Game.Click("ButtonDeal");
 			Game.Wait(2);
 			int[] multipliers = { 1, 2, 4, 8 };
@@ -76,6 +80,7 @@ namespace VideoPoker.Tests {
 			Assert.Equal(balance + won, BalanceManager.CurrentBalance);
 			Assert.Equal(GameStateManager.GAME_STATE.WAITING_TO_DEAL, GameStateManager.CurrentGameState);
 			Assert.Contains("[ButtonDeal] DEAL", Game.Screen());
+			Assert.DoesNotContain("[ButtonHigher]", Game.Screen());
 			Assert.Equal(rightGuesses == 4 ? 1 : 0, PlayerManager.Instance.TotalBonusJackpot);
 			Game.NoErrors();
 		}
@@ -89,6 +94,7 @@ namespace VideoPoker.Tests {
 			long balance = BalanceManager.CurrentBalance;
 			Game.Click("ButtonBonus");
 			Game.Wait(1);
+			Host.Key(KeyCode.UpArrow); // High Card has no guess keys
 			var high = Game.Find<HighCardBonusGameManager>();
 			BonusGameData data = Game.Find<GameTypeManager>().GetCurrentBonusGameData();
 			Assert.Contains("TextBonusTitle: High Card Bonus", Game.Screen());

@@ -20,6 +20,8 @@ namespace VideoPoker.Tests {
 		public void ReturningPlayerSpinsTheDailyWheelAndCollectsTheTotal() {
 			Game.ToLobby();
 			Assert.DoesNotContain("DAILY BONUS", Game.Screen());
+			PlayerManager.Instance.TotalWins = 10;
+			PlayerManager.Instance.PlayerBalance = 150;
 			Record(25, 0);
 
 			Game.Boot();
@@ -36,8 +38,9 @@ namespace VideoPoker.Tests {
 
 			Game.Click("ButtonCollect");
 			Game.Wait(4);
-			Assert.Equal(1000 + total, BalanceManager.CurrentBalance);
+			Assert.Equal(150 + total, BalanceManager.CurrentBalance);
 			Assert.DoesNotContain("DAILY BONUS", Game.Screen());
+			Assert.Contains("[ButtonDeucesWild] Min bet: 200  DEUCES WILD\n", Game.Screen().Replace("\r", ""));
 			Assert.Equal(1, PlayerPrefs.GetInt(DayID));
 			Game.NoErrors();
 

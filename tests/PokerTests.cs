@@ -69,7 +69,8 @@ namespace VideoPoker.Tests {
 			Table.Open(0);
 			GameTypeData rules = Game.Find<GameTypeManager>().GetCurrentGameTypeData();
 			int wins = 0, losses = 0;
-			for (int hand = 0; hand < 40 && (wins == 0 || losses == 0); hand++) {
+			for (int hand = 0; hand < 40 && (wins == 0 || losses == 0 || BetManager.PendingChipsWon > 0); hand++) {
+				if (BetManager.PendingChipsWon > 0) PlayerManager.Instance.PlayerBalance = 0; // the pending win pays the bet
 				long expected = BalanceManager.CurrentBalance + BetManager.PendingChipsWon - 20;
 				Table.Deal();
 				Assert.Equal(expected, BalanceManager.CurrentBalance);

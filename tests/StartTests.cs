@@ -1,6 +1,13 @@
-// J1 start, J2 lobby, J3 first run: through the start's own host and scene builders.
+// J1 start, J2 lobby, J3 first run: through the start's own host and scene builders; J23 a win kept
+// past quitting: through the start's program with typed lines.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using MimeBex;
 using QuadeRex;
+using UnityEngine;
 using UnityEngine.SceneManagement;
+using VideoPokerApp;
 using Xunit;
 
 namespace VideoPoker.Tests {
@@ -55,6 +62,28 @@ namespace VideoPoker.Tests {
 			Game.Wait(2);
 			Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
 			Assert.Equal(0, PlayerManager.Gameplay_CurrVariant);
+		}
+
+		/// <summary>Standard input for the start: typed lines, with the test's steps run between them.</summary>
+		class Typed : TextReader {
+			readonly Queue<object> lines;
+			public Typed(params object[] lines) { this.lines = new Queue<object>(lines); }
+			public override string ReadLine() {
+				while (lines.Count > 0 && lines.Peek() is Action step) { lines.Dequeue(); step(); }
+				return lines.Count > 0 ? (string)lines.Dequeue() : null;
+			}
+		}
+
+		[Fact]
+		public void QuittingRightAfterAWinKeepsTheWin() {
+			Game.Fresh();
+			long won = 0;
+			TextReader stdin = Console.In;
+			Console.SetIn(new Typed("click ButtonAccept", "wait 2", "click ButtonCollect", "wait 2", "click ButtonJacksOrBetter", "wait 3",
+				(Action)(() => { UnlockTests.WinAHand(); won = BalanceManager.CurrentBalance + BetManager.PendingChipsWon; }), "quit"));
+			try { Program.Main(new string[0]); } finally { Console.SetIn(stdin); }
+			Assert.True(won > 980);
+			Assert.Equal(won, PlayerPrefs.GetInt(BalanceManager.BALANCE_PREFS_KEY));
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace VideoPoker.Tests {
 		static UnlockablesController Unlocks => UnlockablesController.Instance;
 
 		/// <summary>Deals a boosted three of a kind, holds it all and draws: a win on any machine.</summary>
-		static void WinAHand() {
+		internal static void WinAHand() {
 			AICardConfig config = Game.Find<AICardConfig>();
 			foreach (var level in config.GetPossibleLuckLevels()) level.boostchancepercent = 100;
 			var boost = config.GetPossibleBoostForApplying()[0];
@@ -98,7 +98,7 @@ namespace VideoPoker.Tests {
 
 		[Fact]
 		public void RequirementsMetTogetherUnlockOneFanfareAtATimeAndBigSpinsOpensItsWheel() {
-			Table.Open(0, 5000);
+			Table.Open(0);
 			PlayerManager.Instance.TotalWins = 40;
 			Assert.Equal(T.bigspin, Unlocks.CheckForUnlockEvents());
 			Game.Wait(1);
@@ -109,6 +109,7 @@ namespace VideoPoker.Tests {
 			Game.Click("ButtonSwitchTable");
 			Game.Wait(2);
 			Assert.Equal("BigSpin", SceneManager.GetActiveScene().name);
+			Assert.Contains("[ButtonStart] <sprite=0> 2,000 (disabled)", Game.Screen());
 
 			Assert.Equal(T.deuceswild, Unlocks.CheckForUnlockEvents());
 			Assert.Equal(T.doublebonus, Unlocks.CheckForUnlockEvents());

@@ -143,6 +143,11 @@ namespace MimeBex
         /// </summary>
         public int Index { get { return _index; } }
 
+        /// <summary>
+        /// Whether this card shows the HiLo buttons (a guess is due).
+        /// </summary>
+        public bool HiLoShown { get { return HighButton.gameObject.activeSelf; } }
+
         #endregion
 
 
@@ -259,6 +264,10 @@ namespace MimeBex
                 DisplayHiLo(true);
             else
                 DisplayHiLo(false);
+
+            //Cards still to guess show their backs until revealed
+            if (Index >= index)
+                SetCardFaceUp(false, null);
         }
 
         /// <summary>
@@ -294,6 +303,7 @@ namespace MimeBex
         {
             //turn off Fade Card Shade
             FadeCardShade.SetActive(false);
+            DisplayHiLo(false);
 
             SetCardBack();
             CardTransform.localEulerAngles = Vector3.zero;

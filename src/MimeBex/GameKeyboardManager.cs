@@ -193,7 +193,7 @@ namespace MimeBex
 
         protected void CardHighLowRequest(bool high)
         {
-            if (GameStateManager.CurrentGameState == GameStateManager.GAME_STATE.BONUS_GAME)
+            if (GameStateManager.CurrentGameState == GameStateManager.GAME_STATE.BONUS_GAME && clManager.LCardMediators.Exists(c => c.HiLoShown))
             {
                 if (high)
                 {

@@ -149,8 +149,8 @@ namespace MimeBex
                     
                     if (BetValid())
                     {
-                        GenericSingleton<PlayerManager>.Instance.PlayerBalance -= BetManager.StaticCurrentBet;
                         Deal();
+                        GenericSingleton<PlayerManager>.Instance.PlayerBalance -= BetManager.StaticCurrentBet;
                     }
                     else if (PlayerBusted != null)
                     {

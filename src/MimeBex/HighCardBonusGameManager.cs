@@ -110,6 +110,7 @@ namespace MimeBex
 
         private void SetupCards()
         {
+            m_Deck.Shuffle();
             m_Cards[0] = m_Deck.Draw();
             if (RoundNumber > m_BonusGameData.WinAmountMultipliers.Count)
             {

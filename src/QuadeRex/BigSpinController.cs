@@ -100,6 +100,7 @@ namespace QuadeRex
             else
             {
                 AnalyticsController.instance.LogScreen(isBustOut == true ? "Bust Out" : "Big Spin" );
+                RefreshUI();
             }
 
             ShowButtons();

@@ -256,6 +256,7 @@ namespace QuadeRex
             _dailyReturnUI.IsDailyReturnReward = false;
             _dailyReturnUI.Hide();
             BalanceManager.ModifyBalance(amount, false);
+            FindObjectOfType<MainMenu>().RefreshMenu();
             BalanceWidget.GetActiveBalanceWidget().OnPlayerAwardedChips(amount, transform, BalanceWidget.GetActiveBalanceWidget().transform);
 
             EndSequenceDailyBonus();
