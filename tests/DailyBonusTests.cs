@@ -1,7 +1,6 @@
 // J13 daily bonus: a returning player's bonus through the start's host, and DailyBonusPeriod's rules.
 // The clock is moved through the launch time recorded in PlayerPrefs (local ticks).
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using QuadeRex;
 using UnityEngine;
@@ -20,11 +19,7 @@ namespace VideoPoker.Tests {
 		[Fact]
 		public void ReturningPlayerSpinsTheDailyWheelAndCollectsTheTotal() {
 			// online, with Facebook's user and seven friends: the friend tier paid is the one highlighted (5 FRIENDS)
-			string web = Path.Combine(Path.GetTempPath(), "vp-web-" + Guid.NewGuid().ToString("N"));
-			foreach (string dir in new[] { "google.com", "facebook" }) Directory.CreateDirectory(Path.Combine(web, dir));
-			File.WriteAllText(Path.Combine(web, "google.com", "index.html"), "<html></html>");
-			File.WriteAllText(Path.Combine(web, "facebook", "me.json"), "{\"id\":\"1001\",\"name\":\"Ann Lee\",\"friends\":[{},{},{},{},{},{},{}]}");
-			Game.ToLobby(web);
+			Game.ToLobby(Game.Web(7));
 			Assert.DoesNotContain("DAILY BONUS", Game.Screen());
 			PlayerManager.Instance.TotalWins = 10;
 			PlayerManager.Instance.PlayerBalance = 150;

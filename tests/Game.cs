@@ -66,6 +66,17 @@ namespace VideoPoker.Tests {
 			Wait(2);
 		}
 
+		/// <summary>A web folder standing for the internet: google.com answers, the given storage files, the Facebook user Ann with that many friends.</summary>
+		public static string Web(int friends, params (string name, string text)[] storage) {
+			string web = Path.Combine(Path.GetTempPath(), "vp-web-" + Guid.NewGuid().ToString("N"));
+			foreach (string dir in new[] { "google.com", "facebook", "firebasestorage.googleapis.com" }) Directory.CreateDirectory(Path.Combine(web, dir));
+			File.WriteAllText(Path.Combine(web, "google.com", "index.html"), "<html></html>");
+			foreach (var (name, text) in storage) File.WriteAllText(Path.Combine(web, "firebasestorage.googleapis.com", name), text);
+			File.WriteAllText(Path.Combine(web, "facebook", "me.json"), "{\"id\":\"1001\",\"name\":\"Ann Lee\",\"picture\":\"me.png\",\"friends\":[" + string.Join(",", Enumerable.Repeat("{}", friends)) + "]}");
+			File.WriteAllBytes(Path.Combine(web, "facebook", "me.png"), new byte[] { 1 });
+			return web;
+		}
+
 		public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 		public static void NoErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString())));
 	}

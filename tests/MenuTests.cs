@@ -90,14 +90,10 @@ namespace VideoPoker.Tests {
 
 		[Fact]
 		public void MoreGamesOnlineTakesTheRemoteListAndDownloadedIconElseFallbackElseName() {
-			string web = Path.Combine(Path.GetTempPath(), "vp-web-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(web, "google.com"));
-			File.WriteAllText(Path.Combine(web, "google.com", "index.html"), "<html></html>");
-			Directory.CreateDirectory(Path.Combine(web, "images.example", "gameicons"));
-			File.WriteAllBytes(Path.Combine(web, "images.example", "gameicons", "blackjack.png"), new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 64, 0, 0, 0, 64 });
-			Directory.CreateDirectory(Path.Combine(web, "firebasestorage.googleapis.com"));
 			string Entry(string name) => "{\"iconFromResourceFolder\":false,\"iconUrl\":\"https://images.example/gameicons/" + name.ToLower() + ".png\",\"gameName\":\"" + name + "\",\"gameDescription\":\"\",\"gameUrl\":\"https://games.example/" + name.ToLower() + "\"}";
-			File.WriteAllText(Path.Combine(web, "firebasestorage.googleapis.com", "more-games-gp.json"), "{\"version\":2,\"MoreGamesList\":[" + Entry("Blackjack") + "," + Entry("Solitaire") + "," + Entry("Keno") + "]}");
+			string web = Game.Web(0, ("more-games-gp.json", "{\"version\":2,\"MoreGamesList\":[" + Entry("Blackjack") + "," + Entry("Solitaire") + "," + Entry("Keno") + "]}"));
+			Directory.CreateDirectory(Path.Combine(web, "images.example", "gameicons"));
+			File.WriteAllBytes(Path.Combine(web, "images.example", "gameicons", "blackjack.png"), new byte[] { 1 });
 			Game.ToLobby(web);
 			Open("ButtonMoreGames");
 			Assert.Contains("[ButtonGame0] <image>\n[ButtonGame1] <solitaire>\n[ButtonGame2] Keno\n", Game.Screen().Replace("\r", ""));

@@ -9,20 +9,7 @@ using Xunit;
 
 namespace VideoPoker.Tests {
 	public class OnlineTests {
-		/// <summary>A web folder: google.com answers when online, the given storage files, the Facebook user Ann with two friends.</summary>
-		static string Web(bool online = true, params (string name, string text)[] storage) {
-			string web = Path.Combine(Path.GetTempPath(), "vp-web-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(web, "firebasestorage.googleapis.com"));
-			Directory.CreateDirectory(Path.Combine(web, "facebook"));
-			if (online) {
-				Directory.CreateDirectory(Path.Combine(web, "google.com"));
-				File.WriteAllText(Path.Combine(web, "google.com", "index.html"), "<html></html>");
-			}
-			foreach (var (name, text) in storage) File.WriteAllText(Path.Combine(web, "firebasestorage.googleapis.com", name), text);
-			File.WriteAllText(Path.Combine(web, "facebook", "me.json"), "{\"id\":\"1001\",\"name\":\"Ann Lee\",\"picture\":\"me.png\",\"friends\":[{\"id\":\"1002\"},{\"id\":\"1003\"}]}");
-			File.WriteAllBytes(Path.Combine(web, "facebook", "me.png"), new byte[] { 1 });
-			return web;
-		}
+		static string Web(params (string name, string text)[] storage) => Game.Web(2, storage);
 
 		static string DbFile => Path.Combine(Game.DataDir, "firebase-db.json");
 		static JObject Profile() => (JObject)JObject.Parse(File.ReadAllText(DbFile))["users"]["1001"];
@@ -46,7 +33,7 @@ namespace VideoPoker.Tests {
 		[Fact]
 		public void FetchedConfigsChangeTheGame() {
 			string unlockables = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Configs", "unlockables.json")).Replace("\"reqcount\": 10", "\"reqcount\": 3");
-			Start(Web(true, ("game-constants.txt", "{\"StartingBalance\": 5000}"), ("unlockables.json", unlockables)));
+			Start(Web(("game-constants.txt", "{\"StartingBalance\": 5000}"), ("unlockables.json", unlockables)));
 			Assert.True(GameConstants.OnlineFeaturesOn);
 			Assert.Equal(5000, BalanceManager.CurrentBalance);
 			Assert.Equal(2000, GameConstants.BigSpinCost);

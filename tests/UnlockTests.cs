@@ -122,13 +122,8 @@ namespace VideoPoker.Tests {
 		[Fact]
 		public void UpsellIsOfferedOnceWhenItsCountIsReachedAndOnlyWhenNotSignedIn() {
 			// online, with Facebook's user, and a config that asks for the upsell two wins after Deuces Wild's unlock
-			string web = Path.Combine(Path.GetTempPath(), "vp-web-" + Guid.NewGuid().ToString("N"));
-			foreach (string dir in new[] { "google.com", "facebook", "firebasestorage.googleapis.com" }) Directory.CreateDirectory(Path.Combine(web, dir));
-			File.WriteAllText(Path.Combine(web, "google.com", "index.html"), "<html></html>");
-			File.WriteAllText(Path.Combine(web, "facebook", "me.json"), "{\"id\":\"1001\",\"name\":\"Ann Lee\",\"friends\":[]}");
-			File.WriteAllText(Path.Combine(web, "firebasestorage.googleapis.com", "unlockables.json"),
-				File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Configs", "unlockables.json")).Replace("\"upsellcount\": 10", "\"upsellcount\": 12"));
-			Game.ToLobby(web);
+			Game.ToLobby(Game.Web(0, ("unlockables.json",
+				File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Configs", "unlockables.json")).Replace("\"upsellcount\": 10", "\"upsellcount\": 12"))));
 			Game.Click("ButtonJacksOrBetter");
 			Game.Wait(3);
 
