@@ -1,6 +1,5 @@
 // The start: `dotnet run --project app [--log]`, then commands on standard input, one per line.
 using System;
-using System.Linq;
 using UnityEngine;
 
 namespace VideoPokerApp {
@@ -15,9 +14,7 @@ namespace VideoPokerApp {
 				string output = Host.Execute(line);
 				if (output.Length > 0) Console.WriteLine(output.TrimEnd());
 			}
-			// The game closes as the Unity player closes it: the live objects are destroyed, so their OnDestroy runs
-			// (the scene's first, then the ones kept across scenes, which the scene's still use).
-			foreach (GameObject root in Engine.Roots().Reverse()) UnityEngine.Object.DestroyImmediate(root);
+			Engine.DestroyAll(); // the game closes as the Unity player closes it: OnDestroy runs (BetManager pays a pending win)
 			return 0;
 		}
 	}

@@ -49,15 +49,7 @@ namespace QuadeRex
 		void Apply(string text)
 		{
 			// Keys the text leaves out keep the local config's values.
-			GameConstantsConfig config = new GameConstantsConfig
-			{
-				StartingBalance = GameConstants.StartingBalance,
-				BigSpinCost = GameConstants.BigSpinCost,
-				BustOutMinBalance = GameConstants.BustOutMinBalance,
-				BustOutFreeChips = GameConstants.BustOutFreeChips,
-				AdWarningText = GameConstants.AdWarningText
-			};
-			JsonUtility.FromJsonOverwrite(jsonConstants.text, config);
+			GameConstantsConfig config = JsonUtility.FromJson<GameConstantsConfig>(jsonConstants.text);
 			JsonUtility.FromJsonOverwrite(text, config);
 
 			GameConstants.StartingBalance = config.StartingBalance;

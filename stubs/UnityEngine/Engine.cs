@@ -30,12 +30,18 @@ namespace UnityEngine {
 
 		/// <summary>Destroys everything and starts a fresh player (tests call it between runs).</summary>
 		public static void Reset() {
-			foreach (GameObject root in Roots().ToList()) DestroyNow(root);
+			DestroyAll();
 			objects = new List<GameObject>(); coroutines = new List<Coroutine>();
 			invokes.Clear(); destroyQueue.Clear(); timers.Clear(); Errors.Clear(); suspended = 0;
 			CurrentScene = default;
 			Time.Reset(); Input.Reset(); SceneManager.ResetState(); PlayerPrefs.Reload();
 			ResetHooks?.Invoke();
+		}
+
+		/// <summary>Destroys every live object as the player does when it closes (OnDestroy runs): the newest first, so
+		/// the scene's go before the objects kept across scenes, which theirs still use.</summary>
+		public static void DestroyAll() {
+			foreach (GameObject root in Roots().Reverse().ToList()) DestroyNow(root);
 		}
 
 		/// <summary>Host side: a prefab (an asset template, never live; Instantiate makes live copies).</summary>
