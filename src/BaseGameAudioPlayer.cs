@@ -20,6 +20,7 @@ public class BaseGameAudioPlayer : MonoBehaviour
     }
     void OnDisable()
     {
+        SceneManager.sceneLoaded -= SceneLoaded;
     }
     void SceneLoaded(Scene scene, LoadSceneMode mode)
     {

@@ -31,8 +31,8 @@ public class ChipAnimationManager : MonoBehaviour
     public GameObject ChipPrefab;
 
     /// <summary>
-    /// Awake reads this to size spritePool, and Play and Stop loop over it, so it must not change
-    /// after Awake.
+    /// Awake reads this to size spritePool, and Play spreads its start delays over it, so it must
+    /// not change after Awake.
     /// </summary>
     public int NumChips = 30;
     public float AnimationTime = 0.5f;
@@ -134,7 +134,7 @@ public class ChipAnimationManager : MonoBehaviour
         // Start delays are spread evenly up to LastChipDelay. With 30 chips and 0.35 s, chip i
         // waits i times about 0.0117 s, so the last chip starts at about 0.34 s.
         float delay = LastChipDelay/NumChips;
-        for(int i = 0; i < NumChips; i++)
+        for(int i = 0; i < spritePool.Length; i++)
         {
             StartCoroutine(AnimateChip(spritePool[i], i * delay));
         }
@@ -267,7 +267,7 @@ public class ChipAnimationManager : MonoBehaviour
     /// </summary>
     public void Stop()
     {
-        for(int i = 0; i < NumChips; i++)
+        for(int i = 0; i < spritePool.Length; i++)
         {
             if (!useUIEffect)
             {

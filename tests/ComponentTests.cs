@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using AssetsPathExtUtils;
+using DoozyUI;
 using EZObjectPools;
 using MimeBex;
 using QuadeRex;
@@ -198,8 +199,18 @@ namespace VideoPoker.Tests {
 		[Fact]
 		public void AwardedChipsFlyFromSourceToDestination() {
 			ChipAnimationManager chips = null;
+			ParticleSystem sparks = null;
 			Scenes(() => {
 				GameObject canvas = Go("Canvas");
+				// In UIEffect mode the pool is the one effect object, whatever NumChips says.
+				GameObject effect = Go("ChipEffect", canvas);
+				sparks = Add<ParticleSystem>(effect);
+				sparks.loop = true;
+				Add<UIEffect>(effect).targetParticleSystem = sparks;
+				ChipAnimationManager burst = Add<ChipAnimationManager>(Go("ChipBurst", canvas));
+				burst.ChipPrefab = effect;
+				burst.useUIEffect = true;
+				burst.DefaultSourcePosition = burst.DefaultDestinationPosition = effect.GetComponent<RectTransform>();
 				GameObject chip = Prefab("Chip");
 				Add<Image>(chip).color = new Color(1, 1, 1, 0);
 				chips = Add<ChipAnimationManager>(Go("ChipAnimation", canvas));
@@ -221,8 +232,10 @@ namespace VideoPoker.Tests {
 			Assert.True(pool[0].gameObject.activeSelf && p.x > -300 && p.x < 300, p.ToString());
 			Assert.Equal(p.x + 100, p.y, 3);
 			Assert.True(pool[0].color.a > 0 && pool[0].color.a < 1);
+			Assert.True(sparks.isPlaying);
 			Engine.Run(1f);
 			Assert.DoesNotContain(pool, c => c.gameObject.activeSelf);
+			Assert.False(sparks.isPlaying);
 			Game.NoErrors();
 		}
 

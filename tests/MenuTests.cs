@@ -165,7 +165,12 @@ namespace VideoPoker.Tests {
 			Assert.StartsWith("[sound] deal", table.Substring(table.IndexOf("[sound]")));
 			Assert.Contains(table.Contains("[sound] hand-win") ? "[sound] hand-win" : "[sound] hand-bust", table);
 			Game.Click("ButtonLobby");
-			Assert.Contains("[music] play", Out(() => { Game.Click("ButtonConfirm"); Game.Wait(2); }));
+			// Switched off and on again, the scene music player still starts the lobby music once.
+			BaseGameAudioPlayer music = Game.Find<BaseGameAudioPlayer>();
+			music.enabled = false;
+			music.enabled = true;
+			string lobby = Out(() => { Game.Click("ButtonConfirm"); Game.Wait(2); });
+			Assert.Equal(2, lobby.Split("[music] play").Length);
 
 			Open("ButtonSettings");
 			Game.Click("ToggleSound");

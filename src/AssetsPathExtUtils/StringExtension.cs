@@ -22,8 +22,8 @@ namespace AssetsPathExtUtils
             if (assetsPath.EndsWith("Assets"))
                 assetsPath = assetsPath.Substring(0, assetsPath.Length - "Assets".Length);
 
-            if (!assetsPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
-                assetsPath += Path.DirectorySeparatorChar;
+            if (!assetsPath.EndsWith("/"))
+                assetsPath += "/";
 
             return assetsPath;
         }
