@@ -107,6 +107,7 @@ namespace VideoPoker.Tests {
 				while (!log.Contains("open") && path.Count < 100) { Engine.Frame(); path.Add(Y(d)); }
 				Assert.InRange(path.Count, 15, 17);
 				Assert.All(path, y => Assert.InRange(y, Start - slack, Rest + slack));
+				Assert.Equal(Rest, path.Last(), 3);
 				bool back = t.ToString().StartsWith("BACK");
 				float linearAt8 = Start + (Rest - Start) * 8 / 15f;
 				if (t.ToString().EndsWith("_IN")) Assert.True(path[7] < linearAt8 - 1, t + " starts slow");
@@ -233,39 +234,49 @@ namespace VideoPoker.Tests {
 		[Fact]
 		public void PagedDialogSetsAddsRemovesAndClearsPages() {
 			Game.Fresh();
-			PagedDialog d = Paged(false, false, "A");
+			PagedDialog d = Paged(true, false, "A");
 			Open(d);
 			Assert.False(Paging(d));
 			d.AddPage(Page("B"));
 			d.AddPage(Page("C"));
+			d.AddPage(Page("D"));
 			Assert.True(Paging(d));
 			Assert.Equal(PagedDialog.SetPageResult.PAGE_SET, d.SetPage(0, Page("A2")));
-			Assert.Equal(PagedDialog.SetPageResult.PAGE_NOT_SET, d.SetPage(3, Page("X")));
+			Assert.Equal(PagedDialog.SetPageResult.PAGE_NOT_SET, d.SetPage(4, Page("X")));
 			Game.Wait(0.1f);
 			Assert.Equal("A2", Shown(d));
 			Game.Click("ButtonNext");
-			Game.Click("ButtonNext");
+			d.RemovePageAt(1);
+			Game.Wait(0.1f);
 			Assert.Equal("C", Shown(d));
-
+			Game.Click("ButtonNext");
+			Assert.Equal("D", Shown(d));
 			d.RemovePageAt(2);
 			Game.Wait(0.1f);
 			Assert.Equal("A2", Shown(d));
-			d.RemovePageAt(0);
-			Game.Wait(0.1f);
-			Assert.Equal("B", Shown(d));
-			Assert.False(Paging(d));
 
 			d.Clear();
 			Game.Wait(0.1f);
 			Assert.Equal("", Shown(d));
-			d.DisableDialog();
-			d.AddPage(Page("D"));
 			d.AddPage(Page("E"));
+			Assert.Equal("E", Shown(d));
+			Assert.True(Dismiss(d));
+			d.AddPage(Page("F"));
+			Game.Click("ButtonNext");
+			Game.Click("ButtonNext");
+			d.RemovePageAt(1);
+			Game.Wait(0.1f);
+			Assert.Equal("E", Shown(d));
+			Assert.False(Paging(d));
+			Assert.True(Dismiss(d), "the one page left can be dismissed");
+
+			d.DisableDialog();
+			d.AddPage(Page("G"));
 			Open(d);
-			Assert.Equal("D", Shown(d));
+			Assert.Equal("E", Shown(d));
 			Assert.True(Paging(d));
 			Game.Click("ButtonNext");
-			Assert.Equal("E", Shown(d));
+			Assert.Equal("G", Shown(d));
 			Game.NoErrors();
 		}
 

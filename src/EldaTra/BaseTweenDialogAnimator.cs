@@ -87,11 +87,12 @@ namespace EldaTra
             if (m_fInStartTime >= 0f)
             {
                 float elapsedTime = Time.time - m_fInStartTime;
-                // A tween time of 0 or less finishes on the first frame without dividing. This
-                // method sets no position on the completing frame.
+                // A tween time of 0 or less finishes on the first frame without dividing. The
+                // completing frame places the dialog at its resting position.
                 if (elapsedTime >= InTweenTime)
                 {
                     m_fInStartTime = -1f;
+                    MotionContainer.localPosition = DefaultLocalPosition;
                     OnOpenAnimationComplete();
                 }
                 else

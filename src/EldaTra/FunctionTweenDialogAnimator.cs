@@ -76,8 +76,9 @@ namespace EldaTra {
             // Progress is expected in 0..1. Every curve except NO_TWEEN maps 0 to 0 and 1 to 1,
             // while the back in and back out curves leave that range partway through.
             switch (type) {
-                // Returns 0 for any progress, so the dialog stays at the start of the motion: the
-                // start anchor when tweening in, the default position when tweening out.
+                // Returns 0 for any progress, so the dialog stays at the start of the motion until
+                // the tween ends: the start anchor when tweening in, the default position when
+                // tweening out.
                 case TWEEN_TYPE.NO_TWEEN:
                     return 0;
                 case TWEEN_TYPE.QUAD_IN:

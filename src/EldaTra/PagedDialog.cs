@@ -210,6 +210,12 @@ namespace EldaTra {
                 Pagination.Show();
                 Pagination.OnPageChange += SwapDialogContent;
             }
+
+            // A first page added while the dialog shows is shown at once, as OnEnable would.
+            if (numPages == 0 && isActiveAndEnabled) {
+                Pages[0].SetActive(true);
+                UpdateDismissButtons();
+            }
         }
 
         private void AddPageIgnoringPagination(GameObject prefab) {
@@ -228,23 +234,30 @@ namespace EldaTra {
         public void RemovePageAt(int page) {
             if (page >= 0 && page < PageCount) {
                 GameObject pageContent = Pages[page];
-                Pages.RemoveAt(page);
                 // Compared before the new count, which pulls a removed last page's index back.
                 bool removedCurrent = page == Pagination.CurrentPage;
 
-                Pagination.PageCount = PageCount;
-
                 // If the removed page was the current one, the paginator is asked to move on with
-                // Next.
+                // Next while the page is still listed, so the handler hides it and shows the next.
                 if (removedCurrent) {
                     Pagination.Next();
                 }
 
+                Pages.RemoveAt(page);
+                // The pages after the removed one, the current one among them, move down a slot.
+                if (page < Pagination.CurrentPage) {
+                    Pagination.CurrentPage--;
+                }
+
+                Pagination.PageCount = PageCount;
+
                 // Dropping to one page hides the paginator and detaches the handler, mirroring
-                // AddPage's step from 1 to 2.
+                // AddPage's step from 1 to 2. The one page left is the last, so the dismiss
+                // buttons show.
                 if (PageCount == 1) {
                     Pagination.Hide();
                     Pagination.OnPageChange -= SwapDialogContent;
+                    UpdateDismissButtons();
                 }
 
                 // Destroyed last, after the list and the paginator no longer count it.

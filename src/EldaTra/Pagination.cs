@@ -31,7 +31,7 @@ namespace EldaTra {
             }
         }
 
-        public int CurrentPage { get; private set; }
+        public int CurrentPage { get; set; }
 
         public bool ShowingLastPage {
             get { return CurrentPage >= PageCount - 1; }
