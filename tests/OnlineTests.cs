@@ -147,6 +147,17 @@ namespace VideoPoker.Tests {
 		}
 
 		[Fact]
+		public void AFailedProfileReadSaysSoAndLeavesTheLoginButton() {
+			Start(Web());
+			File.WriteAllText(DbFile, "{"); // the database cannot be read
+			Login();
+			Assert.Contains("TextSync: Sorry...Profile servers are not available. Please try again later.", Game.Screen());
+			Game.Wait(2);
+			Assert.Contains("[ButtonLogin] LOGIN", Game.Screen());
+			Game.NoErrors();
+		}
+
+		[Fact]
 		public void ProfileScreenShowsStatisticsAndTheButtonForTheLoginState() {
 			Start(Web());
 			Game.Click("ButtonDropDown");

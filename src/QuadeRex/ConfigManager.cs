@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using System;
 using Firebase.Storage;
+using Firebase.Extensions;
 
 namespace QuadeRex
 {
@@ -45,7 +46,7 @@ namespace QuadeRex
 	        }
             
 	        _storageRef = _storage.GetReference($"{name}.{e.ToString().ToLower()}");
-	        _storageRef.GetDownloadUrlAsync().ContinueWith((task) =>
+	        _storageRef.GetDownloadUrlAsync().ContinueWithOnMainThread((task) =>
 	        {
 		        if (task.Exception != null)
 		        {

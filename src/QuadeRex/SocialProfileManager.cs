@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using Firebase.Database;
 using Firebase.Auth;
+using Firebase.Extensions;
 using System.Collections;
 using System;
 using UnityEngine.Events;
@@ -136,7 +137,7 @@ namespace QuadeRex
         {
             Firebase.Auth.FirebaseAuth auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
             Credential credential = FacebookAuthProvider.GetCredential(accessToken);
-            auth.SignInWithCredentialAsync(credential).ContinueWith(task =>
+            auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task =>
             {
                 if (task.IsCanceled)
                 {
@@ -169,7 +170,7 @@ namespace QuadeRex
 
             _userDbRef = _database.GetReference(USERFIELD).Child(userId);
             Debug.Log(_userDbRef);
-            _userDbRef.GetValueAsync().ContinueWith(task =>
+            _userDbRef.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -246,7 +247,7 @@ namespace QuadeRex
             {
                 if (_field == null)
                 {
-                    _userDbRef.SetRawJsonValueAsync(CreatePlayerInfo()).ContinueWith(task2 =>
+                    _userDbRef.SetRawJsonValueAsync(CreatePlayerInfo()).ContinueWithOnMainThread(task2 =>
                     {
                         if (task2.IsFaulted)
                         {

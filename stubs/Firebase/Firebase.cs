@@ -1,7 +1,7 @@
 // Stand-in for the Firebase SDK: Storage (download URLs under $STANDIN_WEB/firebasestorage.googleapis.com/),
 // Database (the whole tree kept as JSON in firebase-db.json in the data folder) and Auth (signs in the
-// Facebook stand-in's user). Tasks finish on the main thread on a later frame, and ContinueWith runs there
-// at once, since the game touches Unity objects in its continuations.
+// Facebook stand-in's user). Tasks finish on the main thread on a later frame; ContinueWith runs on a
+// thread-pool thread, as the SDK's does, and Firebase.Extensions' ContinueWithOnMainThread on the main thread.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,14 +14,27 @@ namespace Firebase {
 	static class Later {
 		static readonly UnityEngine.Object sdk = new UnityEngine.Object { name = "Firebase" };
 		internal static void Run(Task task) => Engine.Schedule(sdk, 0, task.RunSynchronously);
+		internal static Task OnMainThread(Task task, Action continuation) {
+			var done = new TaskCompletionSource<bool>();
+			void Poll() { if (!task.IsCompleted) Engine.Schedule(sdk, 0, Poll); else { continuation(); done.SetResult(true); } }
+			Engine.Schedule(sdk, 0, Poll);
+			return done.Task;
+		}
 	}
 	public class FirebaseTask : Task {
 		internal FirebaseTask(Action work) : base(work) { Later.Run(this); }
-		public new Task ContinueWith(Action<Task> continuation) => base.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
+		public new Task ContinueWith(Action<Task> continuation) => base.ContinueWith(continuation, TaskScheduler.Default);
 	}
 	public class FirebaseTask<T> : Task<T> {
 		internal FirebaseTask(Func<T> work) : base(work) { Later.Run(this); }
-		public new Task ContinueWith(Action<Task<T>> continuation) => base.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
+		public new Task ContinueWith(Action<Task<T>> continuation) => base.ContinueWith(continuation, TaskScheduler.Default);
+	}
+}
+
+namespace Firebase.Extensions {
+	public static class TaskExtension {
+		public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation) => Later.OnMainThread(task, () => continuation(task));
+		public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation) => Later.OnMainThread(task, () => continuation(task));
 	}
 }
 

@@ -27,12 +27,18 @@ namespace UnityEngine {
 		static List<(Object owner, float due, Action action)> timers = new List<(Object, float, Action)>();
 		/// <summary>Calls the action after the delay (game time) unless the owner is destroyed by then.</summary>
 		public static void Schedule(Object owner, float delay, Action action) => timers.Add((owner, Time.time + delay, action));
+		static int mainThread = Environment.CurrentManagedThreadId;
+		/// <summary>As in the player, engine calls throw off the main thread (the one that reset the engine).</summary>
+		internal static void MainThreadOnly(string call) {
+			if (Environment.CurrentManagedThreadId != mainThread) throw new InvalidOperationException(call + " can only be called from the main thread.");
+		}
 
 		/// <summary>Destroys everything and starts a fresh player (tests call it between runs).</summary>
 		public static void Reset() {
 			DestroyAll();
 			objects = new List<GameObject>(); coroutines = new List<Coroutine>();
 			invokes.Clear(); destroyQueue.Clear(); timers.Clear(); Errors.Clear(); suspended = 0;
+			mainThread = Environment.CurrentManagedThreadId;
 			CurrentScene = default;
 			Time.Reset(); Input.Reset(); SceneManager.ResetState(); PlayerPrefs.Reload();
 			ResetHooks?.Invoke();
@@ -237,6 +243,7 @@ namespace UnityEngine {
 
 		// ---------- coroutines and invokes ----------
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
+			MainThreadOnly("StartCoroutine");
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -281,7 +288,10 @@ namespace UnityEngine {
 		internal static void StopAllCoroutines(MonoBehaviour owner) {
 			foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner).ToList()) Finish(co);
 		}
-		internal static void Invoke(MonoBehaviour target, string method, float time) => invokes.Add((target, method, Time.time + time));
+		internal static void Invoke(MonoBehaviour target, string method, float time) {
+			MainThreadOnly("Invoke");
+			invokes.Add((target, method, Time.time + time));
+		}
 		static void RunInvokes() {
 			foreach (var inv in invokes.Where(i => Time.time >= i.due - 1e-5f).ToList()) {
 				invokes.Remove(inv);

@@ -76,6 +76,7 @@ namespace UnityEngine {
 		internal bool IsAssetPart => transform.root.gameObject.isAsset;
 
 		public void SetActive(bool value) {
+			Engine.MainThreadOnly("SetActive");
 			if (activeSelfField == value) return;
 			activeSelfField = value;
 			Engine.RefreshActive(this);
