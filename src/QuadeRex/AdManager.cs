@@ -39,6 +39,7 @@ namespace QuadeRex
                 AdColony.Ads.Configure(AppID, appOptions, ZoneIDs);
 
                 _ads = new AdColony.InterstitialAd[ZoneIDs.Length];
+                Initialized = true;
             }
             
         }

@@ -61,7 +61,8 @@ namespace QuadeRex
 		        else
 		        {
 			        Debug.Log(task.Exception);
-			        Debug.Log($"error: {task.Result}");
+			        Debug.Log($"error: {task.Status}");
+			        if(errorcallback != null) errorcallback();
 		        }
 	        });
         }

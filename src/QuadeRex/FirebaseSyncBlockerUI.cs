@@ -17,6 +17,12 @@ namespace QuadeRex {
 			ShowBlockerEventWithParams += UpdateState;
 		}
 
+		protected void OnDestroy(){
+			ShowBlockerEvent -= ShowBlocker;
+			HideBlockerEvent -= HideBlocker;
+			ShowBlockerEventWithParams -= UpdateState;
+		}
+
 		public void ShowBlocker(){
 			myUIElement.Show(true);
 		}

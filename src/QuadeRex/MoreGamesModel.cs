@@ -21,7 +21,7 @@ namespace QuadeRex
             MoreGamesList = null;
 
             JsonUtility.FromJsonOverwrite(Json, this);
-            if (!MoreGamesList[0].IsFromResource)
+            if (MoreGamesList != null && MoreGamesList.Length > 0 && !MoreGamesList[0].IsFromResource)
             {
                 Debug.LogError(JsonUtility.ToJson(MoreGamesList[0]));
             }

@@ -49,7 +49,7 @@ namespace QuadeRex
             scrollRect.gameObject.SetActive(false);
             scrollRect.gameObject.SetActive(true);
 
-            for (int i = 0; i < myData.MoreGamesList.Length; i++)
+            for (int i = 0; myData != null && i < myData.MoreGamesList.Length; i++)
             {
                 ScrollListContentRef.transform.GetChild(i).GetComponent<ScaleListGrid>().Scale();
             }
@@ -123,7 +123,7 @@ namespace QuadeRex
                 }
                 else
                 {
-                    Texture2D fallBackTexture = this.fallbackTextures.Find((Texture2D t) => t.name == myData.MoreGamesList[i].ImageURL.Substring("https://images.example/gameicons/".Length).Replace(".png", string.Empty));
+                    Texture2D fallBackTexture = this.fallbackTextures.Find((Texture2D t) => t.name == System.IO.Path.GetFileNameWithoutExtension(myData.MoreGamesList[i].ImageURL));
 
                     if (fallBackTexture != null)
                     {

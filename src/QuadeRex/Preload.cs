@@ -83,6 +83,7 @@ namespace QuadeRex {
 				GameConstants.OnlineFeaturesOn = true;
 			}
 			Debug.Log("OnlineFeaturesOn = " + GameConstants.OnlineFeaturesOn);
+			www.Dispose();
 		}
 	}
 }

@@ -28,6 +28,13 @@ namespace QuadeRex
             SocialProfileManager.DatabaseSyncCallbackEvent += RefreshLoggedUI;
             SocialProfileManager.loginCancelCallbackEvent += RefreshUI;
         }
+
+        void OnDestroy()
+        {
+            SocialProfileManager.LoginCallbackEvent -= RefreshOnlineUserData;
+            SocialProfileManager.DatabaseSyncCallbackEvent -= RefreshLoggedUI;
+            SocialProfileManager.loginCancelCallbackEvent -= RefreshUI;
+        }
         void OnEnable()
         {
             myUIElement.OnInAnimationsStart.AddListener(RefreshUI);

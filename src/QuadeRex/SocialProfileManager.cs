@@ -85,6 +85,8 @@ namespace QuadeRex
             _fetchedName = null;
             _snapshotPlayerInfo = null;
             _profileData = null;
+            _snapshotIsNotAvailable = false;
+            _balanceFromCallback = -1;
             BalanceManager.BalanceSet -= FirebaseDataBalanceUpdate;
             BalanceManager.RollUpdateBalance -= FirebaseDataBalanceUpdate;
             BalanceManager.SnapUpdateBalance -= FirebaseDataBalanceUpdate;

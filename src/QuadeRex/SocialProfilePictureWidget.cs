@@ -21,6 +21,12 @@ namespace QuadeRex
             SocialProfileManager.loginCancelCallbackEvent += RefreshWidget;
         }
 
+        protected void OnDestroy()
+        {
+            SocialProfileManager.LoginCallbackEvent -= ShowWidget;
+            SocialProfileManager.loginCancelCallbackEvent -= RefreshWidget;
+        }
+
         private void RefreshWidgetForced()
         {
             RefreshWidget();
