@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using System;
 using Firebase.Storage;
+using Firebase.Extensions;
 
 namespace QuadeRex
 {
@@ -45,7 +46,7 @@ namespace QuadeRex
 	        }
             
 	        _storageRef = _storage.GetReference($"{name}.{e.ToString().ToLower()}");
-	        _storageRef.GetDownloadUrlAsync().ContinueWith((task) =>
+	        _storageRef.GetDownloadUrlAsync().ContinueWithOnMainThread((task) =>
 	        {
 		        if (task.Exception != null)
 		        {
@@ -60,7 +61,8 @@ namespace QuadeRex
 		        else
 		        {
 			        Debug.Log(task.Exception);
-			        Debug.Log($"error: {task.Result}");
+			        Debug.Log($"error: {task.Status}");
+			        if(errorcallback != null) errorcallback();
 		        }
 	        });
         }
