@@ -43,6 +43,7 @@ namespace VideoPoker.Tests {
 			Assert.Contains("[ButtonStart] <sprite=0> 2,000", Game.Screen());
 			WheelSpinner.SpinResultData result = Spin(() => {
 				Game.Click("ButtonStart");
+				Host.Click("ButtonStart"); // pressed again while the buttons slide away
 				Assert.Equal(3000, BalanceManager.CurrentBalance);
 			}, 12);
 
@@ -66,6 +67,7 @@ namespace VideoPoker.Tests {
 			Game.ToLobby();
 			Game.Click("ButtonJacksOrBetter");
 			Game.Wait(3);
+			Assert.Single(BustOutUI.ShowBustOutUIEvent.GetInvocationList()); // the lobby's panel went with its scene
 			int ads = 0;
 			Action ad = () => ads++;
 			AdManager.ShowBustOutAd += ad;
@@ -141,6 +143,10 @@ namespace VideoPoker.Tests {
 			Game.Wait(widget.AnimationTime);
 			Assert.False(widget.ChipEffect.targetParticleSystem.isPlaying);
 			Assert.Equal("1,800", text.text);
+			widget.gameObject.SetActive(false); // enabled again after a change it missed
+			BalanceManager.ModifyBalance(-300);
+			widget.gameObject.SetActive(true);
+			Assert.Equal("1,500", text.text);
 			Game.NoErrors();
 		}
 
@@ -177,16 +183,17 @@ namespace VideoPoker.Tests {
 
 		[Theory]
 		[InlineData("interpolateRotateForDuration", "")]
+		[InlineData("interpolateRotateForDuration", "", null)]
 		[InlineData("rotateForDuration", "")]
 		[InlineData("rotateToTarget", "end")]
 		[InlineData("interpolateRotateToTarget", "end")]
 		[InlineData("interpolateRotateToTarget", "current")]
 		[InlineData("EaseOutToTarget", "end")]
-		public void EachWheelAnimEndsOnItsTargetOrAfterItsDuration(string type, string target) {
+		public void EachWheelAnimEndsOnItsTargetOrAfterItsDuration(string type, string target, string interpolation = "linearEaseOut") {
 			Game.Fresh();
 			WheelSpinner.SpinResultData result = Chosen(5, 8);
 			foreach (float start in new[] { 0f, 100f, 300f }) {
-				var step = new AnimationStep { type = type, targetType = target, duration = 1500, clockwise = true, speed = 720, speedInitial = 720, speedFinal = 30, interpolationType = "linearEaseOut" };
+				var step = new AnimationStep { type = type, targetType = target, duration = 1500, clockwise = true, speed = 720, speedInitial = 720, speedFinal = 30, interpolationType = interpolation };
 				WheelAnimation anim = WheelAnimFactory.CreateAnim(step, result);
 				// The spinner's frame: its rotation read as 360 - z, turned by what the step returns.
 				float z = Mathf.Repeat(360f - start, 360f);

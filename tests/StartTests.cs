@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using MimeBex;
 using QuadeRex;
 using UnityEngine;
@@ -62,6 +63,16 @@ namespace VideoPoker.Tests {
 			Game.Wait(2);
 			Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
 			Assert.Equal(0, PlayerManager.Gameplay_CurrVariant);
+
+			// A scene with no entry in the interface list loads without an error.
+			var views = (List<GlobalUserInterfaceController.SceneUserInterfaceView>)typeof(GlobalUserInterfaceController)
+				.GetField("SceneUserInterfaces", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GlobalUserInterfaceController.Instance);
+			views.RemoveAll(v => v.Scene == GameScenes.MainMenu);
+			Game.Click("ButtonLobby");
+			Game.Click("ButtonConfirm");
+			Game.Wait(3);
+			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+			Game.NoErrors();
 		}
 
 		/// <summary>Standard input for the start: typed lines, with the test's steps run between them.</summary>
@@ -84,6 +95,16 @@ namespace VideoPoker.Tests {
 			try { Program.Main(new string[0]); } finally { Console.SetIn(stdin); }
 			Assert.True(won > 980);
 			Assert.Equal(won, PlayerPrefs.GetInt(BalanceManager.BALANCE_PREFS_KEY));
+		}
+
+		[Fact]
+		public void ChipsAwardedBeforeTheBalanceManagerStartsAddToTheKeptBalance() {
+			Game.Fresh();
+			PlayerPrefs.SetInt(BalanceManager.BALANCE_PREFS_KEY, 1000);
+			BalanceManager.ModifyBalance(500);
+			Host.Boot();
+			Assert.Equal(1500, BalanceManager.CurrentBalance);
+			Assert.Equal(1500, PlayerPrefs.GetInt(BalanceManager.BALANCE_PREFS_KEY));
 		}
 	}
 }

@@ -30,7 +30,8 @@ namespace QuadeRex
                     _currentBalance = 0;
                 }
 
-                PlayerPrefsManager.SetInt(BALANCE_PREFS_KEY, _currentBalance);
+                if (_balanceInitialized)
+                    PlayerPrefsManager.SetInt(BALANCE_PREFS_KEY, _currentBalance);
             }
             
 		}
@@ -66,8 +67,8 @@ namespace QuadeRex
 		{
 			if (!_balanceInitialized)
 			{
-				SetBalance(PlayerPrefsManager.GetInt(BALANCE_PREFS_KEY, StartingBalance) + CurrentBalance);
 				_balanceInitialized = true;
+				SetBalance(PlayerPrefsManager.GetInt(BALANCE_PREFS_KEY, StartingBalance) + CurrentBalance);
 			}
 		}
 	}

@@ -53,6 +53,7 @@ namespace QuadeRex
             BalanceManager.SnapUpdateBalance += OnSnapUpdateBalance;
             BalanceManager.RollUpdateBalance += OnRollUpdateBalance;
             BalanceManager.BalanceSet += OnSnapUpdateBalance;
+            OnSnapUpdateBalance(0);
         }
 
         void OnDisable()

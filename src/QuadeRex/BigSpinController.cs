@@ -149,6 +149,10 @@ namespace QuadeRex
 
             // Remove cost of big spin
             GenericSingleton<PlayerManager>.Instance.PlayerBalance -= EntryFee;
+            if (buttonStart)
+            {
+                buttonStart.Interactable = false;
+            }
 
             HideButtons();
             StartSpin();

@@ -34,6 +34,10 @@ namespace QuadeRex {
 			BustOutManager.OnBustOutComplete -= MainMenuRefresh;
 		}
 
+		protected void OnDestroy() {
+			ShowBustOutUIEvent -= ShowBustOut;
+		}
+
 		/// <summary>
 		/// Shows the bust out.
 		/// </summary>

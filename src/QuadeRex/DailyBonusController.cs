@@ -203,7 +203,7 @@ namespace QuadeRex
             GenericSingleton<ConfigManager>.Instance.GetConfig(DailyConfig.name, ConfigManager.EXTENSION.JSON,
                 (string c) =>
                 {
-                    config = c;
+                    config = c ?? config;
                     LoadData(config);
                     initcallback.Invoke();
                 },

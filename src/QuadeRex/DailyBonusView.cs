@@ -305,8 +305,7 @@ namespace QuadeRex
 
             if (isfound == false)
             {
-                if (_friendFields[0].ActiveDayGlowGB != null)
-                    _friendFields[0].DaySpriteBackground.color = _friendFields[0].ActiveDayColor;
+                _friendFields[0].DaySpriteBackground.color = _friendFields[0].ActiveDayColor;
                 _friendFields[0].UpperLabelText.text = LOGINSTRING + " " + BONUSSTRING;
                 if (_friendFields[0].ActiveDayGlowGB != null)
                     _friendFields[0].ActiveDayGlowGB.SetActive(true);

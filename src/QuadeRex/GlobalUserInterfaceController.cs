@@ -143,6 +143,7 @@ namespace QuadeRex {
 
 		protected IEnumerator LoadPrefabsForScene(int sceneindex){
 			CurrentSceneUserInterfaceView = SceneUserInterfaces.Find(s => (int)s.Scene == sceneindex);
+			if(CurrentSceneUserInterfaceView == null) yield break;
 	
 			foreach(var _ui in CurrentSceneUserInterfaceView.SceneUIElements){
 				if(_ui.SceneUIElements == null){

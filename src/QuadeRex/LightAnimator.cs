@@ -118,7 +118,7 @@ namespace QuadeRex
                 {
                     // I am trawling through lights sequentially.
                     // the loop should call it 4 times and the offset should be even
-                    StartCoroutine(PlayLights((i == 0) ? 0 : (i * divFactor - 1), LightDelay));
+                    StartCoroutine(PlayLights(i * divFactor, LightDelay));
                 }
             }
         }

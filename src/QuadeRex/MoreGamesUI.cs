@@ -76,7 +76,7 @@ namespace QuadeRex
             ConfigManager.Instance.GetConfig(ConfigGP.name, 
                 ConfigManager.EXTENSION.JSON,
                 delegate (string c) {
-                    config = c;
+                    config = c ?? ConfigGP.text;
                     myData = JsonUtility.FromJson<MoreGamesModel>(config);
                     StartCoroutine(PopulateList());
                 }, delegate () {

@@ -36,6 +36,7 @@ namespace QuadeRex
                 NextUnlockables_Image.gameObject.SetActive(false);
                 return;
             }
+            NextUnlockables_Image.gameObject.SetActive(true);
 
             _curretnUn = NextUnlockablesViewObj.Find((un=>un.UnlockableType == _currentUnType));
             NextUnlockables_Image.sprite = _curretnUn.UnlockableSprite;

@@ -52,7 +52,7 @@ namespace QuadeRex
 
                 (c) =>
                 {
-                    LoadConfig(c);
+                    LoadConfig(c ?? _unlockablesConfig.text);
 
                     if (loadDoneCallback != null)
                         loadDoneCallback();
@@ -241,8 +241,8 @@ namespace QuadeRex
             string type_string = string.Empty;
             switch (type)
             {
-                case UNLOCKTYPES.aceseights: type_string = " AcesEights"; break;
-                case UNLOCKTYPES.deucesjokerwild: type_string = " DeucesJokersWild"; break;
+                case UNLOCKTYPES.aceseights: type_string = "AcesEights"; break;
+                case UNLOCKTYPES.deucesjokerwild: type_string = "DeucesJokersWild"; break;
                 case UNLOCKTYPES.deuceswild: type_string = "DeucesWild"; break;
                 case UNLOCKTYPES.doublebonus: type_string = "DoubleBonus"; break;
                 case UNLOCKTYPES.bigspin: type_string = "Big Spin"; break;

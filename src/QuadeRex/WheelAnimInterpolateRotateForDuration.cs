@@ -106,7 +106,7 @@ public class WheelAnimInterpolateRotateForDuration : WheelAnimation
 
 		}
 
-		return m_interpFunction;
+		return LinearInterp;
 	}
 }
 }

@@ -84,7 +84,7 @@ public class WheelAnimInterpolateRotateToTarget : WheelAnimRotateToTarget
 		if (m_fPreviousProgress > progress)
 		{
 			m_bComplete = true;
-			return rotationToTarget;
+			return rotationToTarget * GetDirectionScalar();
 		}
 		m_fPreviousProgress = progress;
 		m_fNextRotation = (m_fSpeedInitial +

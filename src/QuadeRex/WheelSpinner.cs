@@ -86,7 +86,7 @@ namespace QuadeRex
 		public void InitSpinner(bool isbusted)
         {
 			ConfigManager.Instance.GetConfig(isbusted ? wheelBustOutJSON.name: wheelJSON.name, ConfigManager.EXTENSION.JSON, (config)=>{
-				LoadConfig(config);
+				LoadConfig(config ?? (isbusted ? wheelBustOutJSON.text : wheelJSON.text));
 			},() => {
 				LoadConfig(isbusted ? wheelBustOutJSON.text : wheelJSON.text);
 			});
