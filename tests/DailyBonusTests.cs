@@ -1,6 +1,7 @@
 // J13 daily bonus: a returning player's bonus through the start's host, and DailyBonusPeriod's rules.
 // The clock is moved through the launch time recorded in PlayerPrefs (local ticks).
 using System;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using QuadeRex;
 using UnityEngine;
@@ -51,6 +52,20 @@ namespace VideoPoker.Tests {
 			Game.Boot();
 			Game.Wait(2);
 			Assert.DoesNotContain("DAILY BONUS", Game.Screen());
+		}
+
+		[Fact]
+		public void ClosingTheDailyBonusUnspunLeavesNoHandlerOnTheWheel() {
+			Game.ToLobby();
+			Record(25, 0);
+			Game.Boot();
+			Game.Wait(2);
+			Game.Click("ButtonClose");
+			Game.Wait(3);
+			Game.Click("ButtonJacksOrBetter");
+			Game.Wait(3);
+			var spun = (Delegate)typeof(WheelSpinner).GetField("OnSpinComplete", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			Assert.DoesNotContain(spun?.GetInvocationList() ?? new Delegate[0], d => d.Target is DailyBonusController);
 		}
 
 		[Fact]

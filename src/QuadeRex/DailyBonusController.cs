@@ -65,6 +65,11 @@ namespace QuadeRex
         {
         }
 
+        private void OnDestroy()
+        {
+            BonusWheel.OnSpinComplete -= BustOutModuleMediator_OnSpinComplete;
+        }
+
         void ProcessDailyBonus()
         {
             if (dailyBonusPeriod.IsDailyBonusAvailable(dailyBonusData.periodForBonusInHours) == true)
