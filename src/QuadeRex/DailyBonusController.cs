@@ -65,6 +65,11 @@ namespace QuadeRex
         {
         }
 
+        private void OnDestroy()
+        {
+            BonusWheel.OnSpinComplete -= BustOutModuleMediator_OnSpinComplete;
+        }
+
         void ProcessDailyBonus()
         {
             if (dailyBonusPeriod.IsDailyBonusAvailable(dailyBonusData.periodForBonusInHours) == true)
@@ -203,7 +208,7 @@ namespace QuadeRex
             GenericSingleton<ConfigManager>.Instance.GetConfig(DailyConfig.name, ConfigManager.EXTENSION.JSON,
                 (string c) =>
                 {
-                    config = c;
+                    config = c ?? config;
                     LoadData(config);
                     initcallback.Invoke();
                 },
