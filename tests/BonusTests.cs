@@ -189,6 +189,9 @@ namespace VideoPoker.Tests {
 		// Each builder: the five cards stacked for a boost make that hand on the machine (config patterns where the config has the boost).
 		[Theory]
 		[InlineData(0, "JACKSORBETTER", null)]
+		[InlineData(0, "JACKSORBETTER", "NO_MATCH NO_MATCH NO_MATCH FIRST_MATCH FIRST_MATCH")]
+		[InlineData(1, "THREEOFKIND", null)]
+		[InlineData(1, "FIVEOFKIND", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH WILD_DEUCE")]
 		[InlineData(0, "TWOPAIR", null)]
 		[InlineData(0, "STRAIGHT", null)]
 		[InlineData(0, "FLUSH", null)]

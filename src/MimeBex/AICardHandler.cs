@@ -9,6 +9,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace MimeBex
@@ -181,9 +182,9 @@ namespace MimeBex
         }
 
         /// <summary>
-        /// Callers add rank r before calling, so Ranks.Contains(r) already holds and the loop just
-        /// rerolls until the suit is used by no earlier card. Cards of one matched rank therefore
-        /// get different suits and never duplicate each other.
+        /// Callers add rank r before calling; the loop rerolls until no earlier card of rank r has
+        /// the suit. Cards of one matched rank therefore get different suits and never duplicate
+        /// each other.
         /// </summary>
         protected CardData.SUITS AddRandomCardNoMatchSuitAndWithRank(CardData.RANKS r)
         {
@@ -191,16 +192,17 @@ namespace MimeBex
             do
             {
                 suit = (CardData.SUITS)UnityEngine.Random.Range(0, CardData.NUM_SUITS);
-            } while (Suits.Contains(suit) && Ranks.Contains(r));
+            } while (Suits.Where((s, i) => s == suit && Ranks[i] == r).Any());
             Suits.Add(suit);
             return suit;
         }
 
         /// <summary>
-        /// Rerolls until the rank is not yet in the hand, so a NO_MATCH card pairs with no other
-        /// card (and is never a duplicate); the suit is any.
+        /// Rerolls until the rank is neither in the hand nor one of the pattern's match ranks, nor a
+        /// deuce of a deck where deuces are wild, so a NO_MATCH card pairs with no other card (and
+        /// is never a duplicate); the suit is any.
         /// </summary>
-        protected void AddUniqueRandomCard()
+        protected void AddUniqueRandomCard(params CardData.RANKS[] matchRanks)
         {
             CardData.RANKS rank;
             CardData.SUITS suit = CardData.SUITS.CLUBS;
@@ -209,7 +211,7 @@ namespace MimeBex
             {
                 rank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
                 suit = (CardData.SUITS)UnityEngine.Random.Range(0, CardData.NUM_SUITS);
-            } while (Ranks.Contains(rank));
+            } while (Ranks.Contains(rank) || matchRanks.Contains(rank) || rank == CardData.RANKS.TWO && _deck.DeucesWild);
 
             Ranks.Add(rank);
             Suits.Add(suit);
@@ -346,15 +348,20 @@ namespace MimeBex
         }
 
         /// <summary>
-        /// The second rank is redrawn until it differs from the first. Each FIRST_MATCH takes the
-        /// next suit from its own shuffled list of 0 to 3, so cards of one match never share a
-        /// suit: with list [2,0,3,1], three FIRST_MATCH tokens get suits 2, 0 and 3.
+        /// Where deuces are wild, neither rank is a deuce, and the second rank is redrawn until it
+        /// differs from the first. Each FIRST_MATCH takes the next suit from its own shuffled list
+        /// of 0 to 3, so cards of one match never share a suit: with list [2,0,3,1], three
+        /// FIRST_MATCH tokens get suits 2, 0 and 3.
         /// </summary>
         protected void Prepare_Pairs()
         {
             var firstCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
+            while (firstCardRank == CardData.RANKS.TWO && _deck.DeucesWild)
+            {
+                firstCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
+            }
             var secondCardRank = firstCardRank;
-            while (secondCardRank == firstCardRank)
+            while (secondCardRank == firstCardRank || secondCardRank == CardData.RANKS.TWO && _deck.DeucesWild)
             {
                 secondCardRank = (CardData.RANKS)UnityEngine.Random.Range(1, CardData.NUM_RANKS + 1);
             }
@@ -387,7 +394,7 @@ namespace MimeBex
                         AddSuitToCard(CardData.SUITS.OTHER);
                         break;
                     case NO_MATCH:
-                        AddUniqueRandomCard();
+                        AddUniqueRandomCard(firstCardRank, secondCardRank);
                         break;
                 }
             }
@@ -410,7 +417,7 @@ namespace MimeBex
                         AddRandomCardNoMatchSuitAndWithRank(firstCardRank);
                         break;
                     case NO_MATCH:
-                        AddUniqueRandomCard();
+                        AddUniqueRandomCard(firstCardRank);
                         break;
                 }
             }
@@ -438,7 +445,7 @@ namespace MimeBex
                         AddRandomCardNoMatchSuitAndWithRank(CardData.RANKS.TWO);
                         break;
                     case NO_MATCH:
-                        AddUniqueRandomCard();
+                        AddUniqueRandomCard(firstCardRank);
                         break;
                 }
             }

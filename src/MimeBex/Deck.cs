@@ -10,7 +10,7 @@ namespace MimeBex
     {
         private CardData[] _deck;
 
-        private bool DeucesWild = false;
+        public bool DeucesWild { get; private set; }
 
         private int Iter;
 
@@ -77,7 +77,7 @@ namespace MimeBex
 
         public CardData[] Draw(int count)
         {
-            if (count > 0 && Iter + count < _deck.Length)
+            if (count > 0 && Iter + count <= _deck.Length)
             {
                 CardData[] res = new CardData[count];
                 for (int i = 0; i < count; i++)
