@@ -138,6 +138,9 @@ namespace VideoPoker.Tests {
 			Assert.True(busted == bust || won == 4);
 			Assert.Equal(balance + (busted ? 0 : pending * multipliers[won - 1]), BalanceManager.CurrentBalance);
 			Assert.Contains("[ButtonDeal] DEAL", Game.Screen());
+			Game.Click("ButtonDeal"); // the next hand: each card shows its face only once it has turned up
+			Game.Wait(0.5f);
+			Assert.All(Table.Cards, c => Assert.True(c.transform.Find("CardTransform").localEulerAngles.y >= 90 || Table.Face(c).StartsWith("card-back"), Table.Face(c)));
 			Game.NoErrors();
 		}
 

@@ -100,6 +100,23 @@ namespace VideoPoker.Tests {
 		}
 
 		[Fact]
+		public void ACardDisabledMidFlipOrMoveFlipsAndMovesOnceEnabled() {
+			Table.Open(0);
+			Game.Click("ButtonDeal");
+			CardMediator[] cards = Table.Cards;
+			void Toggle(CardMediator c) { c.gameObject.SetActive(false); c.gameObject.SetActive(true); }
+			Toggle(cards[4]); // its flip still waits for its turn
+			Game.Wait(3);
+			Game.Click("ButtonCard", 1);
+			Toggle(cards[0]); // mid hold move; enabling releases it
+			Game.Click("ButtonCard", 1);
+			Table.Deal();
+			Assert.Equal(30f, cards[0].transform.localPosition.y);
+			Assert.DoesNotContain("card-back", Table.Face(cards[4]));
+			Game.NoErrors();
+		}
+
+		[Fact]
 		public void BetsStayWithinTheBalanceMarkTheColumnAndLockDuringAHand() {
 			Table.Open(0);
 			Game.Click("ButtonBetUp");

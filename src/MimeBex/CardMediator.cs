@@ -177,6 +177,9 @@ namespace MimeBex
             SetCardBack();
             CardTransform.localEulerAngles = Vector3.zero;
             CardFaceUp = false;
+            // A flip or move stopped by the disable left its flag set.
+            CardFlipInProgress = false;
+            CardInMotion = false;
             ReleaseCard();
 
             GameStateManager.NewHandDealt += OnNewHand;
@@ -307,6 +310,7 @@ namespace MimeBex
 
             SetCardBack();
             CardTransform.localEulerAngles = Vector3.zero;
+            CardFaceUp = false;
         }
 
         /// <summary>
