@@ -51,12 +51,12 @@ namespace MimeBex
                 if (gameData != null)
                 {
                     TitleTextField.SetText(gameData.DisplayName);
-                }
 
-                TitleSprites[0].SetActive(gameData.ID == HighCardBonusGameManager.ID);
-                TitleSprites[1].SetActive(gameData.ID != HighCardBonusGameManager.ID);
-                TitleSprites[1].SetActive(gameData.ID == HiLoBonusGameManager.ID);
-                TitleSprites[0].SetActive(gameData.ID != HiLoBonusGameManager.ID);
+                    TitleSprites[0].SetActive(gameData.ID == HighCardBonusGameManager.ID);
+                    TitleSprites[1].SetActive(gameData.ID != HighCardBonusGameManager.ID);
+                    TitleSprites[1].SetActive(gameData.ID == HiLoBonusGameManager.ID);
+                    TitleSprites[0].SetActive(gameData.ID != HiLoBonusGameManager.ID);
+                }
             }
         }
     }

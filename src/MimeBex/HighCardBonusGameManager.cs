@@ -147,7 +147,7 @@ namespace MimeBex
                     m_Cards[i] = m_Deck.Draw();
                 }
 
-                if (m_Cards[i].Rank >= m_Cards[0].Rank)
+                if (m_Cards[i].Rank > m_Cards[0].Rank)
                 {
                     HigherThanDealerCardCount++;
                 }
@@ -158,9 +158,9 @@ namespace MimeBex
             while (MinTimesCardIsHigher>HigherThanDealerCardCount && HigherThanDealerCardCount<(m_Cards.Length-1))
             {
                 var randomIndex = Random.Range(1, m_Cards.Length);
-                if (m_Cards[randomIndex].Rank<m_Cards[0].Rank)
+                if (m_Cards[randomIndex].Rank<=m_Cards[0].Rank)
                 {
-                    while (m_Cards[randomIndex].Rank<m_Cards[0].Rank)
+                    while (m_Cards[randomIndex].Rank<=m_Cards[0].Rank)
                     {
                         // if we need more cards reshuffle the deck
                         if (m_Deck.CardsRemaining() < 1)
