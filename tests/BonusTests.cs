@@ -138,6 +138,9 @@ namespace VideoPoker.Tests {
 			Assert.True(busted == bust || won == 4);
 			Assert.Equal(balance + (busted ? 0 : pending * multipliers[won - 1]), BalanceManager.CurrentBalance);
 			Assert.Contains("[ButtonDeal] DEAL", Game.Screen());
+			Game.Click("ButtonDeal"); // the next hand: each card shows its face only once it has turned up
+			Game.Wait(0.5f);
+			Assert.All(Table.Cards, c => Assert.True(c.transform.Find("CardTransform").localEulerAngles.y >= 90 || Table.Face(c).StartsWith("card-back"), Table.Face(c)));
 			Game.NoErrors();
 		}
 
@@ -189,6 +192,9 @@ namespace VideoPoker.Tests {
 		// Each builder: the five cards stacked for a boost make that hand on the machine (config patterns where the config has the boost).
 		[Theory]
 		[InlineData(0, "JACKSORBETTER", null)]
+		[InlineData(0, "JACKSORBETTER", "NO_MATCH NO_MATCH NO_MATCH FIRST_MATCH FIRST_MATCH")]
+		[InlineData(1, "THREEOFKIND", null)]
+		[InlineData(1, "FIVEOFKIND", "FIRST_MATCH FIRST_MATCH FIRST_MATCH FIRST_MATCH WILD_DEUCE")]
 		[InlineData(0, "TWOPAIR", null)]
 		[InlineData(0, "STRAIGHT", null)]
 		[InlineData(0, "FLUSH", null)]
