@@ -206,19 +206,19 @@ namespace MimeBex
         /// </summary>
         public static string[] BoostedPlayerCards()
         {
-            var sumChance = Random.Range(0, 100);
+            var handChanceVal = Random.Range(0, 100);
 
-            var granicaIndex = 0; // cnt granica za teku`si handChance
+            var prevChance = 0;
 
             foreach (var item in currentHandBoost.hands)
             {
-                if (sumChance >= granicaIndex && sumChance <= (item.chance + granicaIndex))
+                if (handChanceVal >= prevChance && handChanceVal <= (item.chance + prevChance))
                 {
                     Debug.Log(item.cards);
                     return item.cards;
                 }
 
-                granicaIndex += item.chance;
+                prevChance += item.chance;
             }
             return null;
         }

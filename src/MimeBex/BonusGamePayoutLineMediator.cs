@@ -26,11 +26,11 @@ namespace MimeBex
             WinAmountFields[0].SetText(BetManager.GetStringForLong(BetManager.PendingChipsWon));
             if (gameData.ID == HiLoBonusGameManager.ID)
             {
-                int prevWinAmount = 1; // Increment by one for the original Chips won
+                int totalMultiplier = 1; // Increment by one for the original Chips won
                 for (int i = 1; i < WinAmountFields.Length; ++i)
                 {
-                    prevWinAmount += gameData.WinAmountMultipliers[i - 1];
-                    WinAmountFields[i].SetText(BetManager.GetStringForLong(BetManager.PendingChipsWon * prevWinAmount));
+                    totalMultiplier += gameData.WinAmountMultipliers[i - 1];
+                    WinAmountFields[i].SetText(BetManager.GetStringForLong(BetManager.PendingChipsWon * totalMultiplier));
                 }
             }
             else if (gameData.ID == HighCardBonusGameManager.ID)

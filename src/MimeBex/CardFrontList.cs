@@ -163,9 +163,9 @@ namespace MimeBex
             return null;
         }
 
-        private Sprite FindSpriteInListByIndex(List<Sprite> list, int id)
+        private Sprite FindSpriteInListByIndex(List<Sprite> list, int index)
         {
-            return list[id];
+            return list[index];
         }
     }
 }

@@ -72,7 +72,7 @@ namespace MimeBex
         private void UpdateCardPositions()
         {
             Vector2 anchorMin, anchorMax;
-            float height = (1 - CardSpacing * (CardCount - 1)) / CardCount;
+            float cardWidth = (1 - CardSpacing * (CardCount - 1)) / CardCount;
             float x = 0;
             RectTransform rt = transform as RectTransform;
 
@@ -87,10 +87,10 @@ namespace MimeBex
                 //first card min x at left
                 anchorMin.x = x;
                 //Y position is only based on width, but still needs to be divided by parent height
-                anchorMin.y = 1 - height * rt.rect.width / CardTargetAspectRatio / rt.rect.height;
+                anchorMin.y = 1 - cardWidth * rt.rect.width / CardTargetAspectRatio / rt.rect.height;
                 
-                //Add the height of the cards
-                x += height;
+                //Add the width of the card
+                x += cardWidth;
                 anchorMax.x = x;
                 //Space out the cards
                 x += CardSpacing;

@@ -191,7 +191,7 @@ namespace MimeBex
 
         private int EvaluateStraightWilds(List<CardData.RANKS> handByRank, bool use_wilds)
         {
-            int combinations = 0;
+            int missingRanks = 0;
 
             if(use_wilds && WildCount == 4)
             {
@@ -222,18 +222,18 @@ namespace MimeBex
                             return 0;
                         }
 
-                        combinations += val - prevVal - 1;
+                        missingRanks += val - prevVal - 1;
                     }
                 }
 
                 if (use_wilds)
                 {
-                    if (combinations <= WildCount)
+                    if (missingRanks <= WildCount)
                     {
                         return 1;
                     }
                 }
-                else if (combinations == 0)
+                else if (missingRanks == 0)
                 {
                     return 1;
                 }
@@ -241,7 +241,7 @@ namespace MimeBex
 
             val = 0;
             prevVal = 0;
-            combinations = 0;
+            missingRanks = 0;
             for (int i = 1; i < handByRank.Count; i++)
             {
                 val = (int)handByRank[i];
@@ -254,13 +254,13 @@ namespace MimeBex
                         return 0;
                     }
 
-                    combinations += val - prevVal - 1;
+                    missingRanks += val - prevVal - 1;
                 }
             }
 
             if (use_wilds)
             {
-                if (combinations > WildCount)
+                if (missingRanks > WildCount)
                 {
                     return 0;
                 }
@@ -268,7 +268,7 @@ namespace MimeBex
                 return 1;
             }
 
-            if (combinations != 0)
+            if (missingRanks != 0)
             {
                 return 0;
             }

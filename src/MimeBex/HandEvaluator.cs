@@ -127,16 +127,16 @@ namespace MimeBex
             bool has_flush = StraightFlush(hand, use_wilds);
             if (has_flush)
             {
-                CardData.RANKS highest = CardData.RANKS.JOKER;
+                CardData.RANKS lowest = CardData.RANKS.JOKER;
                 foreach (CardData card in hand.cards)
                 {
-                    if (!card.Wild && (card.Rank != CardData.RANKS.ACE) && (card.Rank < highest))
+                    if (!card.Wild && (card.Rank != CardData.RANKS.ACE) && (card.Rank < lowest))
                     {
-                        highest = card.Rank;
+                        lowest = card.Rank;
                     }
                 }
 
-                return (int)highest >= 10;
+                return (int)lowest >= 10;
             }
 
             return false;

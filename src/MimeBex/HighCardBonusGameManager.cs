@@ -153,9 +153,9 @@ namespace MimeBex
                 }
             }
 
-            var MinTimesCardIsHigher = m_BonusGameData.GetHighCardDealRules(RoundNumber).MinWinningCards;
+            var minWinningCards = m_BonusGameData.GetHighCardDealRules(RoundNumber).MinWinningCards;
             // for more higher cards replace random lower card
-            while (MinTimesCardIsHigher>HigherThanDealerCardCount && HigherThanDealerCardCount<(m_Cards.Length-1))
+            while (minWinningCards>HigherThanDealerCardCount && HigherThanDealerCardCount<(m_Cards.Length-1))
             {
                 var randomIndex = Random.Range(1, m_Cards.Length);
                 if (m_Cards[randomIndex].Rank<=m_Cards[0].Rank)

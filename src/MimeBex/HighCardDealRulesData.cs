@@ -13,7 +13,7 @@ namespace MimeBex
         #endregion
 
         private long m_DealIndex = -1;
-        private List<CardData.RANKS> m_DealerInvalidCards = new List<CardData.RANKS>();
+        private List<CardData.RANKS> m_DealerInvalidRanks = new List<CardData.RANKS>();
         private long m_MinWinningCards = -1;
 
         public int DealIndex
@@ -27,7 +27,7 @@ namespace MimeBex
         {
             get
             {
-                return m_DealerInvalidCards;
+                return m_DealerInvalidRanks;
             }
         }
         public int MinWinningCards
@@ -47,11 +47,11 @@ namespace MimeBex
         {
             m_DealIndex = config.dealNum;
             m_MinWinningCards = config.mustHighCards;
-            m_DealerInvalidCards = new List<CardData.RANKS>();
+            m_DealerInvalidRanks = new List<CardData.RANKS>();
             foreach (string invalidCard in config.dealerInvalidCards)
             {
                 CardData.RANKS rank = (CardData.RANKS)Enum.Parse(typeof(CardData.RANKS), invalidCard);
-                m_DealerInvalidCards.Add(rank);
+                m_DealerInvalidRanks.Add(rank);
             }
         }
     }

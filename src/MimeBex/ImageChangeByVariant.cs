@@ -12,17 +12,17 @@ namespace MimeBex
         private GameObject[] variantSprites;
         private int _variant;
         private GameTypeManager m_gameTypeManager;
-        private Image _sprite;
-        protected Image sprite
+        private Image _image;
+        protected Image image
         {
             get
             {
-                if(_sprite == null)
+                if(_image == null)
                 {
-                    _sprite = GetComponent<Image>();
+                    _image = GetComponent<Image>();
                 }
 
-                return _sprite;
+                return _image;
             }
         }
 
@@ -47,8 +47,8 @@ namespace MimeBex
 
             if (_variant >= 0 && variantSprites != null && _variant < variantSprites.Length)
             {
-                sprite.sprite = variantSprites[_variant].GetComponent<Image>().sprite;
-                sprite.color = variantSprites[_variant].GetComponent<Image>().color;
+                image.sprite = variantSprites[_variant].GetComponent<Image>().sprite;
+                image.color = variantSprites[_variant].GetComponent<Image>().color;
             }
         }
     }

@@ -13,15 +13,15 @@ namespace MimeBex
         public static List<T> ShuffleList<T>(List<T> list)
         {
 
-            List<T> randomList = new List<T>(list);
+            List<T> remainingList = new List<T>(list);
             List<T> finalList = new List<T>();
 
-            while (randomList.Count > 0)
+            while (remainingList.Count > 0)
             {
-                int randomIndex = UnityEngine.Random.Range(0, randomList.Count); //Choose a random object in the list
-                T randomElement = randomList[randomIndex]; //add it to the new, random list
+                int randomIndex = UnityEngine.Random.Range(0, remainingList.Count); //Choose a random object in the list
+                T randomElement = remainingList[randomIndex]; //add it to the new, random list
                 finalList.Add(randomElement);
-                randomList.RemoveAt(randomIndex); //remove to avoid duplicates
+                remainingList.RemoveAt(randomIndex); //remove to avoid duplicates
             }
             return finalList;
 
