@@ -35,11 +35,9 @@ namespace MimeBex
             }
             else if (gameData.ID == HighCardBonusGameManager.ID)
             {
-                int winAmount = 0;
                 for (int i = 1; i < WinAmountFields.Length; ++i)
-                {                    
-                    winAmount = gameData.WinAmountMultipliers[i - 1];
-                    WinAmountFields[i].SetText(BetManager.GetStringForLong(BetManager.PendingChipsWon * winAmount));
+                {
+                    WinAmountFields[i].SetText(BetManager.GetStringForLong(BetManager.PendingChipsWon * gameData.WinAmountMultipliers[i - 1]));
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace MimeBex
             GameObject newObj;
             for (int i = 0; i < CardCount; i++)
             {
-                newObj = (GameObject)Instantiate(CardPrefab, transform, false);
+                newObj = Instantiate(CardPrefab, transform, false);
 
                 if (newObj != null)
                 {

@@ -71,10 +71,6 @@ namespace MimeBex
         private GameTypeManager m_gameTypeManager;
         private HandEvaluator m_handEvaluator;
 
-		static GameStateManager()
-		{
-		}
-
         private static GAME_STATE _gameState;
 
         public static GAME_STATE CurrentGameState

@@ -66,12 +66,10 @@ namespace MimeBex
                     return hand.RankCount(CardData.RANKS.TWO, true) == 4;
 
                 case "FIVEOFKIND":
-                    int highest = BestRankCount(hand, CardData.RANKS.ACE, CardData.RANKS.KING, true);
-                    return highest == 5;
+                    return BestRankCount(hand, CardData.RANKS.ACE, CardData.RANKS.KING, true) == 5;
 
                 case "FOUROFKIND":
-                    highest = BestRankCount(hand, CardData.RANKS.ACE, CardData.RANKS.KING, true);
-                    return highest == 4;
+                    return BestRankCount(hand, CardData.RANKS.ACE, CardData.RANKS.KING, true) == 4;
 
                 case "FULLHOUSE":
                     return FullHouse(hand, true);
@@ -83,8 +81,7 @@ namespace MimeBex
                     return hand.HasStraight(true);
 
                 case "THREEOFKIND":
-                    highest = BestRankCount(hand, CardData.RANKS.ACE, CardData.RANKS.KING, true);
-                    return highest == 3;
+                    return BestRankCount(hand, CardData.RANKS.ACE, CardData.RANKS.KING, true) == 3;
 
                 case "TWOPAIR":
                     return hand.TwoPair(true);
@@ -124,8 +121,7 @@ namespace MimeBex
 
         private bool RoyalFlush(Hand hand, bool use_wilds)
         {
-            bool has_flush = StraightFlush(hand, use_wilds);
-            if (has_flush)
+            if (StraightFlush(hand, use_wilds))
             {
                 CardData.RANKS lowest = CardData.RANKS.JOKER;
                 foreach (CardData card in hand.cards)

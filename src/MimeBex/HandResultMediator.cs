@@ -97,7 +97,7 @@ namespace MimeBex
                 new System.Collections.Generic.Dictionary<string, float>()
                     {
                         {"METRIC_WIN", 1},
-                        {"METRIC_WINAMOUNT", (float)BetManager.PendingChipsWon},
+                        {"METRIC_WINAMOUNT", BetManager.PendingChipsWon},
                         {winningHand.HandID, 1}
                     }
                 );

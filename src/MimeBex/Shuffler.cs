@@ -19,8 +19,7 @@ namespace MimeBex
             while (remainingList.Count > 0)
             {
                 int randomIndex = UnityEngine.Random.Range(0, remainingList.Count); //Choose a random object in the list
-                T randomElement = remainingList[randomIndex]; //add it to the new, random list
-                finalList.Add(randomElement);
+                finalList.Add(remainingList[randomIndex]); //add it to the new, random list
                 remainingList.RemoveAt(randomIndex); //remove to avoid duplicates
             }
             return finalList;
