@@ -401,12 +401,12 @@ namespace MimeBex
         }
 
         /// <summary>
-        /// FIRST_MATCH cards share one rank whose value runs from 11 up to NUM_RANKS, each in a
+        /// FIRST_MATCH cards share one rank whose value runs from JACK up to NUM_RANKS, each in a
         /// suit not yet used; NO_MATCH cards fill the rest.
         /// </summary>
         protected void Prepare_JacksOrBetter()
         {
-            var firstCardRank = (CardData.RANKS)UnityEngine.Random.Range(11, CardData.NUM_RANKS + 1);
+            var firstCardRank = (CardData.RANKS)UnityEngine.Random.Range((int)CardData.RANKS.JACK, CardData.NUM_RANKS + 1);
 
             foreach (var card in cards)
             {

@@ -30,7 +30,7 @@ namespace MimeBex
 
             switch (data.ID)
             {
-                case "HIGHLOW":
+                case HiLoBonusGameManager.ID:
                     for (int i = 0; i < data.WinAmountMultipliers.Count; i++)
                     {
                         if (i >= PayoutValueFields.Count)
@@ -42,7 +42,7 @@ namespace MimeBex
                     }
                     break;
 
-                case "HIGHCARD":
+                case HighCardBonusGameManager.ID:
                     PayoutValueFields[0].SetText(BetManager.GetStringForLong(BetManager.StaticCurrentBet));
                     for (int i = 1; i < data.WinAmountMultipliers.Count; i++)
                     {

@@ -69,7 +69,7 @@ namespace MimeBex
             CardData.SUITS suitname = (CardData.SUITS)(int.Parse(suit));
             int rankname = int.Parse(rank);
 
-            if (rankname > 0 && rankname < 11)
+            if (rankname > 0 && rankname < (int)CardData.RANKS.JACK)
             {
                 if (isnum)
                 {

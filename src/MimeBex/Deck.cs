@@ -21,7 +21,7 @@ namespace MimeBex
             ParseRules(rules);
 
             Iter = 0;
-            _deck = new CardData[52 + JokerCount];
+            _deck = new CardData[CardData.NUM_RANKS * CardData.NUM_SUITS + JokerCount];
 
             InitDeck();
         }

@@ -160,7 +160,7 @@ namespace MimeBex
                 }
             }
 
-            if (GameStateManager.CurrentGameState == GameStateManager.GAME_STATE.BONUS_GAME && m_BonusGameData.ID == "HIGHCARD")
+            if (GameStateManager.CurrentGameState == GameStateManager.GAME_STATE.BONUS_GAME && m_BonusGameData.ID == HighCardBonusGameManager.ID)
             {
                 Debug.Log("HighCardRequest" + i.ToString());
                 if (i < clManager.LCardMediators.Count)

@@ -207,7 +207,7 @@ namespace MimeBex
                 {
                     if(i == handByRank.Count)
                     {
-                        val = (int)CardData.RANKS.ACE + 13;
+                        val = (int)CardData.RANKS.ACE + CardData.NUM_RANKS;
                     }
                     else
                     {
@@ -304,11 +304,11 @@ namespace MimeBex
 
         public bool TwoPair(bool use_wild)
         {
-            for (int i = 1; i <= 13; i++)
+            for (int i = (int)CardData.RANKS.ACE; i <= (int)CardData.RANKS.KING; i++)
             {
                 if (_rankCountNoWild[(CardData.RANKS)i] == 2)
                 {
-                    for (int j = i + 1; j <= 13; j++)
+                    for (int j = i + 1; j <= (int)CardData.RANKS.KING; j++)
                     {
                         if (use_wild)
                         {

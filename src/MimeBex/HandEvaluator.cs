@@ -132,7 +132,7 @@ namespace MimeBex
                     }
                 }
 
-                return (int)lowest >= 10;
+                return lowest >= CardData.RANKS.TEN;
             }
 
             return false;
@@ -152,7 +152,7 @@ namespace MimeBex
         {
             CardData.RANKS three_rank = CardData.RANKS.JOKER;
             bool has_three = false;
-            for (int i = 1; i <= 13; ++i)
+            for (int i = (int)CardData.RANKS.ACE; i <= (int)CardData.RANKS.KING; ++i)
             {
                 if (hand.RankCount((CardData.RANKS)i, use_wilds) == 3)
                 {
@@ -164,7 +164,7 @@ namespace MimeBex
 
             if (has_three)
             {
-                for (int i = 1; i <= 13; ++i)
+                for (int i = (int)CardData.RANKS.ACE; i <= (int)CardData.RANKS.KING; ++i)
                 {
                     if ((CardData.RANKS)i == three_rank)
                     {
