@@ -1,8 +1,8 @@
 /*
  * Tracks the player's win and loss streak and decides, by configured chances, whether and how the
  * next hand is boosted. Win and loss events update the shared static streak and report the
- * matching luck level. AICardHandler then calls LuckApplied, DefineBoost, BoostName and
- * BoostedPlayerCards in that order; the last two read the boost DefineBoost stored. Boosting stays
+ * matching luck level. AICardHandler then calls LuckApplied, DefineBoost, BoostedPlayerCards and
+ * BoostName in that order; the last two read the boost DefineBoost stored. Boosting stays
  * off until the config reports ready and the boost list is loaded.
  */
 using System.Collections;

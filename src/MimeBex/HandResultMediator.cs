@@ -77,7 +77,7 @@ namespace MimeBex
         /// <summary>
         /// Update UI, we have won the game!
         /// </summary>
-        /// <param name="winningHand">Payout data of the winning hand, only used to display the win message.</param>
+        /// <param name="winningHand">Payout data of the winning hand, for the win message and the analytics event.</param>
         private void OnPlayerWon(PayoutData winningHand)
         {
             //Display a win message

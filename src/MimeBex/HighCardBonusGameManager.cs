@@ -258,7 +258,7 @@ namespace MimeBex
                         { "DIMENSION_BONUSNAME", BonusName }
                     }, new Dictionary<string, float>() { {"Loss_" + roundStr, 1} });
                     
-                    GameStateManager.BonusGameLost(); //Invokes <EndBonusGame>
+                    GameStateManager.BonusGameLost();
                 }
             }
         }
