@@ -64,7 +64,7 @@ namespace QuadeRex {
 		}
 
 		protected void MainMenuRefresh() {
-			if(SceneManager.GetActiveScene().buildIndex == 1) {
+			if(SceneManager.GetActiveScene().buildIndex == (int)GameScenes.MainMenu) {
 				FindObjectOfType<MainMenu>().RefreshMenu();
 			}
 		}

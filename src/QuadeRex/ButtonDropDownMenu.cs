@@ -7,7 +7,7 @@ namespace QuadeRex
     {
 		public void OnButtonClick()
 		{
-			HUD.ShowDropMenu.Invoke();
+			HUD.ToggleDropMenu.Invoke();
 		}
     }
 }

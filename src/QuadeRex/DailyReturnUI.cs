@@ -66,7 +66,7 @@ namespace QuadeRex {
 			VeilManager.HideVeilForced(false);
 			yield return new WaitForSeconds(1);
 			LoadingScreenUI.ShowLoadingScreenOnLoadingStartEvent();
-			Singleton<SceneLoader>.Instance.LoadSceneAsync(1);
+			Singleton<SceneLoader>.Instance.LoadSceneAsync((int)GameScenes.MainMenu);
 		}
 	}
 }

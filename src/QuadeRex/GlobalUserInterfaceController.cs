@@ -107,23 +107,23 @@ namespace QuadeRex {
 
 		#region Loading Sequences
 		IEnumerator SceneLoadingSequence(Scene scene) {
-			if(scene.buildIndex == 0){
+			if(scene.buildIndex == (int)GameScenes.Preload){
 				yield return StartCoroutine(FindObjectOfType<Preload>().PreloadCallback());
 			}
 			yield return StartCoroutine(LoadPrefabsForScene(scene.buildIndex));
 			yield return StartCoroutine(LoadInterfaceForScene(scene.buildIndex));
 			
-			LoadingScreenUI.HideLoadingScreenOnLoadingStartEvent();
+			LoadingScreenUI.HideLoadingScreenOnLoadingFinishEvent();
 	
 			switch(scene.buildIndex){
-				case 2:
+				case (int)GameScenes.BigSpin:
 					HUD.ShowHUDBanner(false);
 					HUD.ShowUtilityButtons(false);
 					HUD.ShowDropDownElement(false);
 					HUD.ShowHUD(true);
 					HUD.AdjustHUDBalanceWidget();
 					break;
-				case 1:
+				case (int)GameScenes.MainMenu:
 					HUD.ShowHUD(true);
 					HUD.ShowHUDBanner(true);
 					HUD.ShowUtilityButtons(true);
@@ -131,12 +131,12 @@ namespace QuadeRex {
 					BalanceManager.ModifyBalance(0, false);
 					HUD.AdjustHUDBalanceWidget();
 					break;
-				case 0:
+				case (int)GameScenes.Preload:
 					LoadingScreenUI.ShowLoadingScreenOnLoadingStartEvent();
 					Debug.Log("Entering Preload Scene ::");
-					Singleton<SceneLoader>.Instance.LoadSceneAsync(1);
+					Singleton<SceneLoader>.Instance.LoadSceneAsync((int)GameScenes.MainMenu);
 					break;
-				case 3:
+				case (int)GameScenes.Gameplay:
 					break;
 			}
 		}

@@ -16,7 +16,7 @@ namespace QuadeRex
         public static System.Action<bool> ShowHUDBanner; //func for hideshow sprite banner
         public static System.Action<bool> ShowDropDownElement; // func for dropdown button
         public static System.Action<bool> ShowUtilityButtons; //func for social icons
-        public static System.Action ShowDropMenu; //func for dropdown menu
+        public static System.Action ToggleDropMenu; //func for dropdown menu
 
         //prefabs
         [SerializeField] private GameObject SpriteBannerRef;
@@ -98,7 +98,7 @@ namespace QuadeRex
             ShowHUDBanner += ShowHUDBannerFunc;
             ShowDropDownElement += ShowDropDownElementFunc;
             ShowUtilityButtons += ShowUtilityButtonsFunc;
-            ShowDropMenu += InitDropMenu;
+            ToggleDropMenu += ToggleDropMenuFunc;
             AdjustHUDBalanceWidget += AdjustBalanceWidget;
         }
 
@@ -108,7 +108,7 @@ namespace QuadeRex
             ShowHUDBanner -= ShowHUDBannerFunc;
             ShowDropDownElement -= ShowDropDownElementFunc;
             ShowUtilityButtons -= ShowUtilityButtonsFunc;
-            ShowDropMenu -= InitDropMenu;
+            ToggleDropMenu -= ToggleDropMenuFunc;
             AdjustHUDBalanceWidget -= AdjustBalanceWidget;
         }
 
@@ -131,7 +131,7 @@ namespace QuadeRex
         }
         protected void ShowUtilityButtonsFunc(bool show) { foreach (RectTransform r in _hudUtilityButtons) { r.gameObject.SetActive(show); } }
         
-        protected void InitDropMenu()
+        protected void ToggleDropMenuFunc()
         {
             
             if(SceneManager.GetActiveScene() == SceneManager.GetSceneByName(GameScenes.Gameplay.ToString()))

@@ -28,7 +28,7 @@ namespace QuadeRex {
 		void OnHelpTextUpdate() {
 			HorizontalScrollSnap scrollSnap = scrollRect.GetComponent<HorizontalScrollSnap>();
 			for(int i = 0; i < scrollSnap.ChildObjects.Length; i++)
-				scrollSnap.ChildObjects[i].transform.localScale = new Vector3(1, 1, 1);
+				scrollSnap.ChildObjects[i].transform.localScale = Vector3.one;
 
 			MimeBex.GameTypeManager gameTypeManager = FindObjectOfType<MimeBex.GameTypeManager>();
 			if(gameTypeManager == null)

@@ -33,18 +33,18 @@ namespace QuadeRex
             float degree = 360f / NumberOfLights;
             for (int i = 0; i < NumberOfLights; i++)
             {
-                GameObject func = Instantiate(LightRef, myTransform, false) as GameObject;
-                func.name = LightRef.name + i;
+                GameObject lightObject = Instantiate(LightRef, myTransform, false);
+                lightObject.name = LightRef.name + i;
 
                 //SET LIGHT POSITION ON CIRCLE
                 float theta = degree * i * Mathf.Deg2Rad;
                 Vector3 lightPosition = new Vector3();
                 lightPosition.x = Mathf.Cos(theta) * Radius;
                 lightPosition.y = Mathf.Sin(theta) * Radius;
-                lightPosition.z = func.transform.localPosition.z;
-                func.transform.localPosition = lightPosition;
+                lightPosition.z = lightObject.transform.localPosition.z;
+                lightObject.transform.localPosition = lightPosition;
 
-                lights[i] = func.GetComponent<WheelLight>();
+                lights[i] = lightObject.GetComponent<WheelLight>();
             }
         }
 

@@ -11,7 +11,7 @@ namespace QuadeRex
         protected UIElement thisUIElement;
 
         public static System.Action ShowLoadingScreenOnLoadingStartEvent;
-        public static System.Action HideLoadingScreenOnLoadingStartEvent;
+        public static System.Action HideLoadingScreenOnLoadingFinishEvent;
 
         protected void Awake()
         {
@@ -24,13 +24,13 @@ namespace QuadeRex
         protected void OnEnable()
         {
             ShowLoadingScreenOnLoadingStartEvent += ShowLoadingScreenOnLoadingStart;
-            HideLoadingScreenOnLoadingStartEvent += HideLoadingScreenOnLoadingFinish;
+            HideLoadingScreenOnLoadingFinishEvent += HideLoadingScreenOnLoadingFinish;
         }
 
         protected void OnDisable()
         {
             ShowLoadingScreenOnLoadingStartEvent -= ShowLoadingScreenOnLoadingStart;
-            HideLoadingScreenOnLoadingStartEvent -= HideLoadingScreenOnLoadingFinish;
+            HideLoadingScreenOnLoadingFinishEvent -= HideLoadingScreenOnLoadingFinish;
         }
 
         //event calls

@@ -47,7 +47,7 @@ public class MainMenu : MonoBehaviour {
                 ButtonHighlight.gameObject.SetActive(Button.Button.interactable);
 
                 // transfer control to the non-highlighted button, it has its own sprite asset.
-                Button.Button.targetGraphic = Button.Button.interactable ? ButtonHighlight as Graphic : SourceImage as Graphic;
+                Button.Button.targetGraphic = Button.Button.interactable ? ButtonHighlight : SourceImage;
 
                 // work around for OnHover animations getting bugged out by the menu scalar & button.enabled.
                 SourceImage.gameObject.SetActive(false);
@@ -149,22 +149,22 @@ public class MainMenu : MonoBehaviour {
 
     }
 
-    public void LoadGameplay(int sceneID) {
+    public void LoadGameplay(int variant) {
         LoadingScreenUI.ShowLoadingScreenOnLoadingStartEvent.Invoke();
-        switch (sceneID) {
+        switch (variant) {
             case 0:
             case 1:
             case 2:
             case 3:
             case 4:
                 if (PlayerPrefsManager.Ready)
-                    PlayerPrefsManager.SetInt("VideoPoker.CurrVariant", sceneID);
-                PlayerManager.Gameplay_CurrVariant = sceneID;
-                SceneLoader.Instance.LoadSceneAsync(3);
+                    PlayerPrefsManager.SetInt("VideoPoker.CurrVariant", variant);
+                PlayerManager.Gameplay_CurrVariant = variant;
+                SceneLoader.Instance.LoadSceneAsync((int)GameScenes.Gameplay);
                 break;
 
             case 100:
-                SceneLoader.Instance.LoadSceneAsync(2);
+                SceneLoader.Instance.LoadSceneAsync((int)GameScenes.BigSpin);
                 break;
 
             default:
@@ -182,22 +182,22 @@ public class MainMenu : MonoBehaviour {
 
     protected void CheckUnlockablesForVariants() {
 
-        int temp = -1;
+        int winsReq = -1;
 
-        temp = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.deucesjokerwild);
-        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.deucesjokerwild, buttonDeucesJokersWild, temp);
+        winsReq = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.deucesjokerwild);
+        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.deucesjokerwild, buttonDeucesJokersWild, winsReq);
 
-        temp = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.doublebonus);
-        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.doublebonus, buttonDoubleBonus, temp);
+        winsReq = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.doublebonus);
+        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.doublebonus, buttonDoubleBonus, winsReq);
 
-        temp = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.aceseights);
-        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.aceseights, buttonAcesEights, temp);
+        winsReq = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.aceseights);
+        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.aceseights, buttonAcesEights, winsReq);
 
-        temp = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.deuceswild);
-        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.deuceswild, buttonDeucesWild, temp);
+        winsReq = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.deuceswild);
+        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.deuceswild, buttonDeucesWild, winsReq);
 
-        temp = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.bigspin);
-        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.bigspin, buttonBigSpin, temp);
+        winsReq = UnlockablesController.Instance.CheckReqState(UnlockablesController.UNLOCKTYPES.bigspin);
+        UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES.bigspin, buttonBigSpin, winsReq);
     }
 
     void UpdateButtonTextWinReq(UnlockablesController.UNLOCKTYPES type, MainMenuButton btn, int winsReq) {

@@ -71,17 +71,13 @@ namespace QuadeRex
 
         void LoadConfig()
         {
-            string config = string.Empty;
-
             ConfigManager.Instance.GetConfig(ConfigGP.name, 
                 ConfigManager.EXTENSION.JSON,
                 delegate (string c) {
-                    config = c ?? ConfigGP.text;
-                    myData = JsonUtility.FromJson<MoreGamesModel>(config);
+                    myData = JsonUtility.FromJson<MoreGamesModel>(c ?? ConfigGP.text);
                     StartCoroutine(PopulateList());
                 }, delegate () {
-                    config = ConfigGP.text;
-                    myData = JsonUtility.FromJson<MoreGamesModel>(config);
+                    myData = JsonUtility.FromJson<MoreGamesModel>(ConfigGP.text);
                     StartCoroutine(PopulateList());
                 });
         }
@@ -103,7 +99,7 @@ namespace QuadeRex
             {
                 DoozyUI.UIButton tempButton = ScrollListContentRef.transform.GetChild(i).GetComponent<DoozyUI.UIButton>();
                 MoreGamesButton moreGameButton = tempButton.GetComponent<MoreGamesButton>();
-                string s = myData.MoreGamesList[i].GameName;
+                string gameName = myData.MoreGamesList[i].GameName;
                 
                 UnityWebRequest www = UnityWebRequest.Get(myData.MoreGamesList[i].ImageURL);
                 tempButton.RectTransform.localScale = Vector3.one;
@@ -136,7 +132,7 @@ namespace QuadeRex
                     }
                 }
 
-                moreGameButton.ThisButton.onClick.AddListener(() => OnMoreGamesButtonClick(s));
+                moreGameButton.ThisButton.onClick.AddListener(() => OnMoreGamesButtonClick(gameName));
                 moreGameButton.URL = myData.MoreGamesList[i].GameURL;
 
                 www.Dispose();

@@ -41,8 +41,8 @@ namespace QuadeRex {
 		}
 
 		public IEnumerator PreloadCallback() {
-			bool isready = false;
-			bool isready2 = false;
+			bool constantsReady = false;
+			bool unlockablesReady = false;
 
 			_GameConstantsController = GetComponent<GameConstantsController> ();
 			Application.targetFrameRate = 42;
@@ -58,17 +58,17 @@ namespace QuadeRex {
 
 			ConfigManager.Instance.Init();
 			UnlockablesController.Instance.Configure(() => {
-				isready2 = true;
+				unlockablesReady = true;
 			});
 			ConfigManager.Instance.GetConfig(_GameConstantsController.jsonName, ConfigManager.EXTENSION.TXT, (configcontent) => {
-				isready = true;
+				constantsReady = true;
 				_GameConstantsController.InitFromText(configcontent);
 			}, () => {
 				_GameConstantsController.Init();
-				isready = true;
+				constantsReady = true;
 			});
 
-			yield return new WaitUntil(() => {return isready && isready2;});
+			yield return new WaitUntil(() => {return constantsReady && unlockablesReady;});
 			Debug.Log("Finish time loading configs: " + Time.realtimeSinceStartup);
 			yield return 0;
 		}

@@ -21,7 +21,7 @@ namespace QuadeRex
             set { heightAspect = value; }
         }
 
-        protected RectTransform Transform;
+        protected RectTransform rectTransform;
 
         bool isPrepared = false;
 
@@ -55,7 +55,7 @@ namespace QuadeRex
 				if (item != null && item.AspectWidth == widthAspect && item.AspectHeight == heightAspect)
 				{
 					transform.localScale = item.GridScale;
-					Transform.anchoredPosition = item.GridPosition;
+					rectTransform.anchoredPosition = item.GridPosition;
 					break;
 				}
 			}
@@ -65,11 +65,11 @@ namespace QuadeRex
         {
             if (isPrepared) return;
 
-            Transform = GetComponent<RectTransform>();
+            rectTransform = GetComponent<RectTransform>();
 
-            Vector2 assRatio = AspectRatio.GetAspectRatio(Screen.width, Screen.height);
-            widthAspect = Mathf.FloorToInt(assRatio.x);
-            heightAspect = Mathf.FloorToInt(assRatio.y);
+            Vector2 ratio = AspectRatio.GetAspectRatio(Screen.width, Screen.height);
+            widthAspect = Mathf.FloorToInt(ratio.x);
+            heightAspect = Mathf.FloorToInt(ratio.y);
 
             isPrepared = true;
         }

@@ -135,7 +135,7 @@ namespace QuadeRex
             Debug.Log("User cancelled login");
         }
 
-        protected void FirebaseAuth(string accessToken, System.Action AuthCallback)
+        protected void FirebaseAuth(string accessToken, System.Action onSignedIn)
         {
             Firebase.Auth.FirebaseAuth auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
             Credential credential = FacebookAuthProvider.GetCredential(accessToken);
@@ -160,7 +160,7 @@ namespace QuadeRex
                 Debug.LogFormat("User signed in successfully: {0} ({1})",
                     newUser.DisplayName, newUser.UserId);
 
-                AuthCallback?.Invoke();
+                onSignedIn?.Invoke();
             });
         }
 
@@ -241,19 +241,19 @@ namespace QuadeRex
 
         protected void SyncField(DataSnapshot snapshot, string fieldname)
         {
-            var _field = snapshot?.Child(fieldname).GetValue(true);
+            var fieldValue = snapshot?.Child(fieldname).GetValue(true);
 
 
             //Making sure balance was synced up
             if (fieldname == BALANCEFIELD)
             {
-                if (_field == null)
+                if (fieldValue == null)
                 {
-                    _userDbRef.SetRawJsonValueAsync(CreatePlayerInfo()).ContinueWithOnMainThread(task2 =>
+                    _userDbRef.SetRawJsonValueAsync(CreatePlayerInfo()).ContinueWithOnMainThread(task =>
                     {
-                        if (task2.IsFaulted)
+                        if (task.IsFaulted)
                         {
-                            Debug.Log(task2.Exception.Source);
+                            Debug.Log(task.Exception.Source);
                             Debug.Log("FirebaseDataSync failed!");
 
                             loginCancelCallbackEvent?.Invoke();
@@ -261,7 +261,7 @@ namespace QuadeRex
                             FirebaseSyncBlockerUI.HideBlockerEvent?.Invoke(2);
                         }
 
-                        else if (task2.IsCompleted)
+                        else if (task.IsCompleted)
                         {
                             Debug.Log("Changed Pushed! :: " + System.DateTime.Now.ToLongTimeString());
                             _balanceFromCallback = GenericSingleton<PlayerManager>.Instance.PlayerBalance;
@@ -271,13 +271,13 @@ namespace QuadeRex
                 }
                 else
                 {
-                    _balanceFromCallback = int.Parse(_field.ToString());
+                    _balanceFromCallback = int.Parse(fieldValue.ToString());
                 }
             }
             else // Sync data to local
             {
-                if(_field != null)
-                SyncUpStatistics(fieldname, _field);
+                if(fieldValue != null)
+                SyncUpStatistics(fieldname, fieldValue);
             }
         }
 

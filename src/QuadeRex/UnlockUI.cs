@@ -63,30 +63,30 @@ namespace QuadeRex
             PlayerManager.Gameplay_CurrVariant = table;
             switch (table)
             {
-                case 100: //for main hand..
-                    Singleton<SceneLoader>.Instance.LoadSceneAsync(2);
+                case 100: //Big Spin
+                    Singleton<SceneLoader>.Instance.LoadSceneAsync((int)GameScenes.BigSpin);
                     break;
                 default:
-                    Singleton<SceneLoader>.Instance.LoadSceneAsync(3);
+                    Singleton<SceneLoader>.Instance.LoadSceneAsync((int)GameScenes.Gameplay);
                     break;
             }
         }
 
         public static void ShowUnlock()
         {
-            NavigationPointerData sgg = new NavigationPointerData();
-            sgg.show = new List<NavigationPointer>();
-            sgg.show.Add(new NavigationPointer("UserInterfaces", "UnlockUI"));
-            UINavigation.Show(sgg.show);
+            NavigationPointerData navigationData = new NavigationPointerData();
+            navigationData.show = new List<NavigationPointer>();
+            navigationData.show.Add(new NavigationPointer("UserInterfaces", "UnlockUI"));
+            UINavigation.Show(navigationData.show);
             VeilManager.ShowVeilForced();
         }
 
         public static void HideUnlock(bool instant = false)
         {
-            NavigationPointerData sgg = new NavigationPointerData();
-            sgg.hide = new List<NavigationPointer>();
-            sgg.hide.Add(new NavigationPointer("UserInterfaces", "UnlockUI"));
-            UINavigation.Hide(sgg.hide, instant);
+            NavigationPointerData navigationData = new NavigationPointerData();
+            navigationData.hide = new List<NavigationPointer>();
+            navigationData.hide.Add(new NavigationPointer("UserInterfaces", "UnlockUI"));
+            UINavigation.Hide(navigationData.hide, instant);
         }
 
         public void Close()

@@ -29,7 +29,7 @@ namespace QuadeRex
 
         void SceneManager_activeSceneChanged(Scene current, Scene next)
         {
-            if (next.buildIndex == 1) //gameplay scene
+            if (next.buildIndex == (int)GameScenes.MainMenu)
                 CheckForWelcomeOrBustOut();
         }
 

@@ -111,8 +111,8 @@ namespace QuadeRex
 			wheelModel.CalcTotalWeight();
 			InitWheel();
 
-			if (LoadingScreenUI.HideLoadingScreenOnLoadingStartEvent != null) {
-				LoadingScreenUI.HideLoadingScreenOnLoadingStartEvent();
+			if (LoadingScreenUI.HideLoadingScreenOnLoadingFinishEvent != null) {
+				LoadingScreenUI.HideLoadingScreenOnLoadingFinishEvent();
 			}
 		}
 
