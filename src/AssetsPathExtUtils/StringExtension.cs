@@ -54,10 +54,10 @@ namespace AssetsPathExtUtils
         public static string FileNameWithExt(this string str, string newExt)
         {
             var oldExt = Path.GetExtension(str);
-            // For "a/b.txt" with ".png", the old ".txt" has length 4, so i is 3 and the result is
+            // For "a/b.txt" with ".png", the old ".txt" has length 4, so extensionStart is 3 and the result is
             // "a/b.png". With no extension, newExt is just appended.
-            var i = str.Length - oldExt.Length;
-            return str.Substring(0, i) + newExt;
+            var extensionStart = str.Length - oldExt.Length;
+            return str.Substring(0, extensionStart) + newExt;
         }
     }
 }

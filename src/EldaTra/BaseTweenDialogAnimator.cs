@@ -39,8 +39,8 @@ namespace EldaTra
         // Use local positions for dialog because dialogs are children of the UI Canvas 
         // and there's no need to factor world position.
 
-        protected abstract Vector3 TweenIn(float deltaTime);
-        protected abstract Vector3 TweenOut(float deltaTime);
+        protected abstract Vector3 TweenIn(float progress);
+        protected abstract Vector3 TweenOut(float progress);
 
         protected virtual void Awake()
         {

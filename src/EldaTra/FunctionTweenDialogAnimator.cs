@@ -113,7 +113,7 @@ namespace EldaTra {
 
         /// <summary>
         /// Position of the dialog when tween IN is performed.
-        /// This is based on where the OUT tween place the dialog.
+        /// This is based on InTweenStartAnchor.
         /// </summary>
         /// <returns>The new position for the dialog.</returns>
         protected override Vector3 TweenIn(float progress) {

@@ -153,7 +153,6 @@ namespace EldaTra {
 
         /// <summary>
         /// The number of pages in the PagedDialog.
-        /// Does not update during runtime.
         /// </summary>
         public int PageCount {
             get { return Pages.Count; }
@@ -266,7 +265,7 @@ namespace EldaTra {
         }
 
         /// <summary>
-        /// Removes the paginator and deletes any page content.
+        /// Hides the paginator and deletes any page content.
         /// </summary>
         public void Clear() {
             // Leaves zero pages and no handler; afterwards AddPage shows the paginator again only

@@ -60,8 +60,8 @@ namespace OrientationSwapDialogs
                     Input.deviceOrientation == DeviceOrientation.PortraitUpsideDown)
                 {
                     LandscapeDialog.gameObject.SetActive(false);
-                    // Activating the other copy runs its Dialog.OnEnable, which starts that copy's
-                    // open animation again.
+                    // Activating the other copy runs its Dialog.OnEnable; the orientation-swap dialogs
+                    // skip the open animation there.
                     PortraitDialog.gameObject.SetActive(true);
                 }
                 else
