@@ -13,7 +13,7 @@ namespace QuadeRex
         [SerializeField] protected TextMeshProUGUI NextUnlockables_Text;
         [SerializeField] protected List<NextUnlockableViewObj> NextUnlockablesViewObj;
 
-        private NextUnlockableViewObj _curretnUn;
+        private NextUnlockableViewObj _currentViewObj;
         private UnlockablesController.UNLOCKTYPES _currentUnType;
         private int _currentWinReqs, _lastWinReqs;
         public static System.Action UnlockableNextViewUpdateEvent;
@@ -38,8 +38,8 @@ namespace QuadeRex
             }
             NextUnlockables_Image.gameObject.SetActive(true);
 
-            _curretnUn = NextUnlockablesViewObj.Find((un=>un.UnlockableType == _currentUnType));
-            NextUnlockables_Image.sprite = _curretnUn.UnlockableSprite;
+            _currentViewObj = NextUnlockablesViewObj.Find((un=>un.UnlockableType == _currentUnType));
+            NextUnlockables_Image.sprite = _currentViewObj.UnlockableSprite;
             NextUnlockables_Text.text = _currentWinReqs.ToScoringFormat();
 
             if (_currentWinReqs != _lastWinReqs)

@@ -47,7 +47,6 @@ namespace QuadeRex
 
         public void Configure(System.Action loadDoneCallback = null)
         {
-            string config = string.Empty;
             GenericSingleton<ConfigManager>.Instance.GetConfig(_unlockablesConfig.name, ConfigManager.EXTENSION.JSON,
 
                 (c) =>
@@ -60,8 +59,7 @@ namespace QuadeRex
 
                 () =>
                 {
-                    config = _unlockablesConfig.text;
-                    LoadConfig(config);
+                    LoadConfig(_unlockablesConfig.text);
 
                     loadDoneCallback?.Invoke();
                 }
@@ -80,12 +78,12 @@ namespace QuadeRex
             if (us == null) return -1;
 
             if (us.UnlockableData.isUnlocked) return -1;
-            UnlockablesModel.UnlockablesDataModel UMDM = _unlockables.Find(obj => obj.type == type.ToString());
-            UNLOCKACTIONTYPES uatype = (UNLOCKACTIONTYPES)Enum.Parse(typeof(UNLOCKACTIONTYPES), UMDM.req);
-            switch (uatype)
+            UnlockablesModel.UnlockablesDataModel unlockable = _unlockables.Find(obj => obj.type == type.ToString());
+            UNLOCKACTIONTYPES actionType = (UNLOCKACTIONTYPES)Enum.Parse(typeof(UNLOCKACTIONTYPES), unlockable.req);
+            switch (actionType)
             {
                 case UNLOCKACTIONTYPES.win:
-                    return UMDM.reqcount - GenericSingleton<PlayerManager>.Instance.TotalWins;
+                    return unlockable.reqcount - GenericSingleton<PlayerManager>.Instance.TotalWins;
             }
 
             //DEFAULT
@@ -217,12 +215,12 @@ namespace QuadeRex
 
         protected int CheckUpsellReq(UNLOCKTYPES type)
         {
-            UnlockablesModel.UnlockablesDataModel UMDM = _unlockables.Find(obj => obj.type == type.ToString());
-            UNLOCKACTIONTYPES uatype = (UNLOCKACTIONTYPES)Enum.Parse(typeof(UNLOCKACTIONTYPES), UMDM.req);
-            switch (uatype)
+            UnlockablesModel.UnlockablesDataModel unlockable = _unlockables.Find(obj => obj.type == type.ToString());
+            UNLOCKACTIONTYPES actionType = (UNLOCKACTIONTYPES)Enum.Parse(typeof(UNLOCKACTIONTYPES), unlockable.req);
+            switch (actionType)
             {
                 case UNLOCKACTIONTYPES.win:
-                    return UMDM.upsellcount - GenericSingleton<PlayerManager>.Instance.TotalWins;
+                    return unlockable.upsellcount - GenericSingleton<PlayerManager>.Instance.TotalWins;
             }
 
             //DEFAULT

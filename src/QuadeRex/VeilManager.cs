@@ -29,34 +29,34 @@ namespace QuadeRex {
 
 		public static void ShowVeilForced()
 		{
-			NavigationPointerData _ShowNotificationDataPointer = new NavigationPointerData();
-			_ShowNotificationDataPointer.show = new List<NavigationPointer>();
-			_ShowNotificationDataPointer.show.Add( new NavigationPointer( "UserInterfaces", "BlackVeil" ));
-			UINavigation.Show( _ShowNotificationDataPointer.show, false);
+			NavigationPointerData navigationData = new NavigationPointerData();
+			navigationData.show = new List<NavigationPointer>();
+			navigationData.show.Add( new NavigationPointer( "UserInterfaces", "BlackVeil" ));
+			UINavigation.Show( navigationData.show, false);
 		}
 
 		public static void HideVeilForced( bool instant = false )
 		{
-			NavigationPointerData _HideNotificationDataPointer = new NavigationPointerData();
-			_HideNotificationDataPointer.hide = new List<NavigationPointer>();
-			_HideNotificationDataPointer.hide.Add( new NavigationPointer("UserInterfaces", "BlackVeil" ));
-			UINavigation.Hide(_HideNotificationDataPointer.hide, instant, false);
+			NavigationPointerData navigationData = new NavigationPointerData();
+			navigationData.hide = new List<NavigationPointer>();
+			navigationData.hide.Add( new NavigationPointer("UserInterfaces", "BlackVeil" ));
+			UINavigation.Hide(navigationData.hide, instant, false);
 		}
 
 		public static void ShowQueryBlocker()
 		{
-			NavigationPointerData _ShowNotificationDataPointer = new NavigationPointerData();
-			_ShowNotificationDataPointer.show = new List<NavigationPointer>();
-			_ShowNotificationDataPointer.show.Add( new NavigationPointer( "UserInterfaces", "QueryBlocker" ));
-			UINavigation.Show( _ShowNotificationDataPointer.show, false);
+			NavigationPointerData navigationData = new NavigationPointerData();
+			navigationData.show = new List<NavigationPointer>();
+			navigationData.show.Add( new NavigationPointer( "UserInterfaces", "QueryBlocker" ));
+			UINavigation.Show( navigationData.show, false);
 		}
 
 		public static void HideQueryBlocker()
 		{
-			NavigationPointerData _HideNotificationDataPointer = new NavigationPointerData();
-			_HideNotificationDataPointer.hide = new List<NavigationPointer>();
-			_HideNotificationDataPointer.hide.Add( new NavigationPointer("UserInterfaces", "QueryBlocker" ));
-			UINavigation.Hide(_HideNotificationDataPointer.hide, true, false);
+			NavigationPointerData navigationData = new NavigationPointerData();
+			navigationData.hide = new List<NavigationPointer>();
+			navigationData.hide.Add( new NavigationPointer("UserInterfaces", "QueryBlocker" ));
+			UINavigation.Hide(navigationData.hide, true, false);
 		}
 
 		public static bool IsAnyDialogActive(){

@@ -8,19 +8,19 @@ public class WheelAnimFactory {
 		WheelAnimation pAnim;
 		switch(anim.type)
 		{
-		case "interpolateRotateForDuration":
+		case ConfigKeys.ANIM_TYPE_INTERP_FOR_DURATION:
 			pAnim = new WheelAnimInterpolateRotateForDuration(anim);
 			break;
-		case "rotateForDuration":
+		case ConfigKeys.ANIM_TYPE_ROTATE_FOR_DURATION:
 			pAnim = new WheelAnimRotateForDuration(anim);
 			break;
-		case "rotateToTarget":
+		case ConfigKeys.ANIM_TYPE_ROTATE_TO_TARGET:
 			pAnim = new WheelAnimRotateToTarget(anim, result);
 			break;
-		case "interpolateRotateToTarget":
+		case ConfigKeys.ANIM_TYPE_INTERP_TO_TARGET:
 			pAnim = new WheelAnimInterpolateRotateToTarget(anim, result);
 			break;
-		case "EaseOutToTarget":
+		case ConfigKeys.ANIM_TYPE_EASE_OUT_TO_TARGET:
 			pAnim = new WheelAnimEaseOutToTarget(anim, result);
 			break;
 		default:

@@ -37,7 +37,7 @@ public class WheelAnimInterpolateRotateForDuration : WheelAnimation
 	public override float Update(int deltaT, float rotation)
 	{
 		m_iTime += deltaT;
-		return (m_fSpeedInitial + m_interpFunction(m_fSpeedDelta, (float)m_iTime / (float)(m_lDuration))) * 
+		return (m_fSpeedInitial + m_interpFunction(m_fSpeedDelta, (float)m_iTime / m_lDuration)) * 
 			GetFrameScalar(deltaT);
 	}
 
@@ -91,14 +91,14 @@ public class WheelAnimInterpolateRotateForDuration : WheelAnimation
 			{
 				switch((string)interpType)
 				{
-				case "quadraticEaseIn":
-				case "quadraticEaseOut":
+				case ConfigKeys.INTERP_TYPE_QUAD_IN:
+				case ConfigKeys.INTERP_TYPE_QUAD_OUT:
 					return QuadraticEaseIn;
-				case "cubicEaseIn":
-				case "cubicEaseOut":
+				case ConfigKeys.INTERP_TYPE_CUBIC_IN:
+				case ConfigKeys.INTERP_TYPE_CUBIC_OUT:
 					return CubicEaseIn;
-				case "linearEaseIn":
-				case "linearEaseOut":
+				case ConfigKeys.INTERP_TYPE_LINEAR_IN:
+				case ConfigKeys.INTERP_TYPE_LINEAR_OUT:
 				default:
 					return LinearInterp;
 				}

@@ -142,11 +142,11 @@ public class WheelAnimInterpolateRotateToTarget : WheelAnimRotateToTarget
 		{
 			switch((string)interpType)
 			{
-			case "cubicEaseOut":
+			case ConfigKeys.INTERP_TYPE_CUBIC_OUT:
 				return CubicOutInterp;
-			case "quadraticEaseOut":
+			case ConfigKeys.INTERP_TYPE_QUAD_OUT:
 				return QuadraticOutInterp;
-			case "linearEaseOut":
+			case ConfigKeys.INTERP_TYPE_LINEAR_OUT:
 			default:
 				return ReverseLinearInterp;
 			}
@@ -168,10 +168,10 @@ public class WheelAnimInterpolateRotateToTarget : WheelAnimRotateToTarget
 		long lFrameCount = m_lMinDuration / iEstimatedFrameLength;
 		for (long i = 0; i < lFrameCount; ++i) {
 			m_fInterpRotationDistance += (m_fSpeedInitial + 
-				m_interpFunction(m_fSpeedDelta, (float)i/(float)lFrameCount)) * 
+				m_interpFunction(m_fSpeedDelta, (float)i/lFrameCount)) * 
 				GetFrameScalar(iEstimatedFrameLength);
 		}
-		m_fInterpRotationDistance = (float)System.Math.Abs(m_fInterpRotationDistance);
+		m_fInterpRotationDistance = System.Math.Abs(m_fInterpRotationDistance);
 	}
 
 

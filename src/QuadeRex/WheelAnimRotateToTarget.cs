@@ -58,21 +58,19 @@ public class WheelAnimRotateToTarget : WheelAnimation
 	{
 		m_fRotationOffset = config.roationOffset;
 
-		string targetType = config.targetType;
-		switch(targetType.ToLower())
+		switch(config.targetType.ToLower())
 		{
-		case "end":
+		case ConfigKeys.TARGET_TYPE_END:
 			m_fRotationTarget = OffsetRotation(result.FinalRotation, m_fRotationOffset);
 			break;
-		case "degrees":
-			float rotation = config.targetRotation;
-			m_fRotationTarget = OffsetRotation(rotation, m_fRotationOffset);
+		case ConfigKeys.TARGET_TYPE_DEGREES:
+			m_fRotationTarget = OffsetRotation(config.targetRotation, m_fRotationOffset);
 			break;
-		case "current":
+		case ConfigKeys.TARGET_TYPE_CURRENT:
 			m_bUseCurrentAsTarget = true;
 			m_fRotationTarget = 0 + m_fRotationOffset;
 			break;
-		case "being": 
+		case ConfigKeys.TARGET_TYPE_BEGIN:
 		default:
 			m_fRotationTarget = 0 + m_fRotationOffset;
 			break;

@@ -28,7 +28,7 @@ namespace QuadeRex
 
         protected void Init(AnimationStep config) 
         {
-            m_fSpeed = (float)Math.Abs(config.speed);
+            m_fSpeed = Math.Abs(config.speed);
             m_bClockwise = config.clockwise;
             PlayWheelStopAudio = config.playWheelStopAudio;
             m_iTime = 0;

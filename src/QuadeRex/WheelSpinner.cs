@@ -46,8 +46,7 @@ namespace QuadeRex
 			public void SetFinalRotationCenter(List<WheelWedge> wedgeMediators) {
 				if(WinIndex >= 0 && WinIndex < wedgeMediators.Count)
 				{
-					WheelWedge mediator = wedgeMediators[WinIndex];
-					m_fFinalRotation = mediator.RotationAroundWheel;
+					m_fFinalRotation = wedgeMediators[WinIndex].RotationAroundWheel;
 				}
 			}
 		}
@@ -100,12 +99,9 @@ namespace QuadeRex
 			wheelModel.InitAnimationData(wheelConfig.animation);
 			wheelModel.Wedges = new List<WedgeData>();
 			if(wheelConfig.wedges!=null) {
-				int iWhatIndexAreWeOn = 0;
 				foreach(WedgeData wd in wheelConfig.wedges) {
 					wheelModel.TotalWeight += (int)wd.weight;
 					wheelModel.Wedges.Add(wd);
-
-					++iWhatIndexAreWeOn;
 				}
 			}
 			wheelModel.CalcTotalWeight();

@@ -18,7 +18,7 @@ namespace QuadeRex
 		private TextMeshProUGUI wedgeText;
 		[SerializeField]
 		private Sprite[] WedgeSpritesRef;		// available sprites we can display for Wedge
-		private UnityEngine.UI.Image wedgeSprite;
+		private UnityEngine.UI.Image wedgeImage;
 
 		public float RotationAroundWheel
 		{
@@ -28,7 +28,7 @@ namespace QuadeRex
 
 		void Awake()
 		{
-			wedgeSprite = wedgeObj.GetComponent<UnityEngine.UI.Image>();
+			wedgeImage = wedgeObj.GetComponent<UnityEngine.UI.Image>();
 		}
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace QuadeRex
 		/// <param name="winAmount">Win amount.</param>
 		public void SetupWedge(int spriteIndex, string winAmount)
 		{
-			wedgeSprite.sprite = WedgeSpritesRef [spriteIndex];
+			wedgeImage.sprite = WedgeSpritesRef [spriteIndex];
 
 			wedgeText.SetText(winAmount);
 		}
