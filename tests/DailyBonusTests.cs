@@ -72,9 +72,9 @@ namespace VideoPoker.Tests {
 		public void NothingRecordedStartsAtDayZero() {
 			Game.Fresh();
 			var period = new DailyBonusPeriod(DateTime.Now);
-			Assert.False(period.GetLastLaunchTime());
+			Assert.False(period.HasLastLaunchTime());
 			period.SetLaunchTime(DateTime.Now, true, 6);
-			Assert.True(period.GetLastLaunchTime());
+			Assert.True(period.HasLastLaunchTime());
 			Assert.Equal(0, period.GetBonusDayID());
 		}
 

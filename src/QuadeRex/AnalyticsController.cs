@@ -5,7 +5,7 @@ using UnityEngine;
 namespace QuadeRex
 {
 	/// <summary>
-	/// The game's analytics front. The service behind it is a host, so every call logs one line.
+	/// The game's analytics front. No analytics service is connected here, so every call logs one line.
 	/// </summary>
 	public class AnalyticsController
 	{

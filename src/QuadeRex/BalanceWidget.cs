@@ -149,7 +149,7 @@ namespace QuadeRex
             Vector3 offsetStartPosition = chip.position;
             Vector3 directionVec = toPos - offsetStartPosition;
 
-            float progressUnchanged = 0.0f;
+            float easedProgress = 0.0f;
             float time = 0.0f;
             while (true)
             {
@@ -159,8 +159,8 @@ namespace QuadeRex
                 {
                     break;
                 }
-                progressUnchanged = CalculateProgress((time / AnimationTime));
-                chip.position = offsetStartPosition + ScaleVector(directionVec, progressUnchanged);
+                easedProgress = CalculateProgress((time / AnimationTime));
+                chip.position = offsetStartPosition + ScaleVector(directionVec, easedProgress);
                 yield return null;
             }
 

@@ -36,23 +36,23 @@ namespace QuadeRex
         {
             myTransform = transform;
 
-            isBustOut = (SceneManager.GetActiveScene().buildIndex != 2);
+            isBustOut = (SceneManager.GetActiveScene().buildIndex != (int)GameScenes.BigSpin);
             EntryFee = (isBustOut ? 0 : GameConstants.BigSpinCost); // No entry fee for Bust Out
 
             if (BonusWheelRef)
             {
-                GameObject func = Instantiate(BonusWheelRef, myTransform, false) as GameObject;
-                func.name = BonusWheelRef.name;
-                bonusWheel = func.GetComponent<BonusWheel>();
+                GameObject clone = Instantiate(BonusWheelRef, myTransform, false);
+                clone.name = BonusWheelRef.name;
+                bonusWheel = clone.GetComponent<BonusWheel>();
                 bonusWheel.AdjustWheel(isBustOut);
             }
 
             if (ButtonStartRef && !isBustOut)
             {
                 DoozyUI.UIButton instance;
-                GameObject func = Instantiate(ButtonStartRef, myTransform, false) as GameObject;
-                func.name = ButtonStartRef.name;
-                instance = func.GetComponent<DoozyUI.UIButton>();
+                GameObject clone = Instantiate(ButtonStartRef, myTransform, false);
+                clone.name = ButtonStartRef.name;
+                instance = clone.GetComponent<DoozyUI.UIButton>();
                 instance.GetComponentInChildren<TextMeshProUGUI>().SetText(EntryFee > 0 ? "<sprite=0> " + EntryFee.ToScoringFormatNoK() : string.Empty);
                 instance.OnClick.AddListener(() => { PressSpin(); });
                 buttonStart = instance;
@@ -60,26 +60,26 @@ namespace QuadeRex
 
             if (ButtonCloseRef && !isBustOut)
             {
-                GameObject func = Instantiate(ButtonCloseRef, myTransform, false) as GameObject;
-                func.name = ButtonCloseRef.name;
-                buttonClose = func.GetComponent<DoozyUI.UIButton>();
+                GameObject clone = Instantiate(ButtonCloseRef, myTransform, false);
+                clone.name = ButtonCloseRef.name;
+                buttonClose = clone.GetComponent<DoozyUI.UIButton>();
 
                 buttonClose.OnClick.AddListener(() => { PressClose(); });
             }
 
             if (BigSpinUIRef && !isBustOut)
             {
-                GameObject func = Instantiate(BigSpinUIRef, myTransform, false) as GameObject;
-                func.name = BigSpinUIRef.name;
-                bigSpinUI = func.GetComponent<DoozyUI.UIElement>();
-                dailyReturnComp = func.GetComponent<DailyReturnUI>();
+                GameObject clone = Instantiate(BigSpinUIRef, myTransform, false);
+                clone.name = BigSpinUIRef.name;
+                bigSpinUI = clone.GetComponent<DoozyUI.UIElement>();
+                dailyReturnComp = clone.GetComponent<DailyReturnUI>();
             }
 
             if (WinFanfareRef)
             {
-                GameObject func = Instantiate(WinFanfareRef, myTransform, false) as GameObject;
-                func.name = WinFanfareRef.name;
-                winFanfare = func.GetComponent<WheelFanfare>();
+                GameObject clone = Instantiate(WinFanfareRef, myTransform, false);
+                clone.name = WinFanfareRef.name;
+                winFanfare = clone.GetComponent<WheelFanfare>();
             }
 
             BigSpinBackground.gameObject.SetActive(!isBustOut);

@@ -57,30 +57,30 @@ namespace QuadeRex
 
             if (WheelSpinnerRef)
             {
-                GameObject func = Instantiate(WheelSpinnerRef, myTransform, false) as GameObject;
-                func.name = WheelSpinnerRef.name;
-                wheelSpinner = func.GetComponent<WheelSpinner>();
+                GameObject clone = Instantiate(WheelSpinnerRef, myTransform, false);
+                clone.name = WheelSpinnerRef.name;
+                wheelSpinner = clone.GetComponent<WheelSpinner>();
             }
 
             if (WheelLightsRef)
             {
-                GameObject func = Instantiate(WheelLightsRef, myTransform, false) as GameObject;
-                func.name = WheelLightsRef.name;
-                wheelLights = func.GetComponent<LightAnimator>();
+                GameObject clone = Instantiate(WheelLightsRef, myTransform, false);
+                clone.name = WheelLightsRef.name;
+                wheelLights = clone.GetComponent<LightAnimator>();
             }
 
             if (CenterCapRef)
             {
-                GameObject func = Instantiate(CenterCapRef, myTransform, false) as GameObject;
-                func.name = CenterCapRef.name;
+                GameObject clone = Instantiate(CenterCapRef, myTransform, false);
+                clone.name = CenterCapRef.name;
             }
 
             if (WheelTickerRef)
             {
-                GameObject func = Instantiate(WheelTickerRef, myTransform, false) as GameObject;
-                func.name = WheelTickerRef.name;
-                func.transform.SetAsLastSibling();
-                wheelTicker = func.GetComponent<WheelTicker>();
+                GameObject clone = Instantiate(WheelTickerRef, myTransform, false);
+                clone.name = WheelTickerRef.name;
+                clone.transform.SetAsLastSibling();
+                wheelTicker = clone.GetComponent<WheelTicker>();
             }
 
         }

@@ -12,7 +12,7 @@ namespace QuadeRex
         public static Action OnBustOutComplete;
         protected int bustCount;
 
-        BigSpinController bgSpin;
+        BigSpinController bigSpin;
 
         void OnEnable()
         {
@@ -71,8 +71,8 @@ namespace QuadeRex
         IEnumerator DisplayBustOutWheelInSeconds(float sec){
             yield return new WaitForSeconds(sec);
             BonusWheel.OnSpinComplete += BonusWheel_OnSpinComplete;
-            bgSpin = FindObjectOfType<BigSpinController>();
-            bgSpin.ShowWheel();
+            bigSpin = FindObjectOfType<BigSpinController>();
+            bigSpin.ShowWheel();
         }
 
         private void BonusWheel_OnSpinComplete(WheelSpinner.SpinResultData obj)
@@ -83,7 +83,7 @@ namespace QuadeRex
         }
         IEnumerator BonusWheel_OnSpinCompleteSeq(int winamount){
             yield return new WaitForSeconds(2.5f);
-            bgSpin.HideWheel();
+            bigSpin.HideWheel();
             yield return new WaitForSeconds(0.5f);
             GenericSingleton<PlayerManager>.Instance.PlayerBalance += winamount;
             

@@ -49,7 +49,7 @@ namespace QuadeRex
             {
                 LoadLocalData(() =>
                 {
-                    if (dailyBonusPeriod.GetLastLaunchTime() == true)                   //To check the last launch for bonus
+                    if (dailyBonusPeriod.HasLastLaunchTime() == true)                   //To check the last launch for bonus
                         ProcessDailyBonus();
                     else
                         GoToDailyBonus();
@@ -67,7 +67,7 @@ namespace QuadeRex
 
         private void OnDestroy()
         {
-            BonusWheel.OnSpinComplete -= BustOutModuleMediator_OnSpinComplete;
+            BonusWheel.OnSpinComplete -= BonusWheel_OnSpinComplete;
         }
 
         void ProcessDailyBonus()
@@ -170,7 +170,7 @@ namespace QuadeRex
                     RewardsList[i] = dailyBonusData.DailyRewards[i].reward;
                 }
                 dailyBonusView.PopulateDailyBonusFields(RewardsList, dailyBonusData.FriendRewards, dailyBonusPeriod.GetBonusDayID(), dailyBonusSocial.IsLogged, dailyBonusSocial.GetFriendsCount());
-                BonusWheel.OnSpinComplete += BustOutModuleMediator_OnSpinComplete;
+                BonusWheel.OnSpinComplete += BonusWheel_OnSpinComplete;
                 dailyBonusView._socialLoginButton.onClick.AddListener(ConnectToFacebook);
             }
         }
@@ -179,9 +179,9 @@ namespace QuadeRex
         /// Sum wheel win, day reward and friend reward, then pass it to the view
         /// </summary>
         /// <param name="spinResult"></param>
-        private void BustOutModuleMediator_OnSpinComplete(WheelSpinner.SpinResultData spinResult)
+        private void BonusWheel_OnSpinComplete(WheelSpinner.SpinResultData spinResult)
         {
-            BonusWheel.OnSpinComplete -= BustOutModuleMediator_OnSpinComplete;
+            BonusWheel.OnSpinComplete -= BonusWheel_OnSpinComplete;
             int friendReward = 0;
             if (SocialProfileManager.Instance.isLogged())
             {
@@ -195,7 +195,7 @@ namespace QuadeRex
                 }
             }
             int totalReward = (int)spinResult.WinAmount + dailyBonusData.DailyRewards[dailyBonusPeriod.GetBonusDayID()].reward + friendReward;
-            dailyBonusView.BustOutModuleMediator_OnSpinComplete(totalReward);
+            dailyBonusView.ShowSpinReward(totalReward);
         }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace QuadeRex
         public void SetLaunchTime(DateTime time, bool last, int maxDaysAllowed)
         {
             int day = 0;
-            if (GetLastLaunchTime() && (time - LastLaunchTime).TotalHours < 2 * periodInHours)
+            if (HasLastLaunchTime() && (time - LastLaunchTime).TotalHours < 2 * periodInHours)
                 day = Math.Min(GetBonusDayID() + 1, maxDaysAllowed);
             PlayerPrefsManager.SetInt(PREFS_DAYID, day);
             if (last)
@@ -365,7 +365,7 @@ namespace QuadeRex
             return (currentLaunchTime - LastLaunchTime).TotalHours >= checkingPeriod;
         }
 
-        public bool GetLastLaunchTime()
+        public bool HasLastLaunchTime()
         {
             return PlayerPrefsManager.HasKey(PREFS_LASTLAUNCH);
         }

@@ -64,7 +64,7 @@ namespace QuadeRex
         public Button CloseButton;
         public UIElement CloseButtonRef;
 
-        private BigSpinController _thisBustOutModuleMediator;
+        private BigSpinController _bigSpinController;
 
         private DailyBonusFieldView[] _daysFields;
         private DailyBonusFieldView[] _friendFields;
@@ -202,14 +202,14 @@ namespace QuadeRex
 
             if (DailyWheel == null)
             {
-                _thisBustOutModuleMediator = FindObjectOfType<BigSpinController>();
+                _bigSpinController = FindObjectOfType<BigSpinController>();
 
             }
             else
             {
-                _thisBustOutModuleMediator = DailyWheel.GetComponentInChildren<BigSpinController>();
+                _bigSpinController = DailyWheel.GetComponentInChildren<BigSpinController>();
             }
-            _thisBustOutModuleMediator.ShowBonusWheel();
+            _bigSpinController.ShowBonusWheel();
             SpinButton.onClick.AddListener(SpinButtonOnClickStartSeq);
             Invoke(nameof(ShowDailyBonusHud), waitTimeForMainElements);
 
@@ -227,7 +227,7 @@ namespace QuadeRex
         /// Show the reward popup for the total amount
         /// </summary>
         /// <param name="amount"></param>
-        public void BustOutModuleMediator_OnSpinComplete(int amount)
+        public void ShowSpinReward(int amount)
         {
             _dailyReturnUI.SetWinAmount(amount);
             _dailyReturnUI.Show(0.5f);
@@ -240,7 +240,7 @@ namespace QuadeRex
         /// </summary>
         protected void SpinButtonOnClickStartSeq()
         {
-            _thisBustOutModuleMediator.StartSpin();
+            _bigSpinController.StartSpin();
             SpinButton.onClick.RemoveListener(SpinButtonOnClickStartSeq);
             SpinButton.interactable = false;
             CloseButton.interactable = false;
@@ -363,7 +363,7 @@ namespace QuadeRex
                 item.UIElement.Hide(false);
             }
 
-            _thisBustOutModuleMediator.HideWheel();
+            _bigSpinController.HideWheel();
             ThisCanvas.alpha = 0;
             ThisCanvas.interactable = false;
             ThisCanvas.blocksRaycasts = false;
